@@ -19,6 +19,14 @@ internal static class AppUI
         }
     }
 
+    public static bool IsMainFormShown
+    {
+        get
+        {
+            return mainForm != null && mainForm.Visible;
+        }
+    }
+
     private static bool commandLineMode = false;
     public static bool CommandLineMode
     {
@@ -48,7 +56,8 @@ internal static class AppUI
                 // The value -1 attaches to the parent process's console, so Console.WriteLine
                 // output appears in the shell that started the program. The return value is
                 // ignored, so if there is no parent console, output simply goes nowhere.
-                AttachConsole(-1);
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    AttachConsole(-1);
             }
         }
     }

@@ -19,6 +19,6 @@ internal class UnhandledExceptionHandler {
 
         Exception thisException = e.Exception;
         string message = "Exception:" + '\n' + "\t" + thisException.Message;
-        AppUI.ShowUnhandledError(message);
+        AppUI.DisplayApplicationError(message);
     }
 }
