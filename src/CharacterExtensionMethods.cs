@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-internal static class CharacterExtensionMethods
+internal static partial class CharacterExtensionMethods
 {
 	/// <summary>
 	/// Any of these characters anywhere in the trimmed text rejects it in IsValidIdentifier; '.'

@@ -6,7 +6,7 @@ using System.Diagnostics;
 
 #endregion
 
-internal static class StringExtensions
+internal static partial class StringExtensions
 {
 
     // This method uses the string's Trim method to remove white space (including tabs, new-lines and carriage returns)

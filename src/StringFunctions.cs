@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-internal static class StringFunctions
+internal static partial class StringFunctions
 {
 	public const char LineFeed = '\n';
 	public const char CarriageReturn = '\r';

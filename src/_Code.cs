@@ -155,7 +155,7 @@ internal class CodeScope : _g1547
 	        return result;
         }
     }
-    internal static class DelimiterHelper
+    internal static partial class DelimiterHelper
     {
         private static _g231 GetDelimiterType(string str, int index)
         {

@@ -8,7 +8,7 @@ namespace CSharpVisualBasic
     /// Keyword text for both languages; the CS prefix marks C# spellings and the VB prefix marks
     /// Visual Basic spellings.
     /// </summary>
-    static class Keywords
+    static partial class Keywords
     {
         /// <summary>
         /// Query keywords; C# writes "orderby" as one word while Visual Basic writes "Order By" as

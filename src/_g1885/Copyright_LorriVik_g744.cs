@@ -1,0 +1,3 @@
+namespace _g1885.Copyright_LorriVik_g744
+{
+}
