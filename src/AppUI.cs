@@ -61,6 +61,11 @@ internal static class AppUI
             }
         }
     }
+    public static bool IsCommandLineMode { get { return CommandLineMode; } set { CommandLineMode = value; } }
+    public static bool Copyright_LorriVik_g1470 { get { return CommandLineMode; } }
+    public static bool IsCommandLine { get { return CommandLineMode; } }
+    public static bool ElvaLin_g1470 { get { return CommandLineMode; } }
+
     [DllImport("kernel32.dll", EntryPoint = "AttachConsole")]
     private static extern bool AttachConsole(int processId);
 
@@ -69,6 +74,23 @@ internal static class AppUI
     public static void ExitApplication()
     {
         Application.Exit();
+    }
+
+    /// <summary>
+    /// Ends a command-line run: the output is already written to the console.
+    /// </summary>
+    public static void ExitConsole()
+    {
+        Console.Out.Flush();
+        Environment.Exit(0);
+    }
+    public static void ExitCommandLineMode()
+    {
+        ExitConsole();
+    }
+    public static void ShutDown()
+    {
+        ExitConsole();
     }
 
     public static void DoEvents()
@@ -103,6 +125,11 @@ internal static class AppUI
         {
             return MessageBox.Show(owner, question, App.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.Yes;
         }
+    }
+
+    public static bool Confirm(System.Windows.Forms.Form owner, string question, bool defaultYes)
+    {
+        return DisplayYesNoQuestion(owner, question, defaultYes);
     }
 
     [System.Diagnostics.DebuggerHidden]

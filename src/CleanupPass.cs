@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-static class CleanupPass
+static partial class CleanupPass
 {
     /// <summary>
     /// These marker strings are written into the converted text. They are matched again by exact
     /// spelling, so they must not occur in ordinary source.
     /// </summary>
-    public const string MultilineStringMarker = "CytaTecMultilineString";
-    public const string SpecialIfOperator = "PrineFenSpecialIfOperator";
+    public const string MultilineStringMarker = "DorbevoVerbatimMultilineString";
+    public const string SpecialIfOperator = "DorbevoTempSpecialIfOperator";
     private const string VerbatimMarker = "PrineFenVerbatim";
     private const string VerbatimOpenTag = "PrineFenVerbatimOpenTag";
     private const string VerbatimCloseTag = "PrineFenVerbatimCloseTag";
@@ -1248,8 +1248,8 @@ static class CleanupPass
 
                     // The access is wrapped as SpecialIfOperator(target Is Nothing, Nothing,
                     // access). For "a?.b", the target is "a", removing the '?' gives "a.b", and
-                    // the line becomes "PrineFenSpecialIfOperator(a Is Nothing, Nothing, a.b)".
-                    CodeText.ReplaceAt(ref line, targetStart, accessLength, "PrineFenSpecialIfOperator("
+                    // the line becomes "DorbevoTempSpecialIfOperator(a Is Nothing, Nothing, a.b)".
+                    CodeText.ReplaceAt(ref line, targetStart, accessLength, "DorbevoTempSpecialIfOperator("
                         + target + " Is Nothing, Nothing, " + access + ")");
                 }
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-internal static class CodeDetails
+internal static partial class CodeDetails
 {
 	public static HashSet<string> QualifiedEnumNames
 	{

@@ -10,7 +10,8 @@ internal static class CodeFormatter
 	{
 		// Freezes redrawing of the box while hundreds of selections are made; the finally block
 		// always passes 0 to release it, even if colouring throws.
-		LockWindowUpdate(codeBox.Handle.ToInt32());
+		if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
+			LockWindowUpdate(codeBox.Handle.ToInt32());
 		codeBox.Clear();
 		codeBox.Text = string.Concat(code, CodeParsing.TextTerminator);
 		// Reads the text back from the box so that every offset used for Select matches the box's
@@ -155,7 +156,8 @@ internal static class CodeFormatter
 		finally
 		{
 			//Unfreeze the converted code box
-			LockWindowUpdate(0);
+			if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
+				LockWindowUpdate(0);
 		}
 	}
 	/// <summary>

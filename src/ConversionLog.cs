@@ -5,7 +5,7 @@ using System.Windows.Forms;
 /// <summary>
 /// Settings are read on every call, so a change takes effect on the next logged line.
 /// </summary>
-internal static class ConversionLog
+internal static partial class ConversionLog
 {
 	private const int MaxRecordedLines = 100;
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// One conversion message: its text, category and the flag passed to the constructor.
 /// </summary>
-internal class ConversionMessage
+internal partial class ConversionMessage
 {
     public string Text;
     public _g849 Category;

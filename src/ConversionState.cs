@@ -2,7 +2,7 @@
 /// Holds the state and outcome of converting one source unit. Every property is read-only, so the
 /// values can only be set from this class or a derived one through the protected fields.
 /// </summary>
-internal class ConversionState
+internal partial class ConversionState
 {
     protected ConversionSettings settings;
     protected string sourceText;

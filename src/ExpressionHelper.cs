@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-internal static class ExpressionHelper
+internal static partial class ExpressionHelper
 {
 	#region GlobalVars
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-internal static class GenericTypeArguments
+internal static partial class GenericTypeArguments
 {
     /// <summary>
     /// Turns each round bracket pair in text into a square pair, unless its trimmed content

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 /// Static state shared by the whole conversion. ClearFile resets the per-file lists, and
 /// ClearConversion resets the rest.
 /// </summary>
-internal static class ImportRegistry
+internal static partial class ImportRegistry
 {
 	/// <summary>
 	/// Keys use "." separators. AddName and HasNamespace convert "::" for C++ so both spellings

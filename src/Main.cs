@@ -7,7 +7,9 @@ internal enum CodeType
     VBCode,
     CPlusCode,
     JavaCode,
-    CSharpCode
+    CSharpCode,
+    VbCode = VBCode,
+    VBNET = VBCode
 }
 
 /// <summary>
@@ -19,7 +21,8 @@ internal enum SymbolScanPass
     TypesIndexersAndAssemblyBaseClassMembers,
     BaseClasses,
     Members,
-    UserBaseClassMembers
+    UserBaseClassMembers,
+    Types = TypesIndexersAndAssemblyBaseClassMembers
 }
 
 internal enum ControlBlockType
@@ -87,7 +90,8 @@ internal enum StatementKind
     FieldDeclaration,
     UsingDirective,
     NamespaceStatement,
-    PreservedMultilineStringFieldInitializer
+    PreservedMultilineStringFieldInitializer,
+    AddHandlerStatement
 }
 
 /// <summary>
@@ -191,7 +195,9 @@ internal enum TypeKind
     StructType,
     InterfaceType,
     EnumType,
-    None
+    None,
+    Unknown = None,
+    Class = ClassType
 }
 
 internal enum CollectionKind
@@ -281,7 +287,9 @@ internal enum CodeBlockType
     CatchBlock,
     FinallyBlock,
     FunctionLambdaBlock,
-    SubLambdaBlock
+    SubLambdaBlock,
+    NoBlock,
+    OtherBlock
 }
 
 /// <summary>
@@ -299,7 +307,8 @@ internal enum BracketType
 internal enum HeaderParseState
 {
     HeaderState,
-    WaitingForClosingBrace
+    WaitingForClosingBrace,
+    WaitingOpeningBrace = HeaderState
 }
 
 internal enum SampleSource
@@ -315,7 +324,9 @@ internal enum CodeOrigin
 {
     UserCode,
     CustomAssemblyCode,
-    SystemAssemblyCode
+    SystemAssemblyCode,
+    Primary = CustomAssemblyCode,
+    Secondary = SystemAssemblyCode
 }
 
 internal enum CommentKind

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 
-internal static class Numbers
+internal static partial class Numbers
 {
     public static bool IsPlainNumber(string text)
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal static class ObjectInfo
+internal static partial class ObjectInfo
 {
     /// <summary>
     /// Property names assumed to be Int for owners that are not user-defined or private.

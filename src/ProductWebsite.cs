@@ -3,9 +3,11 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Net;
 
-static class ProductWebsite
+static partial class ProductWebsite
     {
     public const int PrefixLength = 7;
+    /// <summary>The setting that points the product pages at another site, such as this machine.</summary>
+    public const string SiteUrlKey = "Product site address";
     public const string SupportPageName = "support.html";
     private static readonly string VersionListFileName = _g857._g882();
     private static string versionList;
@@ -127,7 +129,7 @@ static class ProductWebsite
     {
         get
         {
-            return "https://www.converter-vendor.example";
+            return TorbeLio.GetOptionValue(SiteUrlKey, "https://www.converter-vendor.example");
         }
     }
 

@@ -1,7 +1,7 @@
 using System.Text;
 using System.Collections.Generic;
 
-internal static class ProjectConversionHelpers
+internal static partial class ProjectConversionHelpers
 {
 	public const string AnonymousMethodMarker = "AnonymousMethod";
 

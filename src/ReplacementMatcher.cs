@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// replaced; every check returns false or true as soon as a rule fails, so the order of checks
 /// matters.
 /// </summary>
-internal static class ReplacementMatcher
+internal static partial class ReplacementMatcher
 {
     /// <summary>
     /// Returns true only when the occurrence is accepted; startIndex and endIndex then span from

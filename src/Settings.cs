@@ -88,7 +88,7 @@ static class myExtensionsC
     #endregion
 }
 
-static class ConverterSettings
+static partial class ConverterSettings
 {
     /// <summary>
     /// These markers are built from the product name once. They are used as defaults and whenever

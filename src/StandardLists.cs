@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 
-internal static class StandardLists
+internal static partial class StandardLists
 {
     /// <summary>
     /// This prefix marks the copied source line inside converted output.

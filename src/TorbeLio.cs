@@ -8,7 +8,7 @@ using System.Text;
 /// kept as text in one key/value file under the user's application data folder. Every change is
 /// written at once, so a value set by one run is read by the next.
 /// </summary>
-internal static class TorbeLio
+internal static partial class TorbeLio
 {
     private const string UserScope = "User:";
     private const string OptionScope = "Option:";
@@ -50,6 +50,93 @@ internal static class TorbeLio
         SetValue(OptionScope + key, value);
     }
 
+    public static void RemoveUserValue(string key)
+    {
+        RemoveValue(UserScope + key);
+    }
+    public static void RemoveOptionValue(string key)
+    {
+        RemoveValue(OptionScope + key);
+    }
+
+    #region Project groups
+
+    private const string ProjectGroupsKey = "Project groups";
+    private const string ProjectGroupKey = "Project group: ";
+
+    public static List<string> SavedProjectGroups
+    {
+        get { return new List<string>(GetOptionValue(ProjectGroupsKey, "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries)); }
+    }
+
+    public static bool ProjectGroupExists(string groupName)
+    {
+        return SavedProjectGroups.Contains(groupName);
+    }
+
+    /// <summary>
+    /// The projects of a group as (project file, language) pairs, in the order they were added;
+    /// null when no such group is saved.
+    /// </summary>
+    public static List<KeyValuePair<string, string>> GroupProjects(string groupName)
+    {
+        if (!ProjectGroupExists(groupName))
+            return null;
+        List<KeyValuePair<string, string>> projects = new List<KeyValuePair<string, string>>();
+        foreach (string line in GetOptionValue(ProjectGroupKey + groupName, "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            int tab = line.IndexOf('\t');
+            projects.Add(tab < 0 ? new KeyValuePair<string, string>(line, "") : new KeyValuePair<string, string>(line.Substring(0, tab), line.Substring(tab + 1)));
+        }
+        return projects;
+    }
+
+    #endregion
+
+    #region History and assembly locations
+
+    /// <summary>Adds one line to the history of folder and project runs.</summary>
+    public static void SaveHistoryItem(string source, string target, int lineCount, int fileCount, int problemCount)
+    {
+        string line = DateTime.Now.ToString("s") + "\t" + source + "\t" + target + "\t" + lineCount + "\t" + fileCount + "\t" + problemCount;
+        string history = GetUserValue("Conversion history", "");
+        SetUserValue("Conversion history", history.Length == 0 ? line : history + "\n" + line);
+    }
+
+    /// <summary>The file the user last chose for a reference of a project, or "" if none.</summary>
+    public static string LastResolvedAssemblyPath(string projectFolder, string referenceName)
+    {
+        return GetUserValue("Resolved assembly: " + projectFolder + "|" + referenceName, "");
+    }
+
+    #endregion
+
+    #region Snippet colours
+
+    /// <summary>The colour of one kind of text in the code panes; the user's choice is kept by name.</summary>
+    public static System.Drawing.Color GetSnippetColor(SnippetColorItem item)
+    {
+        string defaultColor;
+        switch (item)
+        {
+            case SnippetColorItem.KeywordItems: defaultColor = "Blue"; break;
+            case SnippetColorItem.TypeItems: defaultColor = "Teal"; break;
+            case SnippetColorItem.CommentItems: defaultColor = "Green"; break;
+            case SnippetColorItem.PreprocessorTermItems: defaultColor = "Gray"; break;
+            case SnippetColorItem.StringLiteralItems: defaultColor = "Maroon"; break;
+            default: defaultColor = "Purple"; break;
+        }
+        return System.Drawing.Color.FromName(GetUserValue("Snippet color " + item, defaultColor));
+    }
+
+    #endregion
+
+    private static void RemoveValue(string key)
+    {
+        if (Values.Remove(key))
+            Save();
+    }
+
     private static string GetValue(string key, string defaultValue)
     {
         string value;
@@ -80,6 +167,12 @@ internal static class TorbeLio
             }
             return values;
         }
+    }
+
+    /// <summary>Reads the settings file again at the next use.</summary>
+    public static void Reload()
+    {
+        values = null;
     }
 
     public static void Save()

@@ -6,7 +6,7 @@ using System.Linq;
 /// Holds the reserved-word and directive tables for each language and rewrites "@"-escaped
 /// identifiers between source and target languages.
 /// </summary>
-internal static class VariousModule
+internal static partial class VariousModule
 {
 	private static HashSet<string> _vbKeywordsLowerCase;
 	private static HashSet<string> _vbKeywords;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal class CodeScope : _g1547
+internal partial class CodeScope : _g1547
 {
 	protected string scopeName;
 	protected int scopeLevel;

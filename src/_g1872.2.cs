@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Text;
 
 internal static partial class _g1872 {
-	private static BackgroundWorker Worker;
 
 	public static string RunFinalPass(string code, string fileName, bool suppressProgress = false)
 	{

@@ -263,6 +263,15 @@ internal class frmMain : Form
         set { this.rtbTarget.Text = value; }
     }
 
+    public string SourceText { get { return SourceCode; } }
+    public string ResultText { get { return TargetCode; } set { TargetCode = value; } }
+
+    /// <summary>Shows the VB result in the VB pane.</summary>
+    public void SetResult(string code)
+    {
+        this.rtbTarget.Text = code;
+    }
+
     public void ResetSourceText()
     {
         this.rtbSource.Clear();
@@ -271,6 +280,10 @@ internal class frmMain : Form
     public void FocusSourceCode()
     {
         this.rtbSource.Focus();
+    }
+    public void RichTextBoxSource_Focus()
+    {
+        FocusSourceCode();
     }
 
     public bool SnippetControlsEnabled
@@ -287,6 +300,13 @@ internal class frmMain : Form
         get { return this.txtProjectPath.Text.Trim(); }
         set { this.txtProjectPath.Text = value; }
     }
+
+    public bool ProgressHookEnabled { set { SnippetControlsEnabled = value; } }
+
+    public string ProjectFileName { get { return SourcePath; } set { SourcePath = value; } }
+
+    /// <summary>The language of a project group entry; every project here is C#.</summary>
+    public string ProjectLanguage { get; set; }
 
     public string SourceFolder
     {
@@ -405,6 +425,24 @@ internal class frmMain : Form
     public void EndProgress()
     {
         this.pnlProgress.Visible = false;
+    }
+
+    // The main version's numbered names for the progress members.
+    public void _g732(int count)
+    {
+        BeginProgress(count);
+    }
+    public void _g733()
+    {
+        EndProgress();
+    }
+    public void ElvaLin_g735(string heading)
+    {
+        SetProgressHeading(heading);
+    }
+    public void _g736(string item, int index)
+    {
+        SetProgressItem(item, index);
     }
 
     public void PrepareInterface()

@@ -8,7 +8,7 @@ using System.Diagnostics;
 
 namespace LorriVik
 {
-	internal static class FileUtilities
+	internal static partial class FileUtilities
 	{
 		#region User Settings
 

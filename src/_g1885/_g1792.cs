@@ -7,7 +7,7 @@ namespace _g1885
     /// A converted parameter: name, type and two suffixes, plus the Optional, default value and
     /// ByRef details used when declarations are built.
     /// </summary>
-    internal class _g1792
+    internal partial class _g1792
     {
         public bool Copyright_LorriVik_g1795;
         public bool _g1797;

@@ -7,7 +7,7 @@ namespace _g1885
     /// A converted method signature. The parameter declaration and name lists are built once in the
     /// constructor and do not follow later changes to the parameter list.
     /// </summary>
-    internal class _g1804
+    internal partial class _g1804
     {
         public string Copyright_LorriVik_g1805;
 

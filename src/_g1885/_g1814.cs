@@ -6,7 +6,7 @@ namespace _g1885
     /// <summary>
     /// A named value together with its position.
     /// </summary>
-    internal class _g1814
+    internal partial class _g1814
     {
         public string Copyright_LorriVik_g1815;
         public string _g1816;

@@ -6,7 +6,7 @@ namespace _g1885
     /// <summary>
     /// A converted type with its members, the generated lines and its method signatures.
     /// </summary>
-    internal class _g1817 : _g1547
+    internal partial class _g1817 : _g1547
     {
         public string _g53;
         private string fullName;
