@@ -1,11 +1,11 @@
-using System.Collections.Generic;
-
 // The records of the main version's assembly model (_g87, _g1733, _g152): what one loaded library
 // type, member, indexer, event or delegate looks like once reflection has read it. Their numbered
 // names are those the assembly model uses; the readable comments say what each field holds.
 
 global using Copyright_LorriVik_g530 = _g530;
 global using Copyright_LorriVik_g80 = _g80;
+
+using System.Collections.Generic;
 
 /// <summary>
 /// One library type: full name and generic count (how _g1378._g1428 tells same-named types apart),
@@ -85,7 +85,7 @@ internal partial class _g208 : _g1547
 /// A delegate type of a library: its name and generic count, whether Invoke returns nothing, the
 /// VB parameter list of Invoke ("ByVal a As X, ByVal b As Y") and its parameter counts.
 /// </summary>
-internal partial class _g1729 : _g1547
+internal partial class _g1729 : _g1547, NamedElement
 {
     private readonly string fullName;
     private readonly int genericCount;
@@ -110,10 +110,12 @@ internal partial class _g1729 : _g1547
 
     public string _g216 { get { return fullName; } }
     public int Copyright_LorriVik_g215 { get { return genericCount; } }
+    string NamedElement.Name { get { return fullName; } }
+    int NamedElement.ScopeIndex { get { return genericCount; } }
 }
 
 /// <summary>The indexers of one type (its full name and generic count), one entry per indexed property.</summary>
-internal partial class _g527 : _g1547
+internal partial class _g527 : _g1547, NamedElement
 {
     private readonly string fullName;
     private readonly int genericCount;
@@ -132,6 +134,8 @@ internal partial class _g527 : _g1547
 
     public string _g216 { get { return fullName; } }
     public int Copyright_LorriVik_g215 { get { return genericCount; } }
+    string NamedElement.Name { get { return fullName; } }
+    int NamedElement.ScopeIndex { get { return genericCount; } }
 }
 
 /// <summary>
@@ -163,7 +167,7 @@ internal partial class _g519
 }
 
 /// <summary>A generic type that implements IEnumerable(Of T): name and generic count.</summary>
-internal partial class _g530 : _g1547
+internal partial class _g530 : _g1547, NamedElement
 {
     private readonly string fullName;
     private readonly int genericCount;
@@ -176,6 +180,8 @@ internal partial class _g530 : _g1547
 
     public string _g216 { get { return fullName; } }
     public int Copyright_LorriVik_g215 { get { return genericCount; } }
+    string NamedElement.Name { get { return fullName; } }
+    int NamedElement.ScopeIndex { get { return genericCount; } }
 }
 
 /// <summary>

@@ -11,7 +11,7 @@ using System.Linq;
 /// arguments. All caches are plain static dictionaries with no locking, so callers must not use
 /// them from several threads at once.
 /// </summary>
-internal static class CSharp_Support
+internal static partial class CSharp_Support
 {
   #region Constants
 
@@ -138,7 +138,8 @@ internal static class CSharp_Support
     // reflection-only load that this class starts.
     AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += CurrentDomain_ReflectionOnlyAssemblyResolve;
 
-    WindowsRuntimeMetadata.ReflectionOnlyNamespaceResolve += WindowsRuntimeMetadata_ReflectionOnlyNamespaceResolve;
+    if (Environment.OSVersion.Platform == PlatformID.Win32NT) // Windows Runtime metadata exists only on Windows.
+      WindowsRuntimeMetadata.ReflectionOnlyNamespaceResolve += WindowsRuntimeMetadata_ReflectionOnlyNamespaceResolve;
 
     // Keeps the already-loaded mscorlib, which ResolveAlreadyLoadedSystemLibraryAssembly returns
     // for any name that starts with "mscorlib".
@@ -155,16 +156,6 @@ internal static class CSharp_Support
   public static void ResetTypeConverter()
   {
     _TypeConverter = new TypeConverter();
-  }
-
-  public static bool ConvertTypeReference(TypeReferenceInformation TypeReference)
-  {
-    if (TypeReference.IsCSharp)
-    {
-      return _CSharpTypeConverter.ConvertTypeReference(TypeReference);
-    }
-
-    return _TypeConverter.ConvertTypeReference(TypeReference);
   }
 
   public static bool IsReallyAClass(Type TypeObject)
@@ -1238,7 +1229,7 @@ internal static class CSharp_Support
       {
         return "System.Reflection.Missing.Value";
       }
-      else if (App.Language != UserDefinedOption_Language_Choice.JavaCode && ParameterTypeInformation == "System.DateTime")
+      else if (App.SourceLanguage != UserDefinedOption_Language_Choice.JavaCode && ParameterTypeInformation == "System.DateTime")
       {
         // DateTime defaults become a Parse call on the culture-dependent text from ToString,
         // except when the target is Java.
@@ -1472,36 +1463,6 @@ internal static class CSharp_Support
     }
 
     return false;
-  }
-
-  public static void CreateTypeConversionTableEntries(string FullFilePath, string GenericTypeArgumentList, int CodePage)
-  {
-    List<TypeReferenceExtendedTypeInformation> FileAllFullAndPartialyQualifiedTypes =
-      TypeReferenceExtendedTypeInformations.GetAllTypesInformation<TypeReferenceExtendedTypeInformation>(CStrUTF16.MakeString(FullFilePath, CodePage), null);
-
-    if( FileAllFullAndPartialyQualifiedTypes != null)
-    {
-      foreach( var FileAllFullAndPartialyQualifiedType in FileAllFullAndPartialyQualifiedTypes)
-      {
-        string ConvertedTypeName = FileAllFullAndPartialyQualifiedType.ConvertedTypeNamePossiblyFullyQualifiedPortion;
-
-        // The converted type can be taken from the generic type arguments.
-        if (FileAllFullAndPartialyQualifiedType.GenericTypeArgumentIndex > -1 && GenericTypeArgumentList.Length > 0)
-        {
-          // The argument list is split again for each type entry. An index beyond the list keeps
-          // the converted name from the file.
-          List<string> GenericTypeArguments = GenericTypeArgumentFunction.SplitTypeArguments(GenericTypeArgumentList);
-
-          if (GenericTypeArguments.Count > FileAllFullAndPartialyQualifiedType.GenericTypeArgumentIndex)
-          {
-            ConvertedTypeName = GenericTypeArguments[FileAllFullAndPartialyQualifiedType.GenericTypeArgumentIndex];
-          }
-        }
-
-        TypeConversionTable.AddEntry(FileAllFullAndPartialyQualifiedType.OriginalTypeName, FileAllFullAndPartialyQualifiedType.OriginalNamespace,
-          FileAllFullAndPartialyQualifiedType.Name, ConvertedTypeName, FileAllFullAndPartialyQualifiedType.ConversionOptions);
-      }
-    }
   }
 
   public static void GetParameterPassingMode(ParameterInfo InputParameterInfo, out bool IsByRef, out bool IsOut)

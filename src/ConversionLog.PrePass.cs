@@ -1,13 +1,9 @@
 /// <summary>
-/// CleanupPass's names for the diagnostic log: TraceLine records the line being handled and
-/// RecordTiming the time a pass took for a file.
+/// CleanupPass's name for the diagnostic log's timing record: the time a pass took for a file.
+/// (Its TraceLine is declared with the symbol passes' names in CodeDetails.Dialect.cs.)
 /// </summary>
 internal static partial class ConversionLog
 {
-    public static void TraceLine(string line, string stage, string fileName, bool recursive)
-    {
-        RecordLine(line, stage, fileName, recursive);
-    }
     public static void RecordTiming(string fileName, int elapsedMs, string stage)
     {
         LogFile(fileName, elapsedMs, stage);

@@ -1,4 +1,4 @@
-static class Directory_Processing
+static partial class Directory_Processing
 {
     internal static void CreateDirectoriesAndCountStatements(string sourceDirPath, string destinationDirPath, string fullPath2delete, string fullPath2add, ref int numProgrammingStatements)
     {

@@ -1,17 +1,15 @@
-global using Copyright_LorriVik_g750 = GenericArgumentMatch;
-
 /// <summary>
-/// Where a type stands among the generic parameters of the type that declares a member (class) and
-/// of the member itself (method): the index of the type parameter the type is, and the index of the
-/// type parameter that is the element of an array type. -1 means "not there". Built by
-/// GenericTypeArguments.MatchTypeArguments and read by TrySubstituteTypeArguments.
+/// Where a parameter, return or member type refers to a generic parameter of its class or of its
+/// method (the main version's g750): the index of that parameter when the type is the parameter
+/// itself, or the "array" index when the parameter is the last type argument of the type (as in
+/// "List&lt;T&gt;" or "T[]"). Unused indexes are -1.
 /// </summary>
 internal partial class GenericArgumentMatch
 {
-    public int ClassArgumentIndex;
-    public int ClassArrayArgumentIndex;
-    public int MethodArgumentIndex;
-    public int MethodArrayArgumentIndex;
+    public int ClassArgumentIndex = -1;
+    public int ClassArrayArgumentIndex = -1;
+    public int MethodArgumentIndex = -1;
+    public int MethodArrayArgumentIndex = -1;
 
     public GenericArgumentMatch(int classArgumentIndex, int classArrayArgumentIndex, int methodArgumentIndex, int methodArrayArgumentIndex)
     {
@@ -21,8 +19,9 @@ internal partial class GenericArgumentMatch
         MethodArrayArgumentIndex = methodArrayArgumentIndex;
     }
 
-    /// <summary>A type that can only be a class type parameter (a property's or field's type).</summary>
-    public GenericArgumentMatch(int classArgumentIndex, int classArrayArgumentIndex) : this(classArgumentIndex, classArrayArgumentIndex, -1, -1)
+    /// <summary>A position among the class type parameters only (a property or field type).</summary>
+    public GenericArgumentMatch(int classArgumentIndex, int classArrayArgumentIndex)
+        : this(classArgumentIndex, classArrayArgumentIndex, -1, -1)
     {
     }
 
@@ -36,37 +35,38 @@ internal partial class GenericArgumentMatch
         get { return MethodArgumentIndex > -1 || MethodArrayArgumentIndex > -1; }
     }
 
-    // The main version's numbered names.
-
-    public bool _g754 { get { return HasClassArgument; } }
-    public bool Copyright_LorriVik_g755 { get { return HasMethodArgument; } }
-
     /// <summary>
-    /// The generic parameter position: the class index, else the method index. Setting -1 (done when
-    /// the type is replaced by a concrete one) clears every index.
+    /// The first index that is set, or -1. Setting -1 clears every index, so the type no longer
+    /// refers to a generic parameter (done when a parameter's type is replaced by a known type);
+    /// another value becomes the class argument index.
     /// </summary>
-    public int Copyright_LorriVik_g525
+    public int Position
     {
-        get { return ClassArgumentIndex > -1 ? ClassArgumentIndex : MethodArgumentIndex; }
+        get
+        {
+            if (ClassArgumentIndex > -1) return ClassArgumentIndex;
+            if (ClassArrayArgumentIndex > -1) return ClassArrayArgumentIndex;
+            if (MethodArgumentIndex > -1) return MethodArgumentIndex;
+            return MethodArrayArgumentIndex;
+        }
         set
         {
-            if (value < 0)
-            {
-                ClassArgumentIndex = -1;
-                ClassArrayArgumentIndex = -1;
-                MethodArgumentIndex = -1;
-                MethodArrayArgumentIndex = -1;
-            }
-            else
-            {
-                ClassArgumentIndex = value;
-            }
+            ClassArgumentIndex = value < 0 ? -1 : value;
+            ClassArrayArgumentIndex = -1;
+            MethodArgumentIndex = -1;
+            MethodArrayArgumentIndex = -1;
         }
     }
 
-    /// <summary>A copy that can be changed on its own.</summary>
-    public GenericArgumentMatch _g261
+    /// <summary>A copy with the same indexes.</summary>
+    public GenericArgumentMatch Clone
     {
         get { return (GenericArgumentMatch)MemberwiseClone(); }
     }
+
+    // The main version's numbered names.
+    public GenericArgumentMatch _g261 { get { return Clone; } }
+    public bool _g754 { get { return HasClassArgument; } }
+    public bool Copyright_LorriVik_g755 { get { return HasMethodArgument; } }
+    public int Copyright_LorriVik_g525 { get { return Position; } set { Position = value; } }
 }

@@ -21,3 +21,5 @@ global using MethodSignature = _g1885._g1804;
 global using BaseTypeReference = _g1885._g1814;
 // Base types and implemented interfaces as the two readable files record them.
 global using InheritedTypeInfo = BaseTypeInfo;
+// The block record ProjectConversionHelpers walks is the main pass's block record.
+global using CodeBlock = _g1852;

@@ -7,3 +7,5 @@ global using Copyright_LorriVik_g1305 = CodeBlockType;
 global using Copyright_LorriVik_g750 = GenericArgumentMatch;
 // The parameter records that BuildTypeArguments pairs with the call arguments.
 global using ParameterCandidate = _g1885._g1792;
+// The kind of the original expression's data type (AddChkers' unused last parameter).
+global using ElementKind = IntrinsicType;

@@ -9,7 +9,8 @@ internal enum CodeType
     JavaCode,
     CSharpCode,
     VbCode = VBCode,
-    VBNET = VBCode
+    VBNET = VBCode,
+    VisualBasic = VBCode
 }
 
 /// <summary>

@@ -4,7 +4,7 @@ using System.Text;
 using System.ComponentModel;
 using ConversionEngine;
 using System.Collections.Generic;
-internal static class ProjectConversion
+internal static partial class ProjectConversion
 {
 	 private class XamlClassInfo
 	{

@@ -485,7 +485,7 @@ internal static partial class CodeModel
 /// <summary>The two assembly sets: the framework (g540) and the referenced assemblies (_g539).</summary>
 internal static partial class ExternalTypes
 {
-    public static AssemblyTypeSet Framework { get { return new AssemblyTypeSet(_g537.g540); } }
+    public static AssemblyTypeSet Framework { get { return new AssemblyTypeSet(_g537.Copyright_LorriVik_g540); } }
     public static AssemblyTypeSet Referenced { get { return new AssemblyTypeSet(_g537._g539); } }
 }
 
@@ -512,14 +512,14 @@ internal static partial class ConversionOptions
 }
 
 /// <summary>
-/// One assembly set seen through the names ProjectConversionHelpers gives it: each member forwards
-/// to the numbered member of the assembly model (_g1733) that does the same.
+/// One assembly set (_g156) seen through the names ProjectConversionHelpers gives it: each member
+/// forwards to the numbered member of the set, or of its loaders (_g1733), that does the same.
 /// </summary>
 internal partial class AssemblyTypeSet
 {
-    private readonly _g1733 types;
+    private readonly _g156 types;
 
-    public AssemblyTypeSet(_g1733 types)
+    public AssemblyTypeSet(_g156 types)
     {
         this.types = types;
     }
@@ -529,7 +529,18 @@ internal partial class AssemblyTypeSet
     }
     public bool TryGetMethodSignature(string typeName, string typeArguments, int arity, string methodName, int parameterCount, List<string> parameterTypes, string modifierSignature, out string declaringType, out string declaringTypeArguments, out List<string> signatureParameterTypes, out string signatureReturnType, bool excludeSameType)
     {
-        return types.Copyright_LorriVik_g175(typeName, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType);
+        foreach (_g1733 loader in types.Loaders)
+        {
+            if (loader.Copyright_LorriVik_g175(typeName, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType))
+            {
+                return true;
+            }
+        }
+        declaringType = "";
+        declaringTypeArguments = "";
+        signatureParameterTypes = null;
+        signatureReturnType = "";
+        return false;
     }
     public bool TypeHasMember(string typeName, string memberName, int arity, out string declaringType, bool excludeSameType)
     {

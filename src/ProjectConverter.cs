@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
-static class ProjectConverter
+static partial class ProjectConverter
 {
 	public static bool IsWpfProject = false;
 	public static bool IsUniversalWindowsProject = false;

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 /// language on the way; a file that can't be read or written is reported to the user and skipped
 /// rather than stopping the copy.
 /// </summary>
-internal static class ProjectFileCopier
+internal static partial class ProjectFileCopier
 {
     /// <summary>
     /// folderNames and subFolderNames are parallel lists: entry i of subFolderNames is the relative

@@ -1,4 +1,4 @@
-internal class SourceFileSet : _g156
+internal partial class SourceFileSet : _g156
 {
     public bool AddSourceFile(string filePath, bool flag)
     {

@@ -11,3 +11,9 @@ internal static partial class VBFormattingOptions
         set { TorbeLio.SetOptionValue(ImplicitLineContinuationsKey, value.ToString().ToLower()); }
     }
 }
+
+/// <summary>The name ExpressionHelper gives the same option.</summary>
+internal static partial class Options
+{
+    public static bool ImplicitLineContinuation { get { return VBFormattingOptions.UseImplicitLineContinuations; } }
+}

@@ -29,10 +29,16 @@ internal static partial class _g1823
     /// </summary>
     public static string _g106(string delegateType, int genericCount)
     {
-        string result = _g537._g539._g106(delegateType, genericCount);
-        if (result == null)
-            result = _g537.Copyright_LorriVik_g540._g106(delegateType, genericCount);
-        return result;
+        foreach (_g156 set in new _g156[] { _g537._g539, _g537.Copyright_LorriVik_g540 })
+        {
+            foreach (_g1733 loader in set.Loaders)
+            {
+                string result = loader._g106(delegateType, genericCount);
+                if (result != null)
+                    return result;
+            }
+        }
+        return null;
     }
 
     /// <summary>
@@ -54,8 +60,14 @@ internal static partial class _g1823
         namespaces.AddRange(ImportRegistry.Imports);
         foreach (string namespaceName in namespaces)
         {
-            if (_g537._g539._g139(simpleName, namespaceName) || _g537.Copyright_LorriVik_g540._g139(simpleName, namespaceName))
-                return true;
+            foreach (_g156 set in new _g156[] { _g537._g539, _g537.Copyright_LorriVik_g540 })
+            {
+                foreach (_g1733 loader in set.Loaders)
+                {
+                    if (loader._g139(simpleName, namespaceName))
+                        return true;
+                }
+            }
         }
         return false;
     }

@@ -4,8 +4,11 @@ namespace _g1885
     /// The readable names ProjectConversionHelpers gives the members of a type definition (its
     /// TypeDefinition): each reads the numbered member it stands for.
     /// </summary>
-    internal partial class _g1817
+    internal partial class _g1817 : NamedElement
     {
+        /// <summary>Found by ObjectInfo.FindByTypeName through its full name and arity.</summary>
+        string NamedElement.Name { get { return _g216; } }
+        int NamedElement.ScopeIndex { get { return Copyright_LorriVik_g215; } }
         /// <summary>The number of generic type parameters (the constructor's fourth argument).</summary>
         public int Arity { get { return Copyright_LorriVik_g215; } }
         public string FullName { get { return _g216; } }
