@@ -64,6 +64,9 @@ internal static class AppUI
     public static bool IsCommandLineMode { get { return CommandLineMode; } set { CommandLineMode = value; } }
     public static bool Copyright_LorriVik_g1470 { get { return CommandLineMode; } }
     public static bool IsCommandLine { get { return CommandLineMode; } }
+    public static bool IsConsoleMode { get { return CommandLineMode; } }
+    /// <summary>Folder runs convert the folder's projects as web projects only when this is set.</summary>
+    public static bool convertAsWebSite;
     /// <summary>Assembly loading problems are written to the console in command-line mode.</summary>
     public static bool DisplayLoadingMessageBox { get { return CommandLineMode; } }
     public static bool ElvaLin_g1470 { get { return CommandLineMode; } }

@@ -1,7 +1,7 @@
 global using _g1549 = DeclarationScope;
 global using _g841 = CodeOrigin;
 global using _g842 = ReplacementMatcher;
-global using _g604 = ConsoleOptions;
+global using _g604 = LorriVik.ConversionOptions;
 global using UserDefinedOption_Language_Choice = CodeType;
 
 using System.Collections.Generic;
@@ -10,15 +10,12 @@ using System.Collections.Generic;
 // helpers that stand in this tree under other names (each forwards to the member that does it).
 
 /// <summary>
-/// Options of an unattended run (the main version's g604): with HideMsgBoxes set, assembly load
-/// failures and the missing-reference dialog are not shown.
+/// The name CSharp_Support gives the project option that bypasses the assembly resolution
+/// dialogs: with it set, assembly load failures are not shown either.
 /// </summary>
 internal static partial class ConsoleOptions
 {
-    public static bool HideMsgBoxes;
-
-    public static bool Copyright_LorriVik_g605 { get { return HideMsgBoxes; } set { HideMsgBoxes = value; } }
-    public static bool ElvaLin_g605 { get { return HideMsgBoxes; } set { HideMsgBoxes = value; } }
+    public static bool HideMsgBoxes { get { return LorriVik.ConversionOptions.BypassAssemblyResolutionDialogs; } }
 }
 
 /// <summary>The language the assembly model writes type names for (the main version's g473).</summary>

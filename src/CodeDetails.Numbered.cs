@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// The main version's numbered names (g405, "the four symbol passes") for the members of
 /// CodeDetails that the engine calls; each forwards to the member its number stands for:
-/// 409 the reset before a conversion (Clear), 414 IsNonVoidDelegate, 419 one symbol pass
+/// 409 the reset before a conversion (Clear, and the registries the passes fill), 414 IsNonVoidDelegate, 419 one symbol pass
 /// (AcquireCodeDetails).
 /// </summary>
 internal static partial class CodeDetails
@@ -12,6 +12,12 @@ internal static partial class CodeDetails
     {
         Clear();
         TypeNames.Clear();
+        TypeRegistry.Clear();
+        MemberRegistry.Clear();
+        Inheritance.Clear();
+        ScopeIndex.Clear();
+        FileTypes.Clear();
+        ArrayMethods.Clear();
     }
     public static bool _g414(string delegateName, int argumentCount)
     {

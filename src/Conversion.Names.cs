@@ -42,6 +42,12 @@ internal static partial class ProjectTypeGuids
         foreach (KeyValuePair<string, string> guids in CSharpToVB)
             line = line.Replace(guids.Key, guids.Value).Replace(guids.Key.ToLowerInvariant(), guids.Value);
     }
+
+    /// <summary>The project type GUIDs of a whole solution text.</summary>
+    public static void ConvertSolution(ref string solutionText)
+    {
+        Convert(ref solutionText);
+    }
 }
 
 internal static partial class StringSearch

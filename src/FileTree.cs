@@ -8,7 +8,7 @@ using System.Windows.Forms;
 /// Represents a Tree View that displays a hierarchical collection of 
 /// selections. 
 /// </summary>
-internal class FileTree {
+internal partial class FileTree {
     /// <summary>
     /// The tag stored on every folder node, root included; file nodes carry an empty tag, so this
     /// value is what tells folders from files.

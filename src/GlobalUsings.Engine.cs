@@ -4,3 +4,4 @@
 global using CustomStringReplacements = _g1137;
 global using RenameReason = _g1644;
 global using _g225 = Copyright_LorriVik_g225;
+global using Copyright_LorriVik_g1550 = _g1550;

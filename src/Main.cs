@@ -117,6 +117,7 @@ internal enum ConversionIssue
     DeconstructionAssignments,
     ThrowExpression,
     RefReturnLocalOrMethodCall,
+    _g359 = RefReturnLocalOrMethodCall,
     LocalFunction,
     OutVariable,
     CaseWhenClause,

@@ -11,4 +11,36 @@ internal static partial class ProjectClass
 
     /// <summary>The enclosing type and each outer type, qualified by the current namespace.</summary>
     public static List<string> EnclosingTypeNames { get { return new List<string>(Copyright_LorriVik_g1010._g1059()); } }
+
+    /// <summary>
+    /// True while a snippet is converted: its namespaces are not written in it, so the namespaces
+    /// the user assumes for snippets (ReferencesClass) count as imported.
+    /// </summary>
+    public static bool UseReferencedNamespaces { get { return ConversionMode.IsSnippetConversion; } }
+
+    /// <summary>
+    /// True when name, written inside the current type, is a type nested in one of the base types
+    /// or interfaces of an open type (g1010's related types): inside "class B : A", "Inner" refers
+    /// to "N.A.Inner".
+    /// </summary>
+    public static bool IsNestedTypeReference(string name, string candidate)
+    {
+        if (name.Length == 0 || candidate.Length <= name.Length)
+        {
+            return false;
+        }
+        List<string> relatedTypes = Copyright_LorriVik_g1010._g1047;
+        if (relatedTypes == null)
+        {
+            return false;
+        }
+        foreach (string relatedType in relatedTypes)
+        {
+            if (relatedType.Length > 0 && candidate == relatedType + "." + name)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 }

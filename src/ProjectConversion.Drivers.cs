@@ -41,15 +41,29 @@ internal static partial class ProjectConversion
 
     /// <summary>
     /// Converts the code files of a project (or of a web site's App_Code) through all passes and
-    /// writes them; lineCount receives the number of code lines the pre-pass counted. The main
-    /// version's final pass (_g1872.RunFinalPass) already applies the user's post-conversion
-    /// replacements to every file, so the worker's own replacement step is skipped here, whatever
-    /// the caller's batch flag; otherwise a rule would be applied twice.
+    /// writes them; lineCount receives the number of code lines the pre-pass counted. Files the
+    /// user unchecked in the file picker (FileSelectionForm) are left out. The main version's
+    /// final pass (_g1872.RunFinalPass) already applies the user's post-conversion replacements to
+    /// every file, so the worker's own replacement step is skipped here, whatever the caller's
+    /// batch flag; otherwise a rule would be applied twice.
     /// </summary>
     public static void _g1928(List<string> filePaths, string targetFolder, out int lineCount, List<string> relativeFolders, bool batchMode)
     {
-        ConvertFiles(filePaths, targetFolder, out lineCount, relativeFolders, true);
-        ConversionStatistics.AddFiles(App._g21 ? 0 : filePaths.Count, lineCount);
+        List<string> selectedFiles = new List<string>();
+        List<string> selectedFolders = new List<string>();
+        for (int i = 0; i < filePaths.Count; i++)
+        {
+            if (!FileSelectionForm.IsExcluded(filePaths[i]))
+            {
+                selectedFiles.Add(filePaths[i]);
+                selectedFolders.Add(relativeFolders[i]);
+            }
+        }
+        lineCount = 0;
+        if (selectedFiles.Count == 0)
+            return;
+        ConvertFiles(selectedFiles, targetFolder, out lineCount, selectedFolders, true);
+        ConversionStatistics.AddFiles(App._g21 ? 0 : selectedFiles.Count, lineCount);
     }
 
     public static void _g1931(string xamlText)

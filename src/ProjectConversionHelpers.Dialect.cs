@@ -261,6 +261,7 @@ internal static partial class LineAnalysis
     {
         lineIndex = -1;
         int depth = 0;
+        bool entered = false;
         for (int index = startIndex; index < lines.Count; index++)
         {
             if (App.CancelRequested)
@@ -282,7 +283,9 @@ internal static partial class LineAnalysis
                 return true;
             }
             depth += StringFunctions.CountChar(text, '{', false) - StringFunctions.CountChar(text, '}', false);
-            if (depth < 0 || (stopAtFirst && depth == 0 && index > startIndex))
+            entered = entered || depth > 0;
+            // The search ends with the block it entered: the words of the next member are not looked at.
+            if (depth < 0 || (entered && depth == 0) || (stopAtFirst && depth == 0 && index > startIndex))
             {
                 return false;
             }
@@ -451,20 +454,24 @@ internal static partial class Delegates
     }
 }
 
-/// <summary>The user's code: its symbol table (_g2191) and keyword test (VariousModule).</summary>
+/// <summary>
+/// The user's code: its interfaces (recorded by the symbol passes in MemberRegistry; the main
+/// version reaches the same lookups as _g2191._g172/_g175/_g176), its variables (the symbol table
+/// _g2191) and the keyword test (VariousModule).
+/// </summary>
 internal static partial class CodeModel
 {
     public static bool IsInterface(string typeName, int arity)
     {
-        return _g2191._g172(typeName, arity);
+        return MemberRegistry.IsInterface(typeName, arity);
     }
     public static bool TryGetMethodSignature(string typeName, string typeArguments, int arity, string methodName, int parameterCount, List<string> parameterTypes, string modifierSignature, out string declaringType, out string declaringTypeArguments, out List<string> signatureParameterTypes, out string signatureReturnType, bool excludeSameType)
     {
-        return _g2191.Copyright_LorriVik_g175(typeName, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType);
+        return MemberRegistry.TryGetMethodSignature(typeName, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType);
     }
     public static bool TypeHasMember(string typeName, string memberName, int arity, out string declaringType, bool excludeSameType)
     {
-        return _g2191._g176(typeName, memberName, arity, out declaringType, excludeSameType);
+        return MemberRegistry.TypeHasMember(typeName, memberName, arity, out declaringType, excludeSameType);
     }
     /// <summary>A local variable (_g1256) or a field (_g1258) of the code being converted.</summary>
     public static bool IsVariableName(string name)

@@ -85,7 +85,7 @@ internal static partial class VBSettings
     }
 
     /// <summary>With implicit line continuations a line that ends with an operator needs no " _".</summary>
-    public static bool OverflowLogicalOperatorToBeginningOfLine { get { return VBFormattingOptions.UseImplicitLineContinuations; } }
+    public static bool OverflowLogicalOperatorToBeginningOfLine { get { return PseudoCommentOptions.ImplicitLineContinuations; } }
 }
 
 internal static partial class SettingVB
@@ -96,4 +96,10 @@ internal static partial class SettingVB
         get { return _g1561.Copyright_LorriVik_g1585; }
         set { _g1561.Copyright_LorriVik_g1585 = value; }
     }
+}
+
+/// <summary>The name ExpressionHelper gives the implicit line continuation option.</summary>
+internal static partial class Options
+{
+    public static bool ImplicitLineContinuation { get { return PseudoCommentOptions.ImplicitLineContinuations; } }
 }

@@ -16,7 +16,7 @@ internal static partial class StringFunctions
     {
         return LeadingWhitespace(text);
     }
-    public static string _g1163 { get { return StoredText; } }
+    public static string _g1163 { get { return StoredText; } set { StoredText = value; } }
     public static string[] _g1164(string text)
     {
         return SplitLines(text);

@@ -93,6 +93,64 @@ internal static partial class TorbeLio
 
     #endregion
 
+    #region Custom string replacements
+
+    private const string StringReplacementsKey = "Custom string replacements";
+    private static StoredPairList stringReplacements;
+
+    /// <summary>
+    /// The user's find/replace rules in order, as (find text, replacement and flags) pairs; every
+    /// change to the list is saved at once.
+    /// </summary>
+    public static System.Collections.ObjectModel.Collection<KeyValuePair<string, string>> StringReplacementsList
+    {
+        get
+        {
+            if (stringReplacements == null)
+            {
+                stringReplacements = new StoredPairList(StringReplacementsKey);
+            }
+            return stringReplacements;
+        }
+    }
+
+    /// <summary>A list of pairs kept under one option value, one escaped "key TAB value" line per pair.</summary>
+    private class StoredPairList : System.Collections.ObjectModel.Collection<KeyValuePair<string, string>>
+    {
+        private readonly string key;
+        private bool loading;
+
+        public StoredPairList(string key)
+        {
+            this.key = key;
+            loading = true;
+            foreach (string line in GetOptionValue(key, "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int tab = line.IndexOf('\t');
+                if (tab > 0)
+                    Add(new KeyValuePair<string, string>(Unescape(line.Substring(0, tab)), Unescape(line.Substring(tab + 1))));
+            }
+            loading = false;
+        }
+
+        private void Store()
+        {
+            if (loading)
+                return;
+            StringBuilder text = new StringBuilder();
+            foreach (KeyValuePair<string, string> pair in this)
+                text.Append(Escape(pair.Key)).Append('\t').Append(Escape(pair.Value)).Append('\n');
+            SetOptionValue(key, text.ToString());
+        }
+
+        protected override void InsertItem(int index, KeyValuePair<string, string> item) { base.InsertItem(index, item); Store(); }
+        protected override void SetItem(int index, KeyValuePair<string, string> item) { base.SetItem(index, item); Store(); }
+        protected override void RemoveItem(int index) { base.RemoveItem(index); Store(); }
+        protected override void ClearItems() { base.ClearItems(); Store(); }
+    }
+
+    #endregion
+
     #region History and assembly locations
 
     /// <summary>Adds one line to the history of folder and project runs.</summary>
@@ -173,6 +231,7 @@ internal static partial class TorbeLio
     public static void Reload()
     {
         values = null;
+        stringReplacements = null;
     }
 
     public static void Save()

@@ -148,15 +148,18 @@ internal static partial class _g1738
 
     /// <summary>
     /// A local declaration: "int a = 1;" becomes "Dim a As Integer = 1"; var gives "Dim a = 1"
-    /// (type inference), const gives Const.
+    /// (type inference), const gives Const. renames: the current member's rename map (the main
+    /// pass's map, cleared with each member; old name to new name): a declared local listed there
+    /// takes its new name.
     /// </summary>
-    public static void _g1743(ref string line, string currentType, string memberName, int depth, List<string> lines, ref int insertionIndex, bool inMember, _g1861 options)
+    public static void _g1743(ref string line, string currentType, string memberName, int depth, List<string> lines, ref int insertionIndex, bool inMember, Dictionary<string, string> renames)
     {
         string indent = StringFunctions.LeadingWhitespace(line);
         string text = line.Trim().TrimEnd(';', ' ');
         string modifiers, type, declarators;
         if (!SplitDeclaration(text, out modifiers, out type, out declarators))
             return;
+        declarators = RenameDeclarators(declarators, renames);
         string keyword = modifiers.Trim() == "const" ? "Const" : "Dim";
         if (type == "var")
         {
@@ -172,6 +175,30 @@ internal static partial class _g1738
             return;
         }
         line = indent + keyword + " " + BuildDeclarators(declarators, type);
+    }
+
+    /// <summary>
+    /// The declarators "a = 1, b" with each declared name that the rename map lists replaced by its
+    /// new name (the initial values are left as they are).
+    /// </summary>
+    private static string RenameDeclarators(string declarators, Dictionary<string, string> renames)
+    {
+        if (renames == null || renames.Count == 0)
+            return declarators;
+        StringBuilder result = new StringBuilder();
+        foreach (string part in StringFunctions.SplitOutsideGroups(declarators, ','))
+        {
+            string declarator = part.Trim();
+            int equals = StringFunctions.IndexOfOutsideStrings(declarator, '=', 0);
+            string name = (equals > -1 ? declarator.Substring(0, equals) : declarator).Trim();
+            string newName;
+            if (renames.TryGetValue(name.TrimStart('@'), out newName) && newName.Length > 0)
+                declarator = newName + (equals > -1 ? " " + declarator.Substring(equals) : "");
+            if (result.Length > 0)
+                result.Append(", ");
+            result.Append(declarator);
+        }
+        return result.ToString();
     }
 
     /// <summary>
@@ -286,9 +313,13 @@ internal static partial class _g1738
 
     /// <summary>
     /// A using directive: "using A.B;" becomes "Imports A.B", "using X = A.B;" becomes
-    /// "Imports X = A.B" (the alias is recorded), "using static A.B;" becomes "Imports A.B".
+    /// "Imports X = A.B", "using static A.B;" becomes "Imports A.B" (VB imports a type's shared
+    /// members the same way). The main pass's maps (_g1872.cs: aliasPairs, extendedAliasPairs),
+    /// which _g1242._g1244 applies to each later line: an alias the directive declares is added to
+    /// addedAliases ("X" to "A.B"; the caller tells an alias declaration by that map's growth),
+    /// unless one of the two maps holds it already. ignored: nothing is left to import.
     /// </summary>
-    public static void Copyright_LorriVik_g1750(ref string line, List<string> aliases, List<string> addedAliases, out bool ignored, out string namespaceName, out string extraText)
+    public static void Copyright_LorriVik_g1750(ref string line, Dictionary<string, string> aliases, Dictionary<string, string> addedAliases, out bool ignored, out string namespaceName, out string extraText)
     {
         ignored = false;
         extraText = "";
@@ -299,16 +330,15 @@ internal static partial class _g1738
         text = text.Substring(Math.Min(text.Length, Keywords.CSUsing.Length)).Trim();
         if (StringFunctions.StartsWithWord(text, Keywords.CSStatic, false, true))
             text = text.Substring(Keywords.CSStatic.Length).Trim();
+        text = text.Replace("global::", "").Replace("::", ".");
         int equals = text.IndexOf('=');
         if (equals > -1)
         {
             string alias = text.Substring(0, equals).Trim();
             string target = _g1823._g1839(text.Substring(equals + 1).Trim());
             namespaceName = target;
-            if (addedAliases != null && !addedAliases.Contains(alias))
-                addedAliases.Add(alias);
-            if (aliases != null && !aliases.Contains(alias))
-                aliases.Add(alias);
+            if (addedAliases != null && !addedAliases.ContainsKey(alias) && (aliases == null || !aliases.ContainsKey(alias)))
+                addedAliases.Add(alias, target);
             line = indent + "Imports " + alias + " = " + target;
             return;
         }

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 /// paths with their convert buttons, the target folder, the results of the last run, progress
 /// with Cancel, and the menu.
 /// </summary>
-internal class frmMain : Form
+internal partial class frmMain : Form
 {
     internal RichTextBox rtbSource;
     internal RichTextBox rtbTarget;
@@ -35,7 +35,11 @@ internal class frmMain : Form
     public frmMain()
     {
         InitializeComponent();
+        JoinConversion();
     }
+
+    /// <summary>Hooks the controls that run conversions (frmMain.Conversion.cs).</summary>
+    partial void JoinConversion();
 
     private static ToolStripMenuItem MenuItem(string text, EventHandler click)
     {
@@ -266,11 +270,6 @@ internal class frmMain : Form
     public string SourceText { get { return SourceCode; } }
     public string ResultText { get { return TargetCode; } set { TargetCode = value; } }
 
-    /// <summary>Shows the VB result in the VB pane.</summary>
-    public void SetResult(string code)
-    {
-        this.rtbTarget.Text = code;
-    }
 
     public void ResetSourceText()
     {
@@ -443,6 +442,20 @@ internal class frmMain : Form
     public void _g736(string item, int index)
     {
         SetProgressItem(item, index);
+    }
+
+    // The folder walkers' names for the same members.
+    public void DoWorkLoopIndeterminate(int count)
+    {
+        BeginProgress(count);
+    }
+    public void DoWorkIteration(string item, int index)
+    {
+        SetProgressItem(item, index);
+    }
+    public void DoWorkLoopEnd()
+    {
+        EndProgress();
     }
 
     public void PrepareInterface()

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace LorriVik
 {
-	internal static class ConversionOptions
+	internal static partial class ConversionOptions
 	{
 		#region Translation Options Variables
 
