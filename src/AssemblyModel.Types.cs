@@ -260,42 +260,8 @@ internal partial class MemberResultType : _g2137
         {
             return true;
         }
-        if (arrayPart.Length > 0)
-        {
-            // One rank is taken off: "()" gives the element, "()()" a jagged array's row.
-            int close = arrayPart.IndexOf(')');
-            int closeSquare = arrayPart.IndexOf(']');
-            int end = close > -1 ? close : closeSquare;
-            arrayPart = end > -1 ? arrayPart.Substring(end + 1) : "";
-            return true;
-        }
-        List<_g519> indexers = _g537.LibraryIndexers(typeName, GenericArgumentCount(genericPart));
-        if (indexers == null || indexers.Count == 0)
-        {
-            return false;
-        }
-        _g519 indexer = indexers[0];
-        if (indexer.Copyright_LorriVik_g525 > -1)
-        {
-            // The indexer returns one of the type's own type arguments.
-            if (genericPart.Length == 0)
-            {
-                return false;
-            }
-            string argument = GenericTypeArguments.GetTypeArgument(genericPart, indexer.Copyright_LorriVik_g525);
-            if (argument.Length == 0)
-            {
-                return false;
-            }
-            typeName = argument;
-            genericPart = "";
-            arrayPart = "";
-            return true;
-        }
-        typeName = indexer._g523;
-        genericPart = "";
-        arrayPart = "";
-        return true;
+        // One rank of an array, or the type's indexer (AssemblyModel.ResultUse.cs).
+        return ElementType(ref typeName, ref genericPart, ref arrayPart);
     }
 
     private static int GenericArgumentCount(string genericPart)

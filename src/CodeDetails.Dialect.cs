@@ -58,9 +58,20 @@ internal static partial class Declarations
     {
         return ProjectConversionHelpers.GetReturnType(line);
     }
-    public static void CountParameters(string line, bool isIndexer, out int parameterCount, out int requiredParameterCount)
+    /// <summary>
+    /// The range of argument counts a method header accepts, as the symbol passes record it
+    /// (CodeDetails passes minimum first, then maximum): the required parameters and all
+    /// parameters. With paramArrayIsOpen set, a "params" parameter leaves the maximum open
+    /// (int.MaxValue), as such a method takes any number of arguments.
+    /// </summary>
+    public static void CountParameters(string line, bool paramArrayIsOpen, out int minimumCount, out int maximumCount)
     {
-        ProjectConversionHelpers.CountParameters(line, isIndexer, out parameterCount, out requiredParameterCount);
+        bool hasParamArray;
+        DeclarationParser.CountParameters(line, out minimumCount, out maximumCount, out hasParamArray);
+        if (paramArrayIsOpen && hasParamArray)
+        {
+            maximumCount = int.MaxValue;
+        }
     }
     public static bool IsEventDeclaration(string line)
     {

@@ -229,6 +229,7 @@ internal partial class ConversionState
     public static string CurrentLine
     {
         get { return _g857._g877; }
+        set { _g857._g877 = value; }
     }
 }
 

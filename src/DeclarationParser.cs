@@ -90,7 +90,8 @@ internal static partial class DeclarationParser
 
     /// <summary>
     /// Registers every variable a field declaration declares ("private static int a = 1, b;"
-    /// gives a and b of type int) as a class-level variable of the owner type.
+    /// gives a and b of type int) in the symbol table: as fields of the owner type, or as locals
+    /// when isClassLevel is false; with their static, constant and read-only modifiers.
     /// </summary>
     public static void AddFields(ref string line, string ownerType, bool isClassLevel, List<string> lines, int lineIndex)
     {
@@ -101,20 +102,9 @@ internal static partial class DeclarationParser
         {
             return;
         }
-        bool hasAccess = false;
-        foreach (string access in new string[] { Keywords.CSPublic, Keywords.CSPrivate, Keywords.CSProtected, Keywords.CSInternal })
-        {
-            if (StringFunctions.IndexOfOutsideStrings(modifiers, access, 0, false, true) > -1)
-            {
-                hasAccess = true;
-            }
-        }
-        bool isPrivate = !hasAccess || StringFunctions.IndexOfOutsideStrings(modifiers, Keywords.CSPrivate, 0, false, true) > -1;
-        bool isProtected = !isPrivate && StringFunctions.IndexOfOutsideStrings(modifiers, Keywords.CSProtected, 0, false, true) > -1 && StringFunctions.IndexOfOutsideStrings(modifiers, Keywords.CSInternal, 0, false, true) == -1;
         bool isConstant = StringFunctions.IndexOfOutsideStrings(modifiers, Keywords.CSConst, 0, false, true) > -1;
         bool isShared = StringFunctions.IndexOfOutsideStrings(modifiers, Keywords.CSStatic, 0, false, true) > -1;
         bool isReadOnly = StringFunctions.IndexOfOutsideStrings(modifiers, Keywords.CSReadOnly, 0, false, true) > -1;
-        bool isDesignerFile = TypeContext.FileName != null && TypeContext.FileName.EndsWith(".Designer.cs", System.StringComparison.OrdinalIgnoreCase);
 
         string[] declarators = StringFunctions.SplitOutsideGroups(declaration, ',');
         string typeText = "";
@@ -159,7 +149,7 @@ internal static partial class DeclarationParser
             }
             string typeName, typeArguments, arraySuffix;
             StatementText.SplitTypeName(typeText, out typeName, out typeArguments, out arraySuffix);
-            MemberRegistry.AddVariable(name, isClassLevel, isPrivate, false, ownerType, typeName, 0, isConstant, isShared, typeArguments, arraySuffix + nameRank, isDesignerFile, "", false, isProtected, isReadOnly);
+            MemberRegistry.AddVariable(name, isClassLevel, false, !isClassLevel, ownerType, typeName, 0, isShared, isConstant, typeArguments, arraySuffix + nameRank, false, "", false, isReadOnly, false);
         }
     }
 
@@ -212,6 +202,40 @@ internal static partial class DeclarationParser
         if (!aliases.ContainsKey(aliasName))
         {
             aliases.Add(aliasName, aliasTarget);
+        }
+    }
+
+    /// <summary>
+    /// Counts the parameters of a method header ("F(int a, int b = 2, params int[] c)"): all of
+    /// them, the required ones (no default value, not params), and whether the last is params.
+    /// </summary>
+    public static void CountParameters(string line, out int requiredCount, out int parameterCount, out bool hasParamArray)
+    {
+        requiredCount = 0;
+        parameterCount = 0;
+        hasParamArray = false;
+        string parameters = ProjectConversionHelpers.GetParameterList(line);
+        if (parameters.Trim().Length == 0)
+        {
+            return;
+        }
+        foreach (string item in StringFunctions.SplitOutsideGroups(parameters, ','))
+        {
+            string parameter = item.Trim();
+            if (parameter.Length == 0)
+            {
+                continue;
+            }
+            string attributeList, attributeName, attributeArguments;
+            bool hasAttribute;
+            StripAttributes(ref parameter, out attributeList, out attributeName, out hasAttribute, out attributeArguments);
+            parameterCount++;
+            bool isParams = StringFunctions.StartsWithWord(parameter.TrimStart(), Keywords.CSParams, false, true);
+            hasParamArray = hasParamArray || isParams;
+            if (!isParams && StringFunctions.IndexOfOutsideStrings(parameter, '=', 0) == -1 && parameter != "__arglist")
+            {
+                requiredCount++;
+            }
         }
     }
 

@@ -2,13 +2,15 @@ using System.Collections.Generic;
 using _g1885;
 
 /// <summary>
-/// The members the symbol passes (CodeDetails, g405) find in the code being converted. Variables
-/// (the implicit "Me" and "MyBase", fields) go to the main version's symbol table (_g2191._g2206,
-/// the same member the engine registers "value" parameters with). Methods, properties, events,
-/// handler wire-ups, enum members and the user interfaces (the _g1817 definitions that the
-/// interface lookups g172/g175/g176 search) are kept here, written from CodeDetails' calls and the
-/// readable twin DeclarationStore (ProcessMethodHeader, AddEvent, AddHandlerStatement, AddDelegate,
-/// AddGenericType, AddGenericMember).
+/// The members the symbol passes (CodeDetails, g405) find in the code being converted, written
+/// from CodeDetails' calls and the readable twin DeclarationStore (ProcessMethodHeader, AddEvent,
+/// AddHandlerStatement, AddDelegate, AddGenericType, AddGenericMember). What the main version's
+/// symbol table _g2191 keeps is registered there (variables through _g2206; types, interface
+/// definitions, methods, properties, events, delegates and operator == through its Register*
+/// members), so its lookups (_g172/_g175/_g176, _g1262, _g2192, _g2197, _g2244...) see the code's
+/// declarations. The fuller records the passes make (method signatures and modifiers, the
+/// current method's yield, handler wire-ups, enum members, members inherited from declared base
+/// classes) are kept here.
 /// </summary>
 internal static partial class MemberRegistry
 {
@@ -20,23 +22,27 @@ internal static partial class MemberRegistry
     /// <summary>Handler wire-ups by scope plus "." plus event name.</summary>
     private static readonly Dictionary<string, List<HandlerDetails>> handlersByEvent = new Dictionary<string, List<HandlerDetails>>();
     private static readonly Dictionary<string, List<string>> enumMembersByEnum = new Dictionary<string, List<string>>();
-    /// <summary>The interfaces declared in the code, by short name (as the assembly loaders file theirs).</summary>
+    /// <summary>
+    /// The interface definitions of the code (registered in _g2191, which answers the lookups), by
+    /// short name, so the Types pass can add the members it reads to them.
+    /// </summary>
     private static readonly Dictionary<string, List<_g1817>> userInterfaces = new Dictionary<string, List<_g1817>>();
-    /// <summary>Classes nested in another type that declare an operator ==.</summary>
-    private static readonly HashSet<string> classesWithNestedOperators = new HashSet<string>();
+    /// <summary>Types (qualified names) that declare an operator ==.</summary>
+    private static readonly HashSet<string> classesWithEqualityOperator = new HashSet<string>();
     /// <summary>The declared base types (full names) of each scope, found by the UserBaseClassMembers pass.</summary>
     private static readonly Dictionary<string, List<string>> userBasesByScope = new Dictionary<string, List<string>>();
 
     // ---------------------------------------------------------------- variables
 
     /// <summary>
-    /// Registers a variable in the symbol table (_g2191._g2206): name, class level, private,
-    /// parameter, owner type, type, block depth, constant, shared, type arguments, array suffix,
-    /// designer file, method name, loop variable, protected, read-only.
+    /// Registers a variable in the symbol table (_g2191._g2206, in its order): name, field,
+    /// implicit (Me, MyBase), local, containing type, type name, block depth, static, constant,
+    /// type arguments, array suffix, parameter, new name ("" when none is decided), event,
+    /// read-only, by reference.
     /// </summary>
-    public static void AddVariable(string name, bool isClassLevel, bool isPrivate, bool isParameter, string ownerType, string typeName, int level, bool isConstant, bool isShared, string typeArguments, string arraySuffix, bool isDesignerFile, string methodName, bool isLoopVariable, bool isProtected, bool isReadOnly)
+    public static void AddVariable(string name, bool isField, bool isImplicit, bool isLocal, string containingType, string typeName, int depth, bool isStatic, bool isConstant, string typeArguments, string arraySuffix, bool isParameter, string newName, bool isEvent, bool isReadOnly, bool isByRef)
     {
-        _g2191._g2206(name, isClassLevel, isPrivate, isParameter, ownerType, typeName, level, isConstant, isShared, typeArguments, arraySuffix, isDesignerFile, methodName, isLoopVariable, isProtected, isReadOnly);
+        _g2191._g2206(name, isField, isImplicit, isLocal, containingType, typeName, depth, isStatic, isConstant, typeArguments, arraySuffix, isParameter, newName, isEvent, isReadOnly, isByRef);
     }
 
     // ---------------------------------------------------------------- enums
@@ -146,10 +152,13 @@ internal static partial class MemberRegistry
                 {
                     existing._g1818.Add(baseType);
                 }
+                _g2191.RegisterTypeDefinition(existing);
                 return;
             }
         }
-        definitions.Add(new _g1817(interfaceName, interfaceFullName, baseTypes, arity));
+        _g1817 created = new _g1817(interfaceName, interfaceFullName, baseTypes, arity);
+        definitions.Add(created);
+        _g2191.RegisterTypeDefinition(created);
     }
 
     /// <summary>Records an event of a declared interface (Types pass).</summary>
@@ -218,93 +227,14 @@ internal static partial class MemberRegistry
         definition._g1822(name, parameters.Count, parameters.Keys, TypeKey(returnType, interfaceTypeParameters, methodTypeParameters), parameters.Parameters, false, false, false, "");
     }
 
-    /// <summary>True when a declared interface of this name and arity exists (the user code's g172).</summary>
-    public static bool IsInterface(string typeName, int arity)
-    {
-        return ProjectConversionHelpers.TypeDefinitionMatches(typeName, arity, userInterfaces) || ResolveInterface(typeName, arity) != null;
-    }
-
-    /// <summary>
-    /// Finds the signature of a method in a declared interface or its bases (the user code's
-    /// g175): the declared interfaces, then the framework and referenced ones.
-    /// </summary>
-    public static bool TryGetMethodSignature(string typeName, string typeArguments, int arity, string methodName, int parameterCount, List<string> parameterTypes, string modifierSignature, out string declaringType, out string declaringTypeArguments, out List<string> signatureParameterTypes, out string signatureReturnType, bool excludeSameType)
-    {
-        if (ProjectConversionHelpers.TryGetMethodSignature(true, typeName, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType, userInterfaces))
-        {
-            return true;
-        }
-        _g1817 definition = ResolveInterface(typeName, arity);
-        return definition != null && definition._g216 != typeName && ProjectConversionHelpers.TryGetMethodSignature(true, definition._g216, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType, ByFullName(definition));
-    }
-
-    /// <summary>True when a declared interface or one of its bases has the member (the user code's g176).</summary>
-    public static bool TypeHasMember(string typeName, string memberName, int arity, out string declaringType, bool excludeSameType)
-    {
-        if (ProjectConversionHelpers.TypeHasMember(true, typeName, memberName, arity, out declaringType, excludeSameType, userInterfaces))
-        {
-            return true;
-        }
-        _g1817 definition = ResolveInterface(typeName, arity);
-        return definition != null && definition._g216 != typeName && ProjectConversionHelpers.TypeHasMember(true, definition._g216, memberName, arity, out declaringType, excludeSameType, ByFullName(definition));
-    }
-
-    /// <summary>
-    /// The declared interface a name written in code stands for, when the name lookup's namespace
-    /// context does not give it: the exact full name, the name qualified from the current scope
-    /// outwards, or the one interface that has the name.
-    /// </summary>
-    private static _g1817 ResolveInterface(string typeName, int arity)
-    {
-        string name = StatementText.GetNameWithoutTypeArguments(typeName);
-        List<_g1817> definitions;
-        if (name.Length == 0 || !userInterfaces.TryGetValue(CharacterExtensionMethods.LastIdentifier(name), out definitions))
-        {
-            return null;
-        }
-        string scope = TypeContext.ScopeName;
-        while (true)
-        {
-            string candidate = scope.Length > 0 ? scope + "." + name : name;
-            foreach (_g1817 definition in definitions)
-            {
-                if (definition.Copyright_LorriVik_g215 == arity && definition._g216 == candidate)
-                {
-                    return definition;
-                }
-            }
-            if (scope.Length == 0)
-            {
-                break;
-            }
-            int dotIndex = scope.LastIndexOf('.');
-            scope = dotIndex > -1 ? scope.Substring(0, dotIndex) : "";
-        }
-        _g1817 single = null;
-        foreach (_g1817 definition in definitions)
-        {
-            if (definition.Copyright_LorriVik_g215 == arity && (definition._g216 == name || StringExtensions.EndsWithExact(definition._g216, "." + name)))
-            {
-                if (single != null)
-                {
-                    return null;
-                }
-                single = definition;
-            }
-        }
-        return single;
-    }
-
-    /// <summary>A one-entry table holding the definition under its full name.</summary>
-    private static Dictionary<string, List<_g1817>> ByFullName(_g1817 definition)
-    {
-        Dictionary<string, List<_g1817>> table = new Dictionary<string, List<_g1817>>();
-        table.Add(StatementText.GetNameWithoutTypeArguments(definition._g216), new List<_g1817> { definition });
-        return table;
-    }
-
     /// <summary>The interface definitions of the code being converted, by short name.</summary>
     public static Dictionary<string, List<_g1817>> UserInterfaces { get { return userInterfaces; } }
+
+    /// <summary>True when a declared interface of this name and arity exists (_g2191._g172).</summary>
+    public static bool IsInterface(string typeName, int arity)
+    {
+        return _g2191._g172(typeName, arity);
+    }
 
     private static _g1817 FindInterface(string interfaceFullName, int arity)
     {
@@ -329,7 +259,7 @@ internal static partial class MemberRegistry
     /// that declares it; an extension method is filed under the type it extends. The method
     /// becomes the current method, so the pass can mark it when its body yields. A method named
     /// InitializeComponent turns on the recording of handler wire-ups for its body. An operator ==
-    /// declared in a nested class only marks that class.
+    /// only marks its type.
     /// </summary>
     public static void AddMethod(ref string line, bool inInterface, string interfaceName, List<string> lines, int lineIndex, StatementKind kind, Stack<TypeBlock> typeBlocks, ref bool checkAddHandlers, ref MethodDetails currentMethod)
     {
@@ -341,9 +271,12 @@ internal static partial class MemberRegistry
         AttributeText.Remove(ref line);
         if (ProjectConversionHelpers.StatementIsOperatorDeclaration(line))
         {
-            if (StringFunctions.IndexOfOutsideStrings(line, Keywords.CSOperator + " ==", 0, false, true) > -1 && typeBlocks.Count > 1)
+            // Operators are not recorded as methods; an operator == tells that values of the type
+            // are compared with "=" rather than "Is".
+            if (StringFunctions.IndexOfOutsideStrings(line, Keywords.CSOperator + " ==", 0, false, true) > -1 && typeBlocks.Count > 0)
             {
-                classesWithNestedOperators.Add(TypeContext.CurrentTypeName());
+                classesWithEqualityOperator.Add(TypeContext.ScopeName);
+                _g2191.RegisterEqualityOperator(TypeContext.ScopeName);
             }
             return;
         }
@@ -429,6 +362,14 @@ internal static partial class MemberRegistry
         }
         AddToScope(methodsByScope, scope, method);
         AddToScope(methodsByName, name, method);
+        if (isProperty)
+        {
+            _g2191.RegisterProperty(TypeContext.ScopeName, isIndexer ? Keywords.CSThis : name);
+        }
+        else
+        {
+            _g2191.RegisterMethod(TypeContext.ScopeName, name, parameters.Count);
+        }
         currentMethod = method;
     }
 
@@ -472,6 +413,7 @@ internal static partial class MemberRegistry
         property.ParameterTypes = new List<string>();
         AddToScope(methodsByScope, TypeContext.ScopeName, property);
         AddToScope(methodsByName, name, property);
+        _g2191.RegisterProperty(TypeContext.ScopeName, name);
     }
 
     /// <summary>True when a method or property of this name is declared in the code (any type).</summary>
@@ -549,10 +491,10 @@ internal static partial class MemberRegistry
         return new List<MethodDetails>();
     }
 
-    /// <summary>True when the class (a class nested in another type) declares an operator ==.</summary>
-    public static bool HasNestedOperatorComparison(string className)
+    /// <summary>True when the type (its qualified name) declares an operator ==.</summary>
+    public static bool HasEqualityOperator(string scopeName)
     {
-        return classesWithNestedOperators.Contains(className);
+        return classesWithEqualityOperator.Contains(scopeName);
     }
 
     // ---------------------------------------------------------------- delegates
@@ -601,6 +543,7 @@ internal static partial class MemberRegistry
         string scopeName = TypeContext.ScopeName;
         string fullName = scopeName.Length > 0 ? scopeName + "." + delegateName : delegateName;
         DelegateInfo info = new DelegateInfo(fullName, returnType, parameters, arity);
+        _g2191.RegisterDelegate(fullName, arity, parameters, returnType);
         string access = Declarations.GetAccessModifier(line);
         if (access == Keywords.CSPrivate || (typeBlocks.Count > 0 && access != Keywords.CSPublic))
         {
@@ -630,6 +573,16 @@ internal static partial class MemberRegistry
             method.ConflictsWithEvent = true;
         }
         AddToScope(eventsByScope, scopeName, details);
+        _g2191.RegisterEvent(scopeName, eventName, eventType);
+        // An explicit implementation ("event EventHandler IFoo.Changed") stays out of the
+        // Implements clauses the conversion adds.
+        bool isQualified;
+        string qualifier;
+        ProjectConversionHelpers.GetMethodName(line.TrimEnd(';', ' '), out isQualified, out qualifier);
+        if (isQualified && qualifier.Length > 0)
+        {
+            _g2191.RegisterExplicitEventImplementation(qualifier, eventName);
+        }
     }
 
     public static List<EventDetails> GetEvents(string scopeName)
@@ -880,7 +833,7 @@ internal static partial class MemberRegistry
         handlersByEvent.Clear();
         enumMembersByEnum.Clear();
         userInterfaces.Clear();
-        classesWithNestedOperators.Clear();
+        classesWithEqualityOperator.Clear();
         userBasesByScope.Clear();
     }
 

@@ -36,7 +36,10 @@ internal static partial class ProjectClass
         }
         foreach (string relatedType in relatedTypes)
         {
-            if (relatedType.Length > 0 && candidate == relatedType + "." + name)
+            // A related type the passes could not resolve is kept as written (short), so the
+            // candidate may carry more qualification in front of it.
+            string nestedName = relatedType + "." + name;
+            if (relatedType.Length > 0 && (candidate == nestedName || StringExtensions.EndsWithExact(candidate, "." + nestedName)))
             {
                 return true;
             }

@@ -339,8 +339,11 @@ internal static partial class AttributeText
     {
         if (StringExtensions.StartsWith(text.TrimStart(), '['))
         {
-            List<string> attributes;
-            AttributeHelper.RemoveAttributes(ref text, out attributes);
+            // Only the leading groups: the brackets of an array type after them ("[In] int[] a")
+            // stay.
+            string attributeList, attributeName, attributeArguments;
+            bool hasAttribute;
+            DeclarationParser.StripAttributes(ref text, out attributeList, out attributeName, out hasAttribute, out attributeArguments);
         }
     }
     public static void Remove(ref string line)
@@ -455,23 +458,22 @@ internal static partial class Delegates
 }
 
 /// <summary>
-/// The user's code: its interfaces (recorded by the symbol passes in MemberRegistry; the main
-/// version reaches the same lookups as _g2191._g172/_g175/_g176), its variables (the symbol table
-/// _g2191) and the keyword test (VariousModule).
+/// The user's code: its symbol table (_g2191, filled by the symbol passes through MemberRegistry
+/// and TypeRegistry) and keyword test (VariousModule).
 /// </summary>
 internal static partial class CodeModel
 {
     public static bool IsInterface(string typeName, int arity)
     {
-        return MemberRegistry.IsInterface(typeName, arity);
+        return _g2191._g172(typeName, arity);
     }
     public static bool TryGetMethodSignature(string typeName, string typeArguments, int arity, string methodName, int parameterCount, List<string> parameterTypes, string modifierSignature, out string declaringType, out string declaringTypeArguments, out List<string> signatureParameterTypes, out string signatureReturnType, bool excludeSameType)
     {
-        return MemberRegistry.TryGetMethodSignature(typeName, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType);
+        return _g2191.Copyright_LorriVik_g175(typeName, typeArguments, arity, methodName, parameterCount, parameterTypes, modifierSignature, out declaringType, out declaringTypeArguments, out signatureParameterTypes, out signatureReturnType, excludeSameType);
     }
     public static bool TypeHasMember(string typeName, string memberName, int arity, out string declaringType, bool excludeSameType)
     {
-        return MemberRegistry.TypeHasMember(typeName, memberName, arity, out declaringType, excludeSameType);
+        return _g2191._g176(typeName, memberName, arity, out declaringType, excludeSameType);
     }
     /// <summary>A local variable (_g1256) or a field (_g1258) of the code being converted.</summary>
     public static bool IsVariableName(string name)

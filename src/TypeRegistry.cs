@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// (several types may share a short name: other namespaces, nesting or arity). The Types pass adds
 /// them, the BaseClasses pass adds their base types and interfaces.
 /// </summary>
-internal static partial class TypeRegistry
+internal partial class TypeRegistry
 {
     private static readonly Dictionary<string, List<TypeDetails>> typesByName = new Dictionary<string, List<TypeDetails>>();
 
@@ -21,6 +21,18 @@ internal static partial class TypeRegistry
             typesByName.Add(key, types);
         }
         types.Add(details);
+        // The main version's symbol table keeps the declared types too (its member lookups and
+        // renames need them), and which type a nested type belongs to.
+        _g2191.RegisterType(details.FullName, details.Arity, details.SymbolKind, null);
+        int dotIndex = details.FullName.LastIndexOf('.');
+        if (dotIndex > 0)
+        {
+            string parentName = details.FullName.Substring(0, dotIndex);
+            if (FindByFullName(parentName) != null)
+            {
+                _g2191.RegisterNestedType(parentName, details.Name);
+            }
+        }
     }
 
     /// <summary>
@@ -205,6 +217,26 @@ internal partial class TypeDetails : NamedElement
         Interfaces = new List<BaseTypeInfo>();
     }
 
+    /// <summary>The kind the main version's symbol table (_g2176) gives the type.</summary>
+    public _g2176.Kind SymbolKind
+    {
+        get
+        {
+            switch (Category)
+            {
+                case TypeKind.StructType:
+                    return _g2176.Kind.Structure;
+                case TypeKind.InterfaceType:
+                    return _g2176.Kind.Interface;
+                case TypeKind.EnumType:
+                    return _g2176.Kind.Enum;
+                default:
+                    // A static class becomes a VB module.
+                    return IsStatic ? _g2176.Kind.Module : _g2176.Kind.Class;
+            }
+        }
+    }
+
     /// <summary>Another part of the type was declared partial.</summary>
     public void MarkPartial()
     {
@@ -230,6 +262,7 @@ internal partial class TypeDetails : NamedElement
         }
         BaseClass = baseClass;
         BaseTypes.Insert(0, baseClass);
+        RegisterBase(baseClass);
     }
 
     /// <summary>Records an implemented (or, for an interface, inherited) interface once.</summary>
@@ -244,5 +277,12 @@ internal partial class TypeDetails : NamedElement
         }
         Interfaces.Add(implemented);
         BaseTypes.Add(implemented);
+        RegisterBase(implemented);
+    }
+
+    /// <summary>The symbol table (_g2191) learns the base type as written ("Base", "NS.IFoo").</summary>
+    private void RegisterBase(BaseTypeInfo baseType)
+    {
+        _g2191.RegisterType(FullName, Arity, SymbolKind, new List<string> { baseType.Name });
     }
 }

@@ -580,7 +580,7 @@ internal static partial class _g1738
     /// <summary>
     /// A method passed as a value (a method group, as in "list.ForEach(Print)") gets AddressOf.
     /// </summary>
-    public static void _g1773(ref string line, string methodName, string declaringType, string returnType, _g1549 scope)
+    public static void _g1773(ref string line, string methodName, bool isStatic, string returnType, _g1549 scope)
     {
         if (string.IsNullOrEmpty(methodName))
             return;

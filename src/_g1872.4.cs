@@ -756,7 +756,7 @@ internal static partial class _g1872
                     argumentsOpen = Copyright_LorriVik_g1155._g1207(line, genericClose + 1) == '(' ? line.IndexOf('(', genericClose + 1) : -1;
                 }
             }
-            if (argumentsOpen == -1 || !_g2191._g2189(typeName, _g756._g766(typeArguments)))
+            if (argumentsOpen == -1 || !_g2191.IsDelegate(typeName, _g756._g766(typeArguments)))
             {
                 continue;
             }

@@ -30,7 +30,7 @@ internal partial class _g1882
     public string _g1893 = "";
     /// <summary>The delegate field behind the current event.</summary>
     public string _g1894 = "";
-    /// <summary>Inside a property.</summary>
+    /// <summary>Inside an enum: its members are written directly (cleared when the enum block closes).</summary>
     public bool Copyright_LorriVik_g1895;
     /// <summary>Set by the member header handler.</summary>
     public bool _g1896;

@@ -153,6 +153,24 @@ internal static partial class _g2191
     }
 
     /// <summary>
+    /// The locals declared by earlier statements become visible (start of a statement).
+    /// </summary>
+    internal static void CommitStatementLocals()
+    {
+        variables.AddRange(statementLocals);
+        statementLocals.Clear();
+    }
+
+    /// <summary>
+    /// Every local and parameter goes (end of a member or type, start of a pass).
+    /// </summary>
+    internal static void RemoveAllLocals()
+    {
+        variables.RemoveAll(v => v.IsLocal);
+        statementLocals.Clear();
+    }
+
+    /// <summary>
     /// Whether the code declares a get_Item method (then get_Item calls keep their name).
     /// </summary>
     public static bool _g2194
@@ -194,7 +212,9 @@ internal static partial class _g2191
         variable.IsReadOnly = isReadOnly;
         variable.IsByRef = isByRef;
 
-        if (isLocal && variable.NewName.Length == 0 && !isImplicit)
+        // A parameter keeps its name (its declaration is written with the member header), and so
+        // does the implicit "value" of a setter or event accessor.
+        if (isLocal && variable.NewName.Length == 0 && !isImplicit && !isParameter && name != "value")
         {
             Rename rename = LocalRename(variable);
             if (rename != null)
@@ -792,6 +812,26 @@ internal static partial class _g2191
         return null;
     }
 
+    /// <summary>
+    /// The static fields the code declares in the type.
+    /// </summary>
+    public static List<string> GetSharedFields(_g2176 type)
+    {
+        List<string> result = new List<string>();
+        if (type == null)
+        {
+            return result;
+        }
+        foreach (Variable variable in variables)
+        {
+            if (variable.IsField && !variable.IsImplicit && variable.IsStatic && SameTypeName(variable.ContainingType, type._g216) && !result.Contains(variable.Name))
+            {
+                result.Add(variable.Name);
+            }
+        }
+        return result;
+    }
+
     /// <summary>Whether a name is a known type of the code, any arity.</summary>
     public static bool IsTypeName(string name)
     {
@@ -1243,11 +1283,6 @@ internal static partial class _g2191
             {
                 if (member != name && string.Equals(member, name, StringComparison.OrdinalIgnoreCase))
                 {
-                    // "disposing" of Dispose(bool) keeps its name, as VB code does.
-                    if (local.IsParameter && name == "disposing")
-                    {
-                        return null;
-                    }
                     return new Rename(ConverterSettings.AddWordToDecl(name), _g1644.LocalSameNameAsClassMember);
                 }
             }
@@ -1286,10 +1321,17 @@ internal static partial class _g2191
         {
             return;
         }
-        ReplaceUnqualified(ref line, name, rename.NewName, allowThis);
+        // Where a local or parameter of the same name is in scope, a bare name means the local;
+        // only "this.name" reaches the member.
+        ReplaceUnqualified(ref line, name, rename.NewName, allowThis, _g1256(name));
     }
 
     private static void ReplaceUnqualified(ref string line, string name, string newName, bool allowThis)
+    {
+        ReplaceUnqualified(ref line, name, newName, allowThis, false);
+    }
+
+    private static void ReplaceUnqualified(ref string line, string name, string newName, bool allowThis, bool onlyThroughThis)
     {
         int index = -1;
         while ((index = StringFunctions.IndexOfWord(line, name, index + 1, false, true)) > -1)
@@ -1299,6 +1341,10 @@ internal static partial class _g2191
                 continue;
             }
             char previous = StringFunctions.PreviousNonWhiteChar(line, index - 1);
+            if (previous != '.' && onlyThroughThis)
+            {
+                continue;
+            }
             if (previous == '.')
             {
                 if (!allowThis)
@@ -1373,29 +1419,49 @@ internal static partial class _g2191
     }
 
     /// <summary>
-    /// "if (Changed != null)" or "if (null != Changed)" with nothing else on the line.
+    /// "if (Changed != null)" or "if (null != Changed)" with nothing else on the line, in C# or in
+    /// its VB form ("If Changed IsNot Nothing Then").
     /// </summary>
     private static bool IsNullCheckOf(string line, string eventName, out string condition)
     {
         condition = "";
         string text = line.Trim().TrimEnd(';').Trim();
-        if (!text.StartsWith("if", StringComparison.Ordinal))
+        if (text.StartsWith("if", StringComparison.Ordinal))
+        {
+            int open = text.IndexOf('(');
+            if (open == -1 || text.Substring(2, open - 2).Trim().Length > 0)
+            {
+                return false;
+            }
+            int close = _g233._g238(text, open, _g231.Round);
+            if (close != text.Length - 1)
+            {
+                return false;
+            }
+            condition = text.Substring(open + 1, close - open - 1);
+        }
+        else if (text.StartsWith("If ", StringComparison.Ordinal) && text.EndsWith(" Then", StringComparison.Ordinal))
+        {
+            condition = text.Substring(3, text.Length - 3 - " Then".Length).Trim();
+            if (condition.StartsWith("(", StringComparison.Ordinal) && _g233._g238(condition, 0, _g231.Round) == condition.Length - 1)
+            {
+                condition = condition.Substring(1, condition.Length - 2);
+            }
+        }
+        else
         {
             return false;
         }
-        int open = text.IndexOf('(');
-        if (open == -1 || text.Substring(2, open - 2).Trim().Length > 0)
+        condition = condition.Replace(" ", "");
+        foreach (string qualifier in new string[] { "", "this.", "Me." })
         {
-            return false;
+            string name = qualifier + eventName;
+            if (condition == name + "!=null" || condition == "null!=" + name || condition == name + "IsNotNothing" || condition == "Not" + name + "IsNothing" || condition == name + "!=Nothing")
+            {
+                return true;
+            }
         }
-        int close = _g233._g238(text, open, _g231.Round);
-        if (close != text.Length - 1)
-        {
-            return false;
-        }
-        condition = text.Substring(open + 1, close - open - 1).Replace(" ", "");
-        string plain = eventName;
-        return condition == plain + "!=null" || condition == "null!=" + plain || condition == "this." + plain + "!=null" || condition == "null!=this." + plain;
+        return false;
     }
 
     private static bool RaisesEvent(string line, string eventName)
@@ -1438,7 +1504,10 @@ internal static partial class _g2191
             }
             // The raise must start the statement (or follow a one-line if header).
             string before = line.Substring(0, start).Trim();
-            if (before.Length > 0 && !(before.EndsWith(")", StringComparison.Ordinal) && (before.StartsWith("if", StringComparison.Ordinal) || before.StartsWith("else", StringComparison.Ordinal))) && before != "else")
+            bool afterIfHeader = before.EndsWith(")", StringComparison.Ordinal) && (before.StartsWith("if", StringComparison.Ordinal) || before.StartsWith("else", StringComparison.Ordinal))
+                || before.EndsWith(" Then", StringComparison.Ordinal) && before.StartsWith("If ", StringComparison.Ordinal)
+                || before == "else" || before == "Else";
+            if (before.Length > 0 && !afterIfHeader)
             {
                 continue;
             }
@@ -1496,7 +1565,7 @@ internal static partial class _g2191
                 }
             }
             string before = line.Substring(0, index).TrimEnd();
-            if (before.EndsWith(CSharpVisualBasic.Keywords.VBRaiseEvent, StringComparison.Ordinal) || before.EndsWith("event", StringComparison.Ordinal))
+            if (before.EndsWith(CSharpVisualBasic.Keywords.VBRaiseEvent, StringComparison.Ordinal) || before.EndsWith("event", StringComparison.Ordinal) || before.EndsWith("nameof(", StringComparison.Ordinal) || before.EndsWith("NameOf(", StringComparison.Ordinal))
             {
                 continue;
             }

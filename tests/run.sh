@@ -6,7 +6,7 @@ dotnet build tests/Converter.Tests/Converter.Tests.csproj -nologo -v q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 results=$(mktemp -d)
 status=0
-XDG_CONFIG_HOME="$results" MONO_IOMAP=all xvfb-run -a mono "$runner" tests/Converter.Tests/bin/Debug/net48/Converter.Tests.dll -xml "$results/results.xml" || status=$?
+XDG_CONFIG_HOME="$results" MONO_IOMAP=all xvfb-run -a mono "$runner" tests/Converter.Tests/bin/Debug/net48/Converter.Tests.dll -parallel none -xml "$results/results.xml" || status=$?
 python3 - "$results/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
 a = ET.parse(sys.argv[1]).getroot().find("assembly")

@@ -20,7 +20,7 @@ namespace NRefactoryToVisualBasicConverter
             {
                 if (showEmptyMessage)
                 {
-                    AppUI.DisplayMessageBox("Enter some " + App.SourceLanguage + " code to convert.");
+                    AppUI.DisplayMessageBox("Enter some " + App.SourceLanguageName + " code to convert.");
                     AppUI.MainForm.RichTextBoxSource_Focus();
                 }
                 return;

@@ -8,7 +8,7 @@ namespace _g1885
     /// "true"/"false"; getters read them with Convert.ToBoolean, which throws on any other stored
     /// text.
     /// </summary>
-    internal static class _g1777
+    internal static partial class _g1777
     {
         /// <summary>
         /// These key strings are the names stored in the settings; renaming one, spelling included,
