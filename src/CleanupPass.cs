@@ -1568,6 +1568,10 @@ static partial class CleanupPass
             return;
         }
 
+        // An auto-property stays whole on its line, where the main pass recognises it.
+        if (LineClassifier.IsShortHandProperty(trimmed))
+            return;
+
         if (trimmed == "{")
         {
             blockIndents.Push(CodeText.GetIndentation(line));

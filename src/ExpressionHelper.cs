@@ -3140,7 +3140,7 @@ internal static partial class ExpressionHelper
 		pIsCast = false;
 		pLine = pLine.Trim();
 
-		if (MiscMethods.StartsWithWord(pLine, "goto", false, true) || MiscMethods.StartsWithWord(pLine, Keywords.Throw, false, true) || MiscMethods.StartsWithWord(pLine, "await", false, true) || MiscMethods.StartsWithWord(pLine, Keywords.Break, false, false) || MiscMethods.StartsWithWord(pLine, "yield", false, true) || App.CurrentLanguage == CodeLanguage.CPlusCode && MiscMethods.StartsWithWord(pLine, "delete", false, true))
+		if (MiscMethods.StartsWithWord(pLine, "goto", false, true) || MiscMethods.StartsWithWord(pLine, Keywords.Return, false, true) || MiscMethods.StartsWithWord(pLine, Keywords.Throw, false, true) || MiscMethods.StartsWithWord(pLine, "await", false, true) || MiscMethods.StartsWithWord(pLine, Keywords.Break, false, false) || MiscMethods.StartsWithWord(pLine, "yield", false, true) || App.CurrentLanguage == CodeLanguage.CPlusCode && MiscMethods.StartsWithWord(pLine, "delete", false, true))
 		{
 			return false;
 		}

@@ -5,6 +5,12 @@
 /// </summary>
 internal static partial class LineClassifier
 {
+    /// <summary>An auto-property such as "public int X { get; set; }", which stays on one line.</summary>
+    public static bool IsShortHandProperty(string line)
+    {
+        return ProjectConversionHelpers.LineIsShortHandProperty(line);
+    }
+
     private static readonly string[] BracelessStatementKeywords = { "if", "else", "for", "foreach", "while", "using", "lock", "fixed" };
 
     public static StatementKind Classify(string line, bool followedByBlock, string className)

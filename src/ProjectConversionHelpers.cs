@@ -521,7 +521,7 @@ internal static partial class ProjectConversionHelpers
 		}
 		return false;
 	}
-	private static bool LineIsShortHandProperty(string line)
+	internal static bool LineIsShortHandProperty(string line)
 	{
 		if (StringParser.GetIndexOfWordAtLevel0(line, AppLanguage.Abstract, 0, false, true) == -1 && line.IndexOf(';') > -1)
 		{

@@ -363,6 +363,17 @@ internal static partial class _g1738
             if (StringFunctions.IndexOfOutsideStringsNotMember(line, keyword, 0, false, true) > -1)
                 StringFunctions.ReplaceWordNotMember(ref line, keyword, _g1823.VbTypeKeyword(keyword), true, false, true);
         }
+        // Statement keywords that VB spells with a capital letter.
+        string statement = line.TrimStart();
+        foreach (string keyword in new string[] { Keywords.CSReturn, "throw", "goto" })
+        {
+            if (StringFunctions.StartsWithWord(statement, keyword, false, true))
+            {
+                string vbKeyword = keyword == "goto" ? "GoTo" : StringFunctions.Capitalize(keyword);
+                line = line.Substring(0, line.Length - statement.Length) + vbKeyword + statement.Substring(keyword.Length);
+                break;
+            }
+        }
     }
 
     /// <summary>

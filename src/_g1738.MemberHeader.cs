@@ -57,6 +57,17 @@ internal static partial class _g1738
                 else if (text[i] == '>') depth--;
                 else if (text[i] == '(' && depth <= 0)
                 {
+                    // A type argument list already written "(Of T)" is part of a name, not the
+                    // parameter list.
+                    if (text.Substring(i + 1).TrimStart().StartsWith("Of ", StringComparison.Ordinal))
+                    {
+                        int typeArgumentsClose = DelimiterHelper.FindClosing(text, i, _g231.Round);
+                        if (typeArgumentsClose > i)
+                        {
+                            i = typeArgumentsClose;
+                            continue;
+                        }
+                    }
                     open = i;
                     break;
                 }

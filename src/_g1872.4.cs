@@ -994,6 +994,16 @@ internal static partial class _g1872
     /// String concatenation (the counterpart of LineConverter.ConvertStringConcatenation): a "+"
     /// next to a string literal joins strings, which VB writes with "&amp;".
     /// </summary>
+    private static bool IsStringOperand(string operand)
+    {
+        operand = operand.Trim();
+        if (operand.Length == 0 || !CharacterExtensionMethods.IsIdentifierStartCharacter(operand[0]))
+            return false;
+        string typeName, typeArguments, arraySuffix;
+        return _g1378._g149(operand, true, out typeName, out typeArguments, out arraySuffix)
+            && arraySuffix.Length == 0 && (typeName == "string" || typeName == "String" || typeName == "System.String");
+    }
+
     private static void _m32(ref string line)
     {
         int index = -1;
@@ -1012,6 +1022,12 @@ internal static partial class _g1872
             }
             bool stringBefore = before == '"' && !Copyright_LorriVik_g1155.IsInString(line, index);
             bool stringAfter = after == '"' || (after == '$' || after == '@') && Copyright_LorriVik_g1155._g1207(line, Copyright_LorriVik_g1155.NextNonWhiteIndex(line, index + 1) + 1) == '"';
+            // An operand whose type is known to be String also makes the '+' a concatenation.
+            if (!stringBefore && !stringAfter)
+            {
+                stringBefore = IsStringOperand(ExpressionHelper.GetLeftPart(line, index, OperatorPrecedence.AdditiveOrHigher));
+                stringAfter = !stringBefore && IsStringOperand(ExpressionHelper.GetRightPart(line, index, OperatorPrecedence.AdditiveOrHigher));
+            }
             if (stringBefore || stringAfter)
             {
                 Copyright_LorriVik_g1155.Copyright_LorriVik_g1185(ref line, index, 1, "&");

@@ -531,5 +531,12 @@ internal static partial class _g432
         string indent = StringFunctions.LeadingWhitespace(header);
         lines.Insert(last + 1, indent + "}");
         lines.Insert(lineIndex + 1, indent + "{");
+        // An else or else-if branch of this statement is braced the same way; the closing brace
+        // now stands at last + 2.
+        int branch = Copyright_LorriVik_g1315._g1344(lines, last + 3);
+        if (branch > -1 && StringFunctions.StartsWithWord(lines[branch].Trim(), Keywords.CSElse, false, true))
+        {
+            _g481(lines, branch);
+        }
     }
 }
