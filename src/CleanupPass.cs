@@ -667,6 +667,9 @@ static partial class CleanupPass
 
                                 if (line.Length == 0)
                                     continue;
+
+                                // The main pass reads directives in their VB spelling.
+                                _g1561.ConvertDirectiveText(ref line);
                             }
                             else
                             {

@@ -120,9 +120,33 @@ internal static partial class MiscMethods
     {
         return StringFunctions.IsInStringOrCharLiteral(text, position);
     }
+    /// <summary>
+    /// Inside a string literal, or on a quote of a C# char literal (which the main pass must not
+    /// take for a VB comment).
+    /// </summary>
     public static bool IsInsideString(string text, int position)
     {
-        return StringFunctions.IsInString(text, position);
+        if (StringFunctions.IsInString(text, position))
+        {
+            return true;
+        }
+        if (text[position] != '\'')
+        {
+            return false;
+        }
+        if (StringFunctions.CharLiteralEnd(text, position) > -1)
+        {
+            return true;
+        }
+        // The closing quote: a char literal, escapes included, opens at most nine characters before.
+        for (int open = position - 1; open >= 0 && open >= position - 9; open--)
+        {
+            if (text[open] == '\'' && StringFunctions.CharLiteralEnd(text, open) == position)
+            {
+                return true;
+            }
+        }
+        return false;
     }
     public static bool IsInsideStringExtended(string text, int position)
     {

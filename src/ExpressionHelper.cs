@@ -3186,6 +3186,17 @@ internal static partial class ExpressionHelper
 		string sFullType;
 		string sType = CharOps.GetIdentifierAtStart(pLine);
 
+		// A generic type is already written "Name(Of T)" here; its argument list is part of the type.
+		if (MiscMethods.NextNonSpaceChar(pLine, sType.Length) == '(' && pLine.Substring(pLine.IndexOf('(', sType.Length) + 1).TrimStart().StartsWith("Of ", StringComparison.Ordinal))
+		{
+			int iCloseOf = BracketMethods.FindClosingInCode(pLine, pLine.IndexOf('(', sType.Length), BracketKind.Round);
+			if (iCloseOf == -1)
+			{
+				return false;
+			}
+			sType = pLine.Substring(0, iCloseOf + 1);
+		}
+
 		if (MiscMethods.NextNonSpaceChar(pLine, sType.Length) == '[')
 		{
 			int iOpen = pLine.IndexOf('[');
@@ -3204,7 +3215,7 @@ internal static partial class ExpressionHelper
 		else
 		{
 			sFullType = sType;
-			iSpace = MiscMethods.IndexOfCode(pLine, ' ', 0);
+			iSpace = MiscMethods.IndexOfCode(pLine, ' ', sType.Length);
 		}
 
 		if (iSpace != sFullType.Length)

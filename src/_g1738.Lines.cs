@@ -242,7 +242,7 @@ internal static partial class _g1738
         }
         if (i >= rest.Length)
             return false;
-        type = rest.Substring(0, i).Replace(" ", "");
+        type = rest.Substring(0, i).Replace(" ", "").Replace("(Of", "(Of ").Replace(",", ", ");
         declarators = rest.Substring(i).Trim();
         if (declarators.Length == 0 || !CharacterExtensionMethods.IsIdentifierStartCharacter(declarators[0]) && declarators[0] != '@')
             return false;

@@ -7,6 +7,8 @@ public class MainWindowTests
     [Fact]
     public void MainWindowOpensWithPanesAndMenu()
     {
+        Ui.Run(() =>
+        {
         using (frmMain form = new frmMain())
         {
             AppUI.MainForm = form;
@@ -19,11 +21,14 @@ public class MainWindowTests
                 System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<ToolStripItem>(form.MainMenuStrip.Items), i => i.Text)));
             form.Close();
         }
+        });
     }
 
     [Fact]
     public void WindowPositionRoundTrips()
     {
+        Ui.Run(() =>
+        {
         using (Form first = new Form())
         using (Form second = new Form())
         {
@@ -33,5 +38,6 @@ public class MainWindowTests
             WindowPosition.LoadPosition(second);
             Assert.Equal(first.Bounds, second.Bounds);
         }
+        });
     }
 }

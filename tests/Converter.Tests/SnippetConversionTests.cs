@@ -39,6 +39,8 @@ namespace Demo
     [Fact]
     public void ConvertButtonConvertsTheSnippetInTheCSharpPane()
     {
+        Ui.Run(() =>
+        {
         using (Dialogs dialogs = new Dialogs())
         using (frmMain form = NewWindow())
         {
@@ -50,11 +52,14 @@ namespace Demo
                 "For i As Integer = 0 To count - 1", "Next", "List(Of String)", "Name & i", "End Function", "End Class", "End Namespace" })
                 Assert.Contains(expected, vb);
         }
+        });
     }
 
     [Fact]
     public void EmptyPaneGivesTheProgramsMessage()
     {
+        Ui.Run(() =>
+        {
         using (Dialogs dialogs = new Dialogs())
         using (frmMain form = NewWindow())
         {
@@ -63,5 +68,6 @@ namespace Demo
             Assert.Contains(dialogs.Texts, t => t.Contains("Enter some C# code to convert."));
             Assert.Equal("", form.TargetCode);
         }
+        });
     }
 }

@@ -1,0 +1,57 @@
+using System.IO;
+using Xunit;
+
+/// <summary>The engine's rules, through _g1872.Convert as the Convert button runs it.</summary>
+public class ConversionRulesTests
+{
+    private static string Convert(string body)
+    {
+        string vb = null;
+        Ui.Run(() =>
+        {
+            AppUI.MainForm = AppUI.MainForm ?? new frmMain();
+            vb = _g1872.Convert("class Rules\n{\n    void Run(bool flag, string a, object o)\n    {\n" + body + "\n    }\n}", false, "");
+        });
+        return vb;
+    }
+
+    [Fact]
+    public void ExpressionsTakeTheirVisualBasicForms()
+    {
+        string vb = Convert("int x = flag ? 1 : 2;\nstring s = a + \"x\";\nchar c = 'c';\nchar n = '\\n';\nstring t = (string)o;\nlong big = 10L;\nfloat f = 1.5f;");
+        Assert.Contains("Dim x As Integer = If(flag, 1, 2)", vb);
+        Assert.Contains("Dim s As String = a & \"x\"", vb);
+        Assert.Contains("Dim c As Char = \"c\"c", vb);
+        Assert.Contains("Dim n As Char = ControlChars.Lf", vb);
+        Assert.Contains("Dim t As String = CStr(o)", vb);
+        Assert.Contains("Dim big As Long = 10L", vb);
+        Assert.Contains("Dim f As Single = 1.5F", vb);
+    }
+
+    [Fact]
+    public void GenericTypesAndDeclarationsTakeOfLists()
+    {
+        string vb = Convert("List<int> numbers = new List<int>();\nDictionary<string, int> map = new Dictionary<string, int>();");
+        Assert.Contains("Dim numbers As New List(Of Integer)()", vb);
+        Assert.Contains("Dim map As New Dictionary(Of String, Integer)()", vb);
+    }
+
+    [Fact]
+    public void NestedBlocksAndDirectivesAreClosedInOrder()
+    {
+        string vb = Convert("#if DEBUG\nConsole.WriteLine(\"debug\");\n#else\nConsole.WriteLine(\"release\");\n#endif\nfor (int i = 0; i < 3; i++)\n{\n    while (flag)\n    {\n        flag = false;\n    }\n}");
+        Assert.Matches(@"#If DEBUG Then\s+Console.WriteLine\(""debug""\)\s+#Else\s+Console.WriteLine\(""release""\)\s+#End If", vb);
+        Assert.Matches(@"For i As Integer = 0 To 3 - 1\s+While flag\s+flag = False\s+End While\s+Next", vb);
+    }
+
+    [Fact]
+    public void LibraryTypesMembersAndNamespacesAreFoundOnThisMachine()
+    {
+        Convert("var list = new List<string>();");
+        string typeName, typeArguments, arraySuffix;
+        Assert.Equal("System.Collections.Generic.List", KnownTypes.FrameworkTypes.GetQualifiedName("List", 1));
+        Assert.True(ImportRegistry.HasNamespace("System.Collections.Generic"));
+        Assert.True(KnownTypes.FrameworkTypes.GetExpressionTypeInfo("new List<string>().Count", out typeName, out typeArguments, out arraySuffix));
+        Assert.Equal("System.Int32", typeName);
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+
+/// <summary>
+/// One thread with a message loop for every test that touches a window, as the program has: a
+/// background conversion reports back to the thread that created the first window, so that
+/// thread must stay alive and keep pumping messages between tests.
+/// </summary>
+internal static class Ui
+{
+    private static readonly Form host;
+
+    static Ui()
+    {
+        using (ManualResetEvent ready = new ManualResetEvent(false))
+        {
+            Form created = null;
+            Thread thread = new Thread(() =>
+            {
+                created = new Form();
+                IntPtr handle = created.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+            host = created;
+        }
+    }
+
+    public static void Run(Action action)
+    {
+        ExceptionDispatchInfo error = null;
+        host.Invoke((MethodInvoker)(() =>
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                error = ExceptionDispatchInfo.Capture(e);
+            }
+        }));
+        if (error != null)
+            error.Throw();
+    }
+}
