@@ -13,36 +13,10 @@ internal static partial class FormattingModule
     /// </summary>
     public static void FormatCSharpDeclares(ref string line)
     {
-        if (App.TargetLanguage != CodeType.CSharpCode || line.IndexOf('[') == -1)
+        if (App.TargetLanguage != CodeType.CSharpCode)
         {
             return;
         }
-        int open = -1;
-        while ((open = StringFunctions.IndexOfOutsideStrings(line, '[', open + 1)) > -1)
-        {
-            int close = line.IndexOf(']', open + 1);
-            if (close == -1)
-            {
-                return;
-            }
-            string inside = line.Substring(open + 1, close - open - 1);
-            if (inside.Replace(",", "").Trim().Length > 0 || StringFunctions.IsInStringOrCharLiteral(line, open))
-            {
-                continue;
-            }
-            // Only a rank specifier that follows a type name (an identifier, '>' or another ']').
-            int before = open - 1;
-            while (before >= 0 && line[before] == ' ')
-            {
-                before--;
-            }
-            if (before < 0 || !(CharacterExtensionMethods.IsIdentifierCharacter(line[before]) || line[before] == '>' || line[before] == ']'))
-            {
-                continue;
-            }
-            string rank = "[" + inside.Replace(" ", "") + "]";
-            line = line.Substring(0, before + 1) + rank + line.Substring(close + 1);
-            open = before + rank.Length;
-        }
+        TypeRewriter.Rewrite(ref line);
     }
 }

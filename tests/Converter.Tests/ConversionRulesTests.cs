@@ -54,4 +54,13 @@ public class ConversionRulesTests
         Assert.True(KnownTypes.FrameworkTypes.GetExpressionTypeInfo("new List<string>().Count", out typeName, out typeArguments, out arraySuffix));
         Assert.Equal("System.Int32", typeName);
     }
+
+    [Fact]
+    public void FreeEditionStopsAtItsLineLimit()
+    {
+        string vb = Convert(string.Join("\n", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 150), i => "int v" + i + " = " + i + ";")));
+        Assert.Contains("Dim v10 As Integer = 10", vb);
+        Assert.DoesNotContain("Dim v140 As Integer = 140", vb);
+        Assert.Contains("The Free Edition converts the first " + App.FreeEditionLineLimit + " lines", vb);
+    }
 }
