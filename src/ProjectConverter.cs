@@ -583,10 +583,10 @@ static partial class ProjectConverter
 					file = "*.*";
 				}
 				List<string> files = new List<string>();
-				// A folder ending in "\**" means a recursive search under the part before it.
-				if (ElvaLin_g1145.ElvaLin_g1150(startPath, "\\**"))
+				// A folder ending in "\**" (or "/**") means a recursive search under the part before it.
+				if (ElvaLin_g1145.ElvaLin_g1150(startPath, Path.DirectorySeparatorChar + "**"))
 				{
-					string startFolder = startPath.Substring(0, startPath.Length - "\\**".Length);
+					string startFolder = startPath.Substring(0, startPath.Length - 3);
 					ElvaLin_g645._g657(startFolder, file, files);
 				}
 				else if (file.IndexOf('*') > -1)
