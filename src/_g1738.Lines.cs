@@ -591,7 +591,7 @@ internal static partial class _g1738
     /// <summary>
     /// A method passed as a value (a method group, as in "list.ForEach(Print)") gets AddressOf.
     /// </summary>
-    public static void _g1773(ref string line, string methodName, bool isStatic, string returnType, _g1549 scope)
+    public static void _g1773(ref string line, string methodName, bool isStatic, string declaringType, _g1549 scope)
     {
         if (string.IsNullOrEmpty(methodName))
             return;
@@ -607,6 +607,11 @@ internal static partial class _g1738
             while (start > 0 && (line[start - 1] == '.' || CharacterExtensionMethods.IsIdentifierCharacter(line[start - 1])))
                 start--;
             char before = StringFunctions.PreviousNonWhiteChar(line, start - 1);
+            // A qualified name is the method only when its qualifier is the declaring type.
+            string qualifier = line.Substring(start, index - start).TrimEnd('.');
+            if (qualifier.Length > 0 && !string.IsNullOrEmpty(declaringType) && qualifier != declaringType
+                && !declaringType.EndsWith("." + qualifier, StringComparison.Ordinal))
+                continue;
             if ((before == '(' || before == ',') && (after == ')' || after == ','))
             {
                 string preceding = line.Substring(0, start).TrimEnd();

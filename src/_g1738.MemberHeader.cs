@@ -77,6 +77,10 @@ internal static partial class _g1738
         string head = open > -1 ? text.Substring(0, open).Trim() : text;
         string parameters = close > open && open > -1 ? text.Substring(open + 1, close - open - 1) : "";
         string tail = close > -1 ? text.Substring(close + 1).Trim() : "";
+        if (registerParameters && parameters.Trim().Length > 0)
+        {
+            RegisterParameters(parameters, currentType);
+        }
 
         // modifiers
         string[] modifierWords = new string[] { "public", "private", "protected", "internal", "static", "virtual", "override", "abstract", "sealed", "new", "extern", "unsafe", "async", "readonly", "partial", "implicit", "explicit" };
@@ -359,6 +363,40 @@ internal static partial class _g1738
     /// String, ByVal ParamArray c As Object(), Optional ByVal d As Integer = 1". A leading "this"
     /// marks an extension method.
     /// </summary>
+    /// <summary>
+    /// The member's parameters become locals of the symbol table, so a field of the same name is
+    /// renamed only where "this." reaches it.
+    /// </summary>
+    private static void RegisterParameters(string parameters, string currentType)
+    {
+        foreach (string raw in StringFunctions.SplitOutsideGroups(parameters, ','))
+        {
+            string part = raw.Trim();
+            int equals = StringFunctions.IndexOfOutsideStrings(part, '=', 0);
+            if (equals > -1)
+                part = part.Substring(0, equals).Trim();
+            if (part.StartsWith("[", StringComparison.Ordinal))
+            {
+                int attributeEnd = DelimiterHelper.FindClosing(part, 0, _g231.Square);
+                if (attributeEnd > -1)
+                    part = part.Substring(attributeEnd + 1).Trim();
+            }
+            bool byRef = false;
+            foreach (string word in new string[] { "this", "ref", "out", "in", "params", "readonly" })
+            {
+                if (StringFunctions.StartsWithWord(part, word, false, true))
+                {
+                    part = part.Substring(word.Length).Trim();
+                    byRef = byRef || word == "ref" || word == "out";
+                }
+            }
+            string name = CharacterExtensionMethods.LastIdentifier(part);
+            string type = part.Substring(0, part.Length - name.Length).Trim();
+            if (name.Length > 0)
+                _g2191._g2206(name.TrimStart('@'), false, false, true, currentType, type, 0, false, false, "", "", true, "", false, false, byRef);
+        }
+    }
+
     private static string ConvertParameters(string parameters, List<string> renamedParameters, out bool isExtension)
     {
         isExtension = false;

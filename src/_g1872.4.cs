@@ -279,7 +279,13 @@ internal static partial class _g1872
             state._g1904 = true;
         }
 
-        state._g1884.Push(new _g1852(_g1846.ClassBlock, indent, (Copyright_LorriVik_g1070)null));
+        _g1852 classBlock = new _g1852(_g1846.ClassBlock, indent, (Copyright_LorriVik_g1070)null);
+        if (isModule)
+        {
+            // A static class written as a Module closes with End Module.
+            classBlock._g1857 = "End Module";
+        }
+        state._g1884.Push(classBlock);
         currentType = new _g1861(className, baseType, isMustInherit, interfaceNames, false, indent, typeParameterCount);
         currentType._g1868 = isModule;
         state._g1883.Push(currentType);

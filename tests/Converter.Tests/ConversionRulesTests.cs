@@ -23,7 +23,7 @@ public class ConversionRulesTests
         Assert.Contains("Dim s As String = a & \"x\"", vb);
         Assert.Contains("Dim c As Char = \"c\"c", vb);
         Assert.Contains("Dim n As Char = ControlChars.Lf", vb);
-        Assert.Contains("Dim t As String = CStr(o)", vb);
+        Assert.Contains("Dim t As String = DirectCast(o, String)", vb);
         Assert.Contains("Dim big As Long = 10L", vb);
         Assert.Contains("Dim f As Single = 1.5F", vb);
     }
