@@ -1076,6 +1076,11 @@ static partial class CleanupPass
                             || (StringChecks.StartsWith(line.TrimStart(), '[') && StringChecks.EndsWith(StringChecks.RemoveWhitespace(line), "]" + keyword + ";")))
                             continue;
 
+                        // Inside an accessor list such as "{ get; set; }" they are accessors too.
+                        char beforeKeyword = StringFunctions.PreviousNonWhiteChar(line, keywordIndex - 1);
+                        if (beforeKeyword == '{' || beforeKeyword == ';' || beforeKeyword == '}')
+                            continue;
+
                         int afterKeyword = keywordIndex + keyword.Length;
 
                         if (afterKeyword < line.Length)

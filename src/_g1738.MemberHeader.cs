@@ -128,7 +128,7 @@ internal static partial class _g1738
             memberName = "Item";
             blockType = _g1846.PropertyBlock;
             declaration = indent + "Default " + prefix.TrimStart() + "Property Item(" + ConvertParameters(parameters, renamedParameters, out isExtension) + ") As " + returnType;
-            declaration += ReadOnlyWriteOnly(accessorText, ref declaration);
+            ReadOnlyWriteOnly(accessorText, ref declaration);
         }
         else if (StringFunctions.IndexOfWord(head, "operator", 0, false, true) > -1)
         {
@@ -226,13 +226,13 @@ internal static partial class _g1738
             if (isAutoProperty || IsAutoAccessorList(accessorText))
             {
                 declaration = prefix + "Property " + name + " As " + returnType + (initializer.Length > 0 ? " = " + initializer : "");
-                declaration += ReadOnlyWriteOnly(accessorText, ref declaration);
+                ReadOnlyWriteOnly(accessorText, ref declaration);
                 blockType = _g1846.NoBlock;
             }
             else
             {
                 declaration = prefix + "Property " + name + "() As " + returnType;
-                declaration += ReadOnlyWriteOnly(accessorText, ref declaration);
+                ReadOnlyWriteOnly(accessorText.Length > 0 ? accessorText : FollowingAccessors(lines, lineIndex), ref declaration);
             }
             if (body.Length > 0)
             {
@@ -295,6 +295,35 @@ internal static partial class _g1738
         else if (hasSet && !hasGet)
             declaration = declaration.Insert(property, "WriteOnly ");
         return "";
+    }
+
+    /// <summary>
+    /// The accessor keywords of a property whose body follows on the next lines: the words that
+    /// open the statements directly inside its braces ("get", "private set", ...).
+    /// </summary>
+    private static string FollowingAccessors(List<string> lines, int lineIndex)
+    {
+        if (lines == null)
+            return "";
+        int open = Copyright_LorriVik_g1315._g1344(lines, lineIndex + 1);
+        if (open == -1 || !lines[open].Trim().StartsWith("{", StringComparison.Ordinal))
+            return "";
+        StringBuilder accessors = new StringBuilder();
+        int depth = 0;
+        for (int i = open; i < lines.Count; i++)
+        {
+            string trimmed = lines[i].Trim();
+            if (depth == 1 && trimmed.Length > 0 && trimmed[0] != '{' && trimmed[0] != '}')
+                accessors.Append(trimmed).Append(' ');
+            foreach (char ch in trimmed)
+            {
+                if (ch == '{') depth++;
+                else if (ch == '}') depth--;
+            }
+            if (depth <= 0)
+                break;
+        }
+        return accessors.ToString();
     }
 
     private static string StripTypeParameters(string head, out string typeParameterList)
