@@ -6,13 +6,28 @@ public class ConversionRulesTests
 {
     private static string Convert(string body)
     {
+        return ConvertCode("class Rules\n{\n    void Run(bool flag, string a, object o)\n    {\n" + body + "\n    }\n}");
+    }
+
+    private static string ConvertCode(string code)
+    {
         string vb = null;
         Ui.Run(() =>
         {
             AppUI.MainForm = AppUI.MainForm ?? new frmMain();
-            vb = _g1872.Convert("class Rules\n{\n    void Run(bool flag, string a, object o)\n    {\n" + body + "\n    }\n}", false, "");
+            vb = _g1872.Convert(code, false, "");
         });
         return vb;
+    }
+
+    [Fact]
+    public void TypesAndMembersTakeTheirVisualBasicForms()
+    {
+        string vb = ConvertCode("interface IShape\n{\n    int Sides { get; }\n}\nstatic class Util\n{\n    public static int Twice(int x) { return x * 2; }\n}\nclass Named\n{\n    private string name;\n    public Named(string name) { this.name = name; }\n    public string Name\n    {\n        get { return name; }\n    }\n}");
+        Assert.Contains("ReadOnly Property Sides As Integer", vb);
+        Assert.Matches(@"Module Util\s+Public Function Twice\(ByVal x As Integer\) As Integer\s+Return x \* 2\s+End Function\s+End Module", vb);
+        Assert.Contains("Me.name_Conflict = name", vb);
+        Assert.Contains("Public ReadOnly Property Name() As String", vb);
     }
 
     [Fact]
