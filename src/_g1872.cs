@@ -1034,6 +1034,7 @@ internal static partial class _g1872
                             _m27(ref trimLine);
                             Copyright_LorriVik_g1155._g1187(ref trimLine, "GetType(", "Me.GetType(", true, false, true);
                             _g912.Copyright_LorriVik_g915(ref trimLine, sb, lines, lineIndex, ref insertionIndex);
+                            _g1738._g1763(ref trimLine);
                             _g1738._g1764(ref trimLine);
 
                             if (Copyright_LorriVik_g1145._g1152(trimLine, "==") > -1 || Copyright_LorriVik_g1145._g1152(trimLine, "!=") > -1)

@@ -33,12 +33,13 @@ public class ConversionRulesTests
     [Fact]
     public void ExpressionsTakeTheirVisualBasicForms()
     {
-        string vb = Convert("int x = flag ? 1 : 2;\nstring s = a + \"x\";\nchar c = 'c';\nchar n = '\\n';\nstring t = (string)o;\nlong big = 10L;\nfloat f = 1.5f;");
+        string vb = Convert("int x = flag ? 1 : 2;\nstring s = a + \"x\";\nchar c = 'c';\nchar n = '\\n';\nstring t = (string)o;\nstring u = o as string;\nlong big = 10L;\nfloat f = 1.5f;");
         Assert.Contains("Dim x As Integer = If(flag, 1, 2)", vb);
         Assert.Contains("Dim s As String = a & \"x\"", vb);
         Assert.Contains("Dim c As Char = \"c\"c", vb);
         Assert.Contains("Dim n As Char = ControlChars.Lf", vb);
         Assert.Contains("Dim t As String = DirectCast(o, String)", vb);
+        Assert.Contains("Dim u As String = TryCast(o, String)", vb);
         Assert.Contains("Dim big As Long = 10L", vb);
         Assert.Contains("Dim f As Single = 1.5F", vb);
     }
