@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-internal class _g1733 : _g87
+internal partial class _g1733 : _g87
 {
         private Dictionary<string, List<_g1722>> membersByName = new Dictionary<string, List<_g1722>>();
         private Dictionary<string, List<Copyright_LorriVik_g530>> enumerableTypes = new Dictionary<string, List<Copyright_LorriVik_g530>>();

@@ -249,6 +249,13 @@ internal static partial class _g1738
             memberName = memberName.Substring(dot + 1);
             declaration = declaration.Replace(implemented, memberName) + " Implements " + implemented;
         }
+        else if (!isInterfaceMember && baseTypes != null && memberName.Length > 0
+            && (blockType == _g1846.FunctionBlock || blockType == _g1846.SubBlock || blockType == _g1846.PropertyBlock || blockType == _g1846.NoBlock))
+        {
+            string implemented = ImplementedMember(baseTypes, memberName, blockType != _g1846.FunctionBlock && blockType != _g1846.SubBlock);
+            if (implemented.Length > 0)
+                declaration = declaration + " Implements " + implemented;
+        }
         if (renames != null && renames.TryGetValue(memberName, out string newName))
         {
             declaration = StringFunctions.WithWordReplaced(declaration, memberName, newName, false, false, true);
@@ -265,6 +272,41 @@ internal static partial class _g1738
             extra = "Return " + body;
         }
         line = (attributes != null && attributes.Trim().Length > 0 ? indent + attributes.Trim() + " " + declaration.TrimStart() : declaration);
+    }
+
+    /// <summary>
+    /// "IFoo.Bar" when one of the type's interfaces (VB names, "IFoo(Of T)") declares the member:
+    /// an interface of the code, or a library interface of the loaded assemblies.
+    /// </summary>
+    private static string ImplementedMember(List<string> interfaces, string memberName, bool isProperty)
+    {
+        foreach (string vbName in interfaces)
+        {
+            string name = vbName.Trim();
+            int open = name.IndexOf('(');
+            int arity = open > -1 ? StringFunctions.SplitOutsideGroups(name.Substring(open + 1).TrimEnd(')').Substring(2).Trim(), ',').Length : 0;
+            string shortName = open > -1 ? name.Substring(0, open) : name;
+            string declaring;
+            if (_g2191.DeclaresInterfaceMember(shortName, arity, memberName) || _g2191._g176(shortName, memberName, arity, out declaring, false))
+                return name + "." + memberName;
+            foreach (_g156 set in new _g156[] { _g537._g539, _g537.Copyright_LorriVik_g540 })
+            {
+                if (isProperty)
+                {
+                    if (set._g176(shortName, memberName, arity, out declaring, true))
+                        return name + "." + memberName;
+                }
+                else
+                {
+                    foreach (_g1733 loader in set.Loaders)
+                    {
+                        if (loader.DeclaresMethod(shortName, memberName))
+                            return name + "." + memberName;
+                    }
+                }
+            }
+        }
+        return "";
     }
 
     private static bool IsAutoAccessorList(string accessorText)

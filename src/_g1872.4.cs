@@ -291,6 +291,8 @@ internal static partial class _g1872
         state._g1883.Push(currentType);
         Copyright_LorriVik_g1010._g1043(className, typeParameters, constraints);
         Copyright_LorriVik_g1010._g1046(interfaceNames);
+        // The member headers read the type's interfaces for their Implements clauses.
+        state._g1908 = new List<string>(implementsList);
 
         if (baseType.Length > 0)
         {
@@ -379,6 +381,7 @@ internal static partial class _g1872
         state._g1883.Push(currentType);
         Copyright_LorriVik_g1010._g1043(structName, typeParameters, constraints);
         Copyright_LorriVik_g1010._g1046(interfaceNames);
+        state._g1908 = new List<string>(implementsList);
 
         if (implementsList.Count > 0)
         {

@@ -641,6 +641,31 @@ internal static partial class _g2191
     /// Whether a type the code declares has a member of this name (searched through its base
     /// types); declaringType is the type that declares it.
     /// </summary>
+    /// <summary>
+    /// Whether an interface the code declares has a method, property or event of this name, for
+    /// the Implements clause of the member that implements it.
+    /// </summary>
+    public static bool DeclaresInterfaceMember(string interfaceName, int arity, string memberName)
+    {
+        _g1885._g1817 definition = ProjectConversionHelpers.FindTypeDefinitionByArity(interfaceName, arity, typeDefinitions);
+        if (definition == null)
+        {
+            return false;
+        }
+        if (definition._g1819.Contains(memberName))
+        {
+            return true;
+        }
+        foreach (_g1885._g1804 signature in definition.Copyright_LorriVik_g1820.Values)
+        {
+            if (signature.MethodName == memberName)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     public static bool _g176(string typeName, string memberName, int arity, out string declaringType, bool excludeSameType)
     {
         return _g346._g176(true, typeName, memberName, arity, out declaringType, excludeSameType, typeDefinitions);
