@@ -982,6 +982,45 @@ internal static partial class _g2191
             }
             ReplaceUnqualified(ref line, variable.Name, variable.NewName, false);
         }
+        QualifyMembersHiddenByLocals(ref line, state);
+    }
+
+    /// <summary>
+    /// C# tells a property or field from a local or parameter of the same letters by case; VB does
+    /// not, so there the local would win. Such a member, written without a qualifier, gets "Me.".
+    /// </summary>
+    private static void QualifyMembersHiddenByLocals(ref string line, _g1882 state)
+    {
+        _g2176 type = FindType(StateTypeName(state), -1);
+        if (type == null)
+        {
+            return;
+        }
+        List<string> members = new List<string>(type.Properties);
+        members.AddRange(type.Fields);
+        foreach (string member in members)
+        {
+            if (StringFunctions.IndexOfWord(line, member, 0, false, true) == -1)
+            {
+                continue;
+            }
+            bool hidden = variables.Exists(v => v.IsLocal && v.Name != member && string.Equals(v.Name, member, StringComparison.OrdinalIgnoreCase))
+                || statementLocals.Exists(v => v.Name != member && string.Equals(v.Name, member, StringComparison.OrdinalIgnoreCase));
+            if (!hidden)
+            {
+                continue;
+            }
+            int index = -1;
+            while ((index = StringFunctions.IndexOfWord(line, member, index + 1, false, true)) > -1)
+            {
+                if (StringFunctions.IsInStringOrCharLiteral(line, index) || StringFunctions.PreviousNonWhiteChar(line, index - 1) == '.')
+                {
+                    continue;
+                }
+                line = line.Insert(index, "Me.");
+                index += "Me.".Length;
+            }
+        }
     }
 
     /// <summary>
