@@ -72,7 +72,7 @@ internal partial class AssemblyTypeSet
     }
 
     /// <summary>The last '.' outside round and square brackets and literals; -1 for none.</summary>
-    private static int LastMemberDot(string expression)
+    internal static int LastMemberDot(string expression)
     {
         int dot = expression.Length;
         while ((dot = StringFunctions.LastIndexOfOutsideStrings(expression, '.', dot - 1)) > -1)

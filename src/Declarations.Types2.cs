@@ -65,7 +65,7 @@ internal static partial class Declarations
 
         string owner = "";
         string member = expression;
-        int dot = LastMemberDot(expression);
+        int dot = AssemblyTypeSet.LastMemberDot(expression);
         if (dot > 0)
         {
             owner = expression.Substring(0, dot).Trim();
@@ -175,23 +175,5 @@ internal static partial class Declarations
             }
         }
         return found;
-    }
-
-    /// <summary>The last '.' outside round and square brackets and literals; -1 for none.</summary>
-    private static int LastMemberDot(string expression)
-    {
-        int dot = expression.Length;
-        while ((dot = StringFunctions.LastIndexOfOutsideStrings(expression, '.', dot - 1)) > -1)
-        {
-            if (!DelimiterHelper.IsWithinDelimiters(expression, dot, BracketType.Round) && !DelimiterHelper.IsWithinDelimiters(expression, dot, BracketType.Square))
-            {
-                return dot;
-            }
-            if (dot == 0)
-            {
-                break;
-            }
-        }
-        return -1;
     }
 }
