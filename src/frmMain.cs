@@ -123,8 +123,8 @@ internal partial class frmMain : Form
         this.mnuToolsDiagnostics = MenuItem("&Diagnostics...", null);
         this.mnuTools = MenuItem("&Tools", null);
         this.mnuTools.DropDownItems.AddRange(new ToolStripItem[] { this.mnuToolsProjectGroups, this.mnuToolsConvertGroup, this.mnuToolsDiagnostics });
-        this.mnuHelpHelp = MenuItem("&Help", null);
-        this.mnuHelpWebsite = MenuItem("&Website", null);
+        this.mnuHelpHelp = MenuItem("&Help", (s, e) => ProductWebsite.OpenUrl(ProductWebsite.HelpUrl));
+        this.mnuHelpWebsite = MenuItem("&Website", (s, e) => ProductWebsite.OpenUrl(ProductWebsite.SiteUrl));
         this.mnuHelpUpdates = MenuItem("Check for &Updates", null);
         this.mnuHelpRegister = MenuItem("&Register...", null);
         this.mnuHelpDeactivate = MenuItem("&Deactivate...", null);
