@@ -976,8 +976,8 @@ static partial class CleanupPass
                 string declaration = line.Substring(0, arrowIndex).TrimEnd();
 
                 // A declaration containing '=' or '(' before the arrow is an assignment or a
-                // lambda, not a property or accessor.
-                if (!declaration.Contains('=') && !declaration.Contains('('))
+                // lambda, not a property or accessor; so is a returned lambda ("return x => ...").
+                if (!declaration.Contains('=') && !declaration.Contains('(') && !CodeText.StartsWithWord(declaration.TrimStart(), CSharpKeywords.Return, false, true))
                 {
                     string body = line.Substring(arrowIndex + "=>".Length);
                     string indent = CodeText.GetIndentation(line);

@@ -363,6 +363,12 @@ internal static partial class _g1738
             if (StringFunctions.IndexOfOutsideStringsNotMember(line, keyword, 0, false, true) > -1)
                 StringFunctions.ReplaceWordNotMember(ref line, keyword, _g1823.VbTypeKeyword(keyword), true, false, true);
         }
+        // Operators that VB spells with a capital letter.
+        foreach (string keyword in new string[] { "await", "new" })
+        {
+            if (StringFunctions.IndexOfOutsideStringsNotMember(line, keyword, 0, false, true) > -1)
+                StringFunctions.ReplaceWordNotMember(ref line, keyword, StringFunctions.Capitalize(keyword), true, false, true);
+        }
         // Statement keywords that VB spells with a capital letter.
         string statement = line.TrimStart();
         foreach (string keyword in new string[] { Keywords.CSReturn, "throw", "goto" })
@@ -417,11 +423,10 @@ internal static partial class _g1738
         string collection = inner.Substring(inIndex + 4).Trim();
         loopVariable = CharacterExtensionMethods.LastIdentifier(declaration);
         string type = declaration.Substring(0, declaration.Length - loopVariable.Length).Trim();
-        if (type.Length > 0 && type != "var")
-            loopVariableDeclaration = loopVariable + " As " + _g1823._g1839(type);
-        else
-            loopVariableDeclaration = "";
-        line = indent + "For Each " + (loopVariableDeclaration.Length > 0 ? loopVariableDeclaration : loopVariable) + " In " + collection;
+        string typed = type.Length > 0 && type != "var" ? loopVariable + " As " + _g1823._g1839(type) : "";
+        // The name that "Next" repeats; the type stays on the For Each line only.
+        loopVariableDeclaration = typed.Length > 0 ? loopVariable : "";
+        line = indent + "For Each " + (typed.Length > 0 ? typed : loopVariable) + " In " + collection;
     }
 
     /// <summary>
