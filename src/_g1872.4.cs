@@ -47,10 +47,18 @@ internal static partial class _g1872
 
         Copyright_LorriVik_g1010._g1028(Copyright_LorriVik_g1155._g1181(lines, index));
         state._g1901 = true;
+        // The header is converted as a method's ("void" gives a Sub), then marked as a delegate.
+        Copyright_LorriVik_g1155._g1186(ref line, Keywords.CSDelegate + " ", "", false, false, true);
         _g1738._g1756(ref line, lines, index, output, out _, state._g1903, false, false, false, out _, memberAttributes, null, "", 0, out _, false, null, out _, out isExtension, true, null, out _, out _);
         Copyright_LorriVik_g1010._g1029();
         memberAttributes = "";
-        Copyright_LorriVik_g1155._g1186(ref line, Keywords.CSDelegate, "Delegate", false, false, true);
+        int function = Copyright_LorriVik_g1155._g1192(line, "Function ", 0, false, true);
+        int sub = Copyright_LorriVik_g1155._g1192(line, "Sub ", 0, false, true);
+        int keyword = function > -1 && (sub == -1 || function < sub) ? function : sub;
+        if (keyword > -1)
+        {
+            line = line.Insert(keyword, "Delegate ");
+        }
     }
 
     /// <summary>

@@ -23,7 +23,8 @@ public class ConversionRulesTests
     [Fact]
     public void TypesAndMembersTakeTheirVisualBasicForms()
     {
-        string vb = ConvertCode("interface IShape\n{\n    int Sides { get; }\n}\nstatic class Util\n{\n    public static int Twice(int x) { return x * 2; }\n}\nclass Square : IShape, System.IDisposable\n{\n    public int Sides { get { return 4; } }\n    public void Dispose() { }\n}\nclass Box\n{\n    public int Size { get; set; }\n    public Box(int size) { Size = size; }\n}\nclass Named\n{\n    private string name;\n    public Named(string name) { this.name = name; }\n    public string Name\n    {\n        get { return name; }\n    }\n}");
+        string vb = ConvertCode("public delegate void Notify(string message);\ninterface IShape\n{\n    int Sides { get; }\n}\nstatic class Util\n{\n    public static int Twice(int x) { return x * 2; }\n}\nclass Square : IShape, System.IDisposable\n{\n    public int Sides { get { return 4; } }\n    public void Dispose() { }\n}\nclass Box\n{\n    public int Size { get; set; }\n    public Box(int size) { Size = size; }\n}\nclass Named\n{\n    private string name;\n    public Named(string name) { this.name = name; }\n    public string Name\n    {\n        get { return name; }\n    }\n}");
+        Assert.Contains("Public Delegate Sub Notify(ByVal message As String)", vb);
         Assert.Contains("ReadOnly Property Sides As Integer", vb);
         Assert.Matches(@"Module Util\s+Public Function Twice\(ByVal x As Integer\) As Integer\s+Return x \* 2\s+End Function\s+End Module", vb);
         Assert.Contains("Me.name_Conflict = name", vb);
