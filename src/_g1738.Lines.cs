@@ -371,6 +371,16 @@ internal static partial class _g1738
         }
         // Statement keywords that VB spells with a capital letter.
         string statement = line.TrimStart();
+        if (StringFunctions.StartsWithWord(statement, "yield", false, true))
+        {
+            string rest = statement.Substring("yield".Length).TrimStart();
+            string yieldIndent = line.Substring(0, line.Length - statement.Length);
+            if (StringFunctions.StartsWithWord(rest, Keywords.CSReturn, false, true))
+                line = yieldIndent + "Yield " + rest.Substring(Keywords.CSReturn.Length).TrimStart();
+            else if (StringFunctions.StartsWithWord(rest, "break", false, true))
+                line = yieldIndent + "Return";
+            return;
+        }
         foreach (string keyword in new string[] { Keywords.CSReturn, "throw", "goto" })
         {
             if (StringFunctions.StartsWithWord(statement, keyword, false, true))

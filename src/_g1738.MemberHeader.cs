@@ -206,7 +206,8 @@ internal static partial class _g1738
             {
                 blockType = _g1846.FunctionBlock;
                 returnType = _g1823._g1839(type);
-                declaration = prefix + "Function " + name + ofList + "(" + converted + ") As " + returnType;
+                // A body with "yield" makes an iterator.
+                declaration = prefix + (BodyYields(lines, lineIndex) ? "Iterator " : "") + "Function " + name + ofList + "(" + converted + ") As " + returnType;
             }
             if (isExtension)
                 declaration = indent + "<System.Runtime.CompilerServices.Extension> " + declaration.TrimStart();
@@ -337,6 +338,31 @@ internal static partial class _g1738
         else if (hasSet && !hasGet)
             declaration = declaration.Insert(property, "WriteOnly ");
         return "";
+    }
+
+    /// <summary>Whether the body that follows the header holds a yield statement.</summary>
+    private static bool BodyYields(List<string> lines, int lineIndex)
+    {
+        if (lines == null)
+            return false;
+        int open = Copyright_LorriVik_g1315._g1344(lines, lineIndex + 1);
+        if (open == -1 || !lines[open].Trim().StartsWith("{", StringComparison.Ordinal))
+            return false;
+        int depth = 0;
+        for (int i = open; i < lines.Count; i++)
+        {
+            string trimmed = lines[i].Trim();
+            if (StringFunctions.StartsWithWord(trimmed, "yield", false, true))
+                return true;
+            foreach (char ch in trimmed)
+            {
+                if (ch == '{') depth++;
+                else if (ch == '}') depth--;
+            }
+            if (depth <= 0)
+                break;
+        }
+        return false;
     }
 
     /// <summary>
