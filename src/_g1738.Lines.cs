@@ -363,6 +363,18 @@ internal static partial class _g1738
             if (StringFunctions.IndexOfOutsideStringsNotMember(line, keyword, 0, false, true) > -1)
                 StringFunctions.ReplaceWordNotMember(ref line, keyword, _g1823.VbTypeKeyword(keyword), true, false, true);
         }
+        // A query expression ("from x in ...") takes VB's query keywords.
+        int from = StringFunctions.IndexOfOutsideStringsNotMember(line, "from", 0, false, true);
+        if (from > -1 && StringFunctions.StartsWithWord(line.Substring(from + 4).TrimStart().Substring(CharacterExtensionMethods.FirstIdentifier(line.Substring(from + 4).TrimStart()).Length).TrimStart(), "in", false, true))
+        {
+            string[,] queryKeywords = { { "from", "From" }, { "in", "In" }, { "where", "Where" }, { "select", "Select" }, { "orderby", "Order By" }, { "ascending", "Ascending" }, { "descending", "Descending" }, { "group", "Group" }, { "by", "By" }, { "into", "Into" }, { "join", "Join" }, { "on", "On" }, { "equals", "Equals" }, { "let", "Let" } };
+            string query = line.Substring(from);
+            for (int k = 0; k < queryKeywords.GetLength(0); k++)
+            {
+                StringFunctions.ReplaceWordNotMember(ref query, queryKeywords[k, 0], queryKeywords[k, 1], true, false, true);
+            }
+            line = line.Substring(0, from) + query;
+        }
         // Operators that VB spells with a capital letter.
         foreach (string keyword in new string[] { "await", "new" })
         {
