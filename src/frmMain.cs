@@ -138,6 +138,7 @@ internal partial class frmMain : Form
         // 
         this.btnConvert = NewButton("&Convert", 8, 8, 100, null);
         this.tabSnippet = new TabPage("Snippet");
+        this.tabSnippet.Size = new Size(772, 74);
         this.tabSnippet.Controls.Add(this.btnConvert);
         this.lblProjectPath = NewLabel("C# project or solution:", 8, 10);
         this.txtProjectPath = NewTextBox(160, 7);
@@ -147,6 +148,7 @@ internal partial class frmMain : Form
         this.btnConvertSolution = NewButton("Convert &Solution", 296, 36, 130, null);
         this.btnSelectFiles = NewButton("Select &Files...", 432, 36, 130, null);
         this.tabProject = new TabPage("Project && Solution");
+        this.tabProject.Size = new Size(772, 74);
         this.tabProject.Controls.AddRange(new Control[] { this.lblProjectPath, this.txtProjectPath, this.btnBrowseProject, this.btnConvertProject, this.btnConvertSolution, this.btnSelectFiles });
         this.lblSourceFolder = NewLabel("C# folder:", 8, 10);
         this.txtSourceFolder = NewTextBox(160, 7);
@@ -154,6 +156,7 @@ internal partial class frmMain : Form
         this.btnBrowseSourceFolder.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         this.btnConvertFolder = NewButton("Convert F&older", 160, 36, 130, null);
         this.tabFolder = new TabPage("Folder");
+        this.tabFolder.Size = new Size(772, 74);
         this.tabFolder.Controls.AddRange(new Control[] { this.lblSourceFolder, this.txtSourceFolder, this.btnBrowseSourceFolder, this.btnConvertFolder });
         this.tabMain = new TabControl();
         this.tabMain.Dock = DockStyle.Top;
