@@ -156,34 +156,9 @@ internal partial class _g156
     /// <summary>Converts event subscriptions to library events ("x.Click += h") on the line.</summary>
     public void _g164(ref string line, bool isDeclaration, _g1882 state, List<string> lines, int lineIndex, string context)
     {
-        if (_g157.Count == 0 || line.IndexOf('.') == -1)
+        if (line.IndexOf('.') > -1)
         {
-            return;
-        }
-        int dot = -1;
-        while ((dot = NextMemberDot(line, dot + 1)) > -1)
-        {
-            if (App._g21)
-            {
-                return;
-            }
-            int position = dot + 1;
-            string name = MemberNameAt(line, position);
-            if (name.Length == 0)
-            {
-                continue;
-            }
-            foreach (_g1733 loader in _g157)
-            {
-                if (loader._g164(ref line, isDeclaration, state, lines, lineIndex, context, name, position))
-                {
-                    break;
-                }
-            }
-            if (dot >= line.Length)
-            {
-                return;
-            }
+            WalkMembers(ref line, (_g1733 loader, ref string text, string name, int position) => loader._g164(ref text, isDeclaration, state, lines, lineIndex, context, name, position));
         }
     }
 
@@ -193,41 +168,30 @@ internal partial class _g156
     /// </summary>
     public void _g191(ref string line, bool isDeclaration, string context, StringBuilder declarations, List<string> lines, int lineIndex)
     {
-        if (_g157.Count == 0 || line.IndexOf('.') == -1 || line.IndexOf('(') == -1)
+        if (line.IndexOf('.') > -1 && line.IndexOf('(') > -1)
         {
-            return;
-        }
-        int dot = -1;
-        while ((dot = NextMemberDot(line, dot + 1)) > -1)
-        {
-            if (App._g21)
-            {
-                return;
-            }
-            int position = dot + 1;
-            string name = MemberNameAt(line, position);
-            if (name.Length == 0)
-            {
-                continue;
-            }
-            foreach (_g1733 loader in _g157)
-            {
-                if (loader._g191(ref line, isDeclaration, context, name, position, declarations, lines, lineIndex))
-                {
-                    break;
-                }
-            }
-            if (dot >= line.Length)
-            {
-                return;
-            }
+            WalkMembers(ref line, (_g1733 loader, ref string text, string name, int position) => loader._g191(ref text, isDeclaration, context, name, position, declarations, lines, lineIndex));
         }
     }
 
     /// <summary>Converts accesses to library members (methods, properties, fields) on the line.</summary>
     public void _g193(ref string line, string context, bool isDeclaration, _g1882 state)
     {
-        if (_g157.Count == 0 || line.IndexOf('.') == -1)
+        if (line.IndexOf('.') > -1)
+        {
+            WalkMembers(ref line, (_g1733 loader, ref string text, string name, int position) => loader._g193(ref text, context, isDeclaration, state, name, position));
+        }
+    }
+
+    private delegate bool MemberStep(_g1733 loader, ref string line, string name, int position);
+
+    /// <summary>
+    /// Hands the name after each member-access dot of the line to the loaders in turn, until one
+    /// of them converts it.
+    /// </summary>
+    private void WalkMembers(ref string line, MemberStep step)
+    {
+        if (_g157.Count == 0)
         {
             return;
         }
@@ -246,7 +210,7 @@ internal partial class _g156
             }
             foreach (_g1733 loader in _g157)
             {
-                if (loader._g193(ref line, context, isDeclaration, state, name, position))
+                if (step(loader, ref line, name, position))
                 {
                     break;
                 }

@@ -31,6 +31,26 @@ internal static partial class _g1872
     }
 
     /// <summary>
+    /// A member header VB cannot declare is commented out: unsafe code, and (where refReturn is
+    /// checked) a ref return, which also gets its note.
+    /// </summary>
+    private static bool CommentedOutUnconvertible(ref string line, bool refReturn)
+    {
+        if (refReturn && _g346._g359(line))
+        {
+            _g857._g873(Copyright_LorriVik_g855._g359);
+            line = Copyright_LorriVik_g1315._g1331(line);
+            return true;
+        }
+        if (_g346.Copyright_LorriVik_g400(line))
+        {
+            line = Copyright_LorriVik_g1315._g1331(line);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
     /// A delegate declaration (ConversionPasses.ConvertDelegate): the header is converted like a
     /// member header without a body, and "delegate" becomes "Delegate".
     /// </summary>
@@ -38,9 +58,8 @@ internal static partial class _g1872
     {
         isExtension = false;
         finished = false;
-        if (_g346.Copyright_LorriVik_g400(line))
+        if (CommentedOutUnconvertible(ref line, false))
         {
-            line = Copyright_LorriVik_g1315._g1331(line);
             finished = true;
             return;
         }
@@ -98,9 +117,8 @@ internal static partial class _g1872
         isExtension = false;
         expanded = false;
         finished = false;
-        if (_g346.Copyright_LorriVik_g400(line))
+        if (CommentedOutUnconvertible(ref line, false))
         {
-            line = Copyright_LorriVik_g1315._g1331(line);
             finished = true;
             return;
         }
@@ -843,16 +861,8 @@ internal static partial class _g1872
     {
         isExtension = false;
         finished = false;
-        if (_g346._g359(line))
+        if (CommentedOutUnconvertible(ref line, true))
         {
-            _g857._g873(Copyright_LorriVik_g855._g359);
-            line = Copyright_LorriVik_g1315._g1331(line);
-            finished = true;
-            return;
-        }
-        if (_g346.Copyright_LorriVik_g400(line))
-        {
-            line = Copyright_LorriVik_g1315._g1331(line);
             finished = true;
             return;
         }
@@ -873,16 +883,8 @@ internal static partial class _g1872
         isExtension = false;
         closingStatement = "";
         finished = false;
-        if (_g346._g359(line))
+        if (CommentedOutUnconvertible(ref line, true))
         {
-            _g857._g873(Copyright_LorriVik_g855._g359);
-            line = Copyright_LorriVik_g1315._g1331(line);
-            finished = true;
-            return;
-        }
-        if (_g346.Copyright_LorriVik_g400(line))
-        {
-            line = Copyright_LorriVik_g1315._g1331(line);
             finished = true;
             return;
         }
