@@ -7,6 +7,12 @@ internal static class StartupScreen
 {
     private static Form screen;
 
+    /// <summary>Shows the loading screen (frmSharedSplash without its Close button) until the main window is shown.</summary>
+    public static void ShowScreen()
+    {
+        screen = new frmSharedSplash(null, false);
+    }
+
     public static void CloseScreen()
     {
         if (screen != null)

@@ -36,10 +36,12 @@ internal partial class frmMain : Form
     {
         InitializeComponent();
         JoinConversion();
+        JoinHelp();
     }
 
     /// <summary>Hooks the controls that run conversions (frmMain.Conversion.cs).</summary>
     partial void JoinConversion();
+    partial void JoinHelp();
 
     private static ToolStripMenuItem MenuItem(string text, EventHandler click)
     {
