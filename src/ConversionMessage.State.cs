@@ -18,12 +18,13 @@ internal partial class ConversionMessage
 }
 
 /// <summary>
-/// Fills StandardLists' message table from the main version's message registrations.
+/// Fills StandardLists' message table with the message texts (CSharpToVBMessages, which takes in
+/// the main version's own table through GeneralMessages).
 /// </summary>
 internal static partial class StandardListsTFI
 {
     public static void AddCommentInfoToDictionary(System.Collections.Generic.Dictionary<ConversionIssue, ConversionMessage> items)
     {
-        ConversionMessages.AddMessages(items);
+        CSharpToVBMessages.AddAllMessages(items);
     }
 }

@@ -167,7 +167,17 @@ internal enum ConversionIssue
     BitwiseOperatorsAppliedToNullableTypes,
     OverloadingIncrementOperator,
     OverloadingDecrementOperator,
-    LambdaExpressionsNotConvertedIfLocalsReferenced
+    LambdaExpressionsNotConvertedIfLocalsReferenced,
+    // Issue names that only the message texts (CSharpToVBMessages) register.
+    DelegateOptionalParameter,
+    LambdaDefaultParameterValue,
+    ResourceManagerConstructor,
+    NoEquivalentToInterfaceFields,
+    NoEquivalentToAwaitForEach,
+    StaticLambda,
+    NoEquivalentToReadOnlyStructMembers,
+    NoEquivalentToPreprocessorNullable,
+    CaseWhenKeyword = CaseWhenClause
 }
 
 /// <summary>
