@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Timer = System.Threading.Timer;
 
-internal static class AppUI
+internal static partial class AppUI
 {
     private static frmMain mainForm;
     public static frmMain MainForm

@@ -20,6 +20,7 @@ internal static partial class ConversionStatistics
         lineCount = 0;
         startNotes = NoteTotal;
         startTicks = Environment.TickCount;
+        ClearFilePaths();
     }
 
     /// <summary>Adds converted code files and the code lines the pre-pass counted in them.</summary>

@@ -375,7 +375,7 @@ class frmCompare : Form
 				{
 					// The converted pane is highlighted again rather than reassigned, so its
 					// colors are rebuilt with the new font.
-					SyntaxHighlighter.Highlight(txtConverted, txtConverted.Text, LanguageSettings.TargetLanguage, LanguageSettings.TargetKeywords, App.SyntaxColors, colorizeTypes, App.HighlightOptions);
+					CodeFormatter.FormatCode(txtConverted, txtConverted.Text, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, false, CodeType.VBCode);
 				}
 			}
 		}
@@ -396,13 +396,13 @@ class frmCompare : Form
 			try
 			{
 								string originalText;
-				FileHelper.ReadAllText(originalFiles[cboFiles.SelectedIndex], out originalText);
+				FileUtilities.ReadFile(originalFiles[cboFiles.SelectedIndex], out originalText);
 				txtOriginal.Text =  originalText;
 				if (File.Exists(convertedFiles[cboFiles.SelectedIndex]))
 				{
 										string convertedText;
-					FileHelper.ReadAllText(convertedFiles[cboFiles.SelectedIndex], out convertedText);
-					SyntaxHighlighter.Highlight(txtConverted, convertedText, LanguageSettings.TargetLanguage, LanguageSettings.TargetKeywords, App.SyntaxColors, colorizeTypes, App.HighlightOptions);
+					FileUtilities.ReadFile(convertedFiles[cboFiles.SelectedIndex], out convertedText);
+					CodeFormatter.FormatCode(txtConverted, convertedText, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, false, CodeType.VBCode);
 					mnuTargetFind.Enabled = true;
 					// Find Again needs an earlier search string, which may come from either pane.
 					mnuTargetFindAgain.Enabled = FindHelper.SearchText.Length > 0;

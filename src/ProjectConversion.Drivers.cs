@@ -64,6 +64,8 @@ internal static partial class ProjectConversion
             return;
         ConvertFiles(selectedFiles, targetFolder, out lineCount, selectedFolders, true);
         ConversionStatistics.AddFiles(App._g21 ? 0 : selectedFiles.Count, lineCount);
+        if (!App._g21)
+            ConversionStatistics.AddFilePaths(selectedFiles, selectedFolders, targetFolder);
     }
 
     public static void _g1931(string xamlText)

@@ -5,7 +5,7 @@ using System.Windows.Forms.Layout;
 /// <summary>
 /// Provides functionality to find text in a <see cref="RichTextBox"/>.
 /// </summary>
-internal static class RichTextFinder {
+internal static partial class RichTextFinder {
     /// <summary>
     /// The string to find.
     /// </summary>
@@ -59,7 +59,7 @@ internal static class RichTextFinder {
 
         // Whitespace-only text counts as empty, and no dialog is opened then.
         if (rtb.Text.Trim().Length == 0) {
-            if (ido == CodeSide.Original)
+            if (ido == CodeSide.OriginalCode)
                 AppUI.DisplayMessageBox(sender, "There is no original code to search.");
             else
                 AppUI.DisplayMessageBox(sender, "There is no converted code to search.");
@@ -80,7 +80,7 @@ internal static class RichTextFinder {
             searchText = "";
 
         string title;
-        if (ido == CodeSide.Original)
+        if (ido == CodeSide.OriginalCode)
             title = "Find in Original Code";
         else
             title = "Find in Converted Code";
@@ -135,5 +135,8 @@ internal static class RichTextFinder {
             if (index == -1)
                 AppUI.DisplayMessageBox(targetForm, "The term \"" + textToFind + "\" was not found.");
         }
+        // RichTextBox.Find selects the match on Windows; under Mono it only returns it.
+        if (index > -1)
+            targetBox.Select(index, textToFind.Length);
     }
 }

@@ -36,10 +36,12 @@ internal partial class frmMain : Form
     {
         InitializeComponent();
         JoinConversion();
+        JoinResults();
     }
 
     /// <summary>Hooks the controls that run conversions (frmMain.Conversion.cs).</summary>
     partial void JoinConversion();
+    partial void JoinResults();
 
     private static ToolStripMenuItem MenuItem(string text, EventHandler click)
     {
