@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
+using SamplesConverter;
 
 /// <summary>
 /// The main window's tools for the results and the panes: Compare and Remaining Messages after a
-/// project, solution or folder run, and Find and Find Again in either pane.
+/// project, solution or folder run, Find and Find Again in either pane, and the Samples menu.
 /// </summary>
 internal partial class frmMain
 {
@@ -18,6 +20,9 @@ internal partial class frmMain
         this.mnuEditFindAgain.Click += mnuEditFindAgain_Click;
         this.btnCompare.Click += btnCompare_Click;
         this.btnRemainingMessages.Click += btnRemainingMessages_Click;
+        this.FormClosing += (s, e) => App.IsClosing = true;
+        // The samples menu calls back through AppUI.MainForm, which is set once the window exists.
+        this.Load += (s, e) => AppUI.SampleMenu.AddSampleItems();
     }
 
     internal void btnCompare_Click(object sender, System.EventArgs e)
@@ -47,4 +52,34 @@ internal partial class frmMain
         if (RichTextFinder.SearchText.Length > 0)
             RichTextFinder.FindNext();
     }
+
+    /// <summary>Shows converted code in the VB pane, coloured.</summary>
+    public void ShowConvertedCode(string code)
+    {
+        SetResult(code);
+    }
+
+    public void AddSampleItem(string caption, Sample sample)
+    {
+        this.mnuSamples.DropDownItems.Add(SampleItem(caption, sample));
+    }
+
+    public void AddSampleGroup(string caption, Dictionary<string, Sample> samples)
+    {
+        ToolStripMenuItem group = MenuItem(caption, null);
+        foreach (KeyValuePair<string, Sample> sample in samples)
+            group.DropDownItems.Add(SampleItem(sample.Key, sample.Value));
+        this.mnuSamples.DropDownItems.Add(group);
+    }
+
+    private static ToolStripMenuItem SampleItem(string caption, Sample sample)
+    {
+        return MenuItem(caption, (s, e) => AppUI.SampleMenu.LoadSample(true, sample));
+    }
+}
+
+internal static partial class App
+{
+    /// <summary>Set when the main window closes; a sample is then no longer loaded.</summary>
+    public static bool IsClosing;
 }

@@ -7,9 +7,9 @@ using System.Resources;
 
 using SamplesConverter;
 
-namespace AppUI
+static partial class AppUI
 {
-    static class SampleMenu
+    internal static class SampleMenu
     {
         public static void LoadSample(bool display, Sample theSample)
         {

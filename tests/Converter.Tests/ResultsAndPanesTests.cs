@@ -158,4 +158,35 @@ public class ResultsAndPanesTests
         }
         });
     }
+
+    [Fact]
+    public void EachSampleInTheMenuLoadsAndConverts()
+    {
+        Ui.Run(() =>
+        {
+        using (frmMain form = NewWindow())
+        {
+            List<ToolStripMenuItem> samples = new List<ToolStripMenuItem>();
+            foreach (ToolStripMenuItem item in form.mnuSamples.DropDownItems)
+            {
+                if (item.DropDownItems.Count == 0)
+                    samples.Add(item);
+                samples.AddRange(item.DropDownItems.Cast<ToolStripMenuItem>());
+            }
+            Assert.Equal(25, samples.Count);
+            List<string> messages = Answering(window => { }, () =>
+            {
+                foreach (ToolStripMenuItem sample in samples)
+                {
+                    form.SourceCode = "";
+                    form.TargetCode = "";
+                    sample.PerformClick();
+                    Assert.Contains("public ", form.SourceCode);
+                    Assert.Matches(@"End (Class|Structure|Enum)\s*$", form.TargetCode);
+                }
+            });
+            Assert.Empty(messages);
+        }
+        });
+    }
 }
