@@ -65,6 +65,7 @@ internal static partial class App
     /// <summary>True once the main window is closing; long loops stop when they see it.</summary>
     public static bool _g14;
     public static bool Closing { get { return _g14; } }
+    public static bool IsClosing { get { return _g14; } }
 
     #endregion
 

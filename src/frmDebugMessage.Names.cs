@@ -1,8 +1,6 @@
 // The names that the changed-conversion-results window (frmDebugMessage) gives the pane finder
-// (RichTextFinder), the pane enum it takes (CodePane) and the VB pane colouring (CodeFormatter).
-global using FindHelper = RichTextFinder;
-global using SearchTarget = CodePane;
-
+// (RichTextFinder, whose aliases stand in RichTextFinder.Names.cs) and the VB pane colouring
+// (CodeFormatter).
 using System.Windows.Forms;
 
 /// <summary>Where the code of a changed conversion result came from.</summary>

@@ -37,11 +37,13 @@ internal partial class frmMain : Form
         InitializeComponent();
         JoinConversion();
         JoinHelp();
+        JoinResults();
     }
 
     /// <summary>Hooks the controls that run conversions (frmMain.Conversion.cs).</summary>
     partial void JoinConversion();
     partial void JoinHelp();
+    partial void JoinResults();
 
     private static ToolStripMenuItem MenuItem(string text, EventHandler click)
     {

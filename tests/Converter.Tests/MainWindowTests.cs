@@ -19,7 +19,6 @@ public class MainWindowTests
             Assert.Equal("int i = 0;", form.SourceCode);
             Assert.Equal(new[] { "&File", "&Edit", "&Samples", "&Options", "&Tools", "&Help" },
                 System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<ToolStripItem>(form.MainMenuStrip.Items), i => i.Text)));
-            form.Close();
         }
         });
     }
