@@ -166,6 +166,13 @@ internal static partial class ProjectConversionHelpers
 				else
 				{
 					int leftParenthesisIndex = StringParser.GetIndexOfSymbolAtLevel0(line, '(', 0);
+					// A type argument list the main pass already wrote "(Of T)" is part of a type
+					// name, as "<T>" was, so "List(Of int) xs = ..." is still a declaration.
+					while (leftParenthesisIndex > -1 && StringExtensions.StartsWith(line.Substring(leftParenthesisIndex), "(Of "))
+					{
+						int typeArgumentsEnd = CSharpMethods.GetRightParenthesisOrBrace(line, leftParenthesisIndex, ParenthesisPair.Round);
+						leftParenthesisIndex = typeArgumentsEnd == -1 ? -1 : StringParser.GetIndexOfSymbolAtLevel0(line, '(', typeArgumentsEnd + 1);
+					}
 					// With no top-level '(', lines beginning with a quote or a single '+' are
 					// taken as continuation lines of a multi-line string initializer. "++" is
 					// excluded because it is an increment.

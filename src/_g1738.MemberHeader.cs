@@ -407,6 +407,13 @@ internal static partial class _g1738
                 return trimmed.Substring(0, open);
             }
         }
+        // the main pass has already written "<T>" as "(Of T)"
+        int ofOpen = trimmed.EndsWith(")", StringComparison.Ordinal) ? trimmed.LastIndexOf("(Of ", StringComparison.Ordinal) : -1;
+        if (ofOpen > 0 && DelimiterHelper.FindClosing(trimmed, ofOpen, _g231.Round) == trimmed.Length - 1)
+        {
+            typeParameterList = trimmed.Substring(ofOpen);
+            return trimmed.Substring(0, ofOpen);
+        }
         return trimmed;
     }
 
@@ -416,6 +423,8 @@ internal static partial class _g1738
     private static string ConvertTypeParameters(string typeParameterList, ref string tail)
     {
         string inner = typeParameterList.Substring(1, typeParameterList.Length - 2);
+        if (inner.StartsWith("Of ", StringComparison.Ordinal))
+            inner = inner.Substring(3);
         Dictionary<string, string> constraints = new Dictionary<string, string>();
         int where;
         while ((where = StringFunctions.IndexOfWord(tail, "where", 0, false, true)) > -1)

@@ -56,6 +56,30 @@ namespace Demo
     }
 
     [Fact]
+    public void GenericTypesInMemberDeclarationsKeepTheirMembers()
+    {
+        Ui.Run(() =>
+        {
+        using (Dialogs dialogs = new Dialogs())
+        using (frmMain form = NewWindow())
+        {
+            form.SourceCode = "using System.Collections.Generic;\nclass Shape { }\nclass B { private List<int> xs = new List<int>(); public void F() { }\n"
+                + "public List<int> Values { get; set; }\npublic Dictionary<string,int> M() { return null; }\n"
+                + "public static void Swap<T>(ref T a, ref T b) { T tmp = a; a = b; b = tmp; }\n}\n"
+                + "class C<T> { private readonly List<Shape> shapes = new List<Shape>(); private Dictionary<string, T> items; }";
+            NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode("", true);
+            string vb = form.TargetCode;
+            foreach (string expected in new[] { "Private xs As List(Of Integer) = New List(Of Integer)()", "Public Sub F()",
+                "Public Property Values As List(Of Integer)", "Public Function M() As Dictionary(Of String,Integer)",
+                "Public Shared Sub Swap(Of T)(ByRef a As T, ByRef b As T)", "Dim tmp As T = a",
+                "Private ReadOnly shapes As List(Of Shape) = New List(Of Shape)()", "Private items As Dictionary(Of String, T)" })
+                Assert.Contains(expected, vb);
+            Assert.DoesNotContain("'", vb);
+        }
+        });
+    }
+
+    [Fact]
     public void EmptyPaneGivesTheProgramsMessage()
     {
         Ui.Run(() =>
