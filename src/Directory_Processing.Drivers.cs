@@ -145,9 +145,9 @@ static partial class Directory_Processing
     /// <summary>The project code passes (_g1911) and the project-file rewrites (ProjectFileCopier).</summary>
     private static partial class FileConversionProcess
     {
-        public static void ConvertMainProjectFiles(List<string> filePaths, string targetFolder, out int lineCount, List<string> relativeFolders, bool batchMode)
+        public static void ConvertMainProjectFiles(List<string> filePaths, string targetFolder, out int convertedCount, List<string> relativeFolders, bool batchMode)
         {
-            _g1911._g1928(filePaths, targetFolder, out lineCount, relativeFolders, batchMode);
+            _g1911._g1928(filePaths, targetFolder, out convertedCount, relativeFolders, batchMode);
         }
         /// <summary>A file a project of this run has already converted or copied, or one the user left out in the file picker.</summary>
         public static bool MayBeCodeOrDesignerFileToSkip(string filePath)

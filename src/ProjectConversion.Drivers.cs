@@ -41,13 +41,14 @@ internal static partial class ProjectConversion
 
     /// <summary>
     /// Converts the code files of a project (or of a web site's App_Code) through all passes and
-    /// writes them; lineCount receives the number of code lines the pre-pass counted. Files the
+    /// writes them; convertedCount receives the number of files converted (the project driver
+    /// reports it as "N files converted"), the statistics the code lines too. Files the
     /// user unchecked in the file picker (FileSelectionForm) are left out. The main version's
     /// final pass (_g1872.RunFinalPass) already applies the user's post-conversion replacements to
     /// every file, so the worker's own replacement step is skipped here, whatever the caller's
     /// batch flag; otherwise a rule would be applied twice.
     /// </summary>
-    public static void _g1928(List<string> filePaths, string targetFolder, out int lineCount, List<string> relativeFolders, bool batchMode)
+    public static void _g1928(List<string> filePaths, string targetFolder, out int convertedCount, List<string> relativeFolders, bool batchMode)
     {
         List<string> selectedFiles = new List<string>();
         List<string> selectedFolders = new List<string>();
@@ -59,11 +60,12 @@ internal static partial class ProjectConversion
                 selectedFolders.Add(relativeFolders[i]);
             }
         }
-        lineCount = 0;
+        convertedCount = 0;
         if (selectedFiles.Count == 0)
             return;
-        ConvertFiles(selectedFiles, targetFolder, out lineCount, selectedFolders, true);
-        ConversionStatistics.AddFiles(App._g21 ? 0 : selectedFiles.Count, lineCount);
+        ConvertFiles(selectedFiles, targetFolder, out int lineCount, selectedFolders, true);
+        convertedCount = App._g21 ? 0 : selectedFiles.Count;
+        ConversionStatistics.AddFiles(convertedCount, lineCount);
     }
 
     public static void _g1931(string xamlText)
