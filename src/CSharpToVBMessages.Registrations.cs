@@ -30,18 +30,19 @@ internal static class GeneralMessages
 
 /// <summary>
 /// The texts of the engine's notes on what VB cannot say the C# way, for the issues that
-/// CSharpToVBMessages has no text for.
+/// CSharpToVBMessages has no text for (the first three in the wording of another version's note
+/// table, DorbevoConverterBase.PopulateConvertNotes, which is not built).
 /// </summary>
 internal static class VBLanguageMessages
 {
     public static void AddMessages(Dictionary<ConversionIssue, ConversionMessage> messages)
     {
-        messages.Add(ConversionIssue.AssignmentsWithinExpressions, new ConversionMessage("VB does not allow assignments within expressions:", MessageSeverity.Task, true));
-        messages.Add(ConversionIssue.ExtractedAssignmentWithinExpression, new ConversionMessage("An assignment within the following expression was moved to a separate statement:", MessageSeverity.Note, true));
+        messages.Add(ConversionIssue.AssignmentsWithinExpressions, new ConversionMessage("The following line contains an assignment within expression that was not extracted by " + App.ProductName + ":", MessageSeverity.Task, true));
+        messages.Add(ConversionIssue.ExtractedAssignmentWithinExpression, new ConversionMessage("An assignment within expression was extracted from the following statement:", MessageSeverity.Warning, true));
         messages.Add(ConversionIssue.NoEquivalentToChecked, new ConversionMessage("There is no equivalent to a 'checked' expression in VB:", MessageSeverity.Task, true));
         messages.Add(ConversionIssue.NoEquivalentToUnchecked, new ConversionMessage("There is no equivalent to an 'unchecked' expression in VB:", MessageSeverity.Task, true));
         messages.Add(ConversionIssue.RefReturnLocalOrMethodCall, new ConversionMessage("There is no equivalent to 'ref' returns and 'ref' locals in VB:", MessageSeverity.Task, false));
-        messages.Add(ConversionIssue.UnderscoreIdentifier, new ConversionMessage("VB does not allow '_' as an identifier, so it is renamed 'underscore':", MessageSeverity.Note, true));
+        messages.Add(ConversionIssue.UnderscoreIdentifier, new ConversionMessage("An underscore by itself is not a valid identifier in VB:", MessageSeverity.Note, true));
     }
 }
 
