@@ -75,8 +75,8 @@ internal static partial class TorbeLio
     }
 
     /// <summary>
-    /// The projects of a group as (project file, language) pairs, in the order they were added;
-    /// null when no such group is saved.
+    /// The projects of a group as (project file, converted project folder) pairs, in the order
+    /// they were added; null when no such group is saved.
     /// </summary>
     public static List<KeyValuePair<string, string>> GroupProjects(string groupName)
     {

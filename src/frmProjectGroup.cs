@@ -476,7 +476,7 @@ internal class frmProjectGroup : System.Windows.Forms.Form
 		// construction, such as the height change above, are ignored.
 		if (shown && columnHandler != null)
 		{
-			columnHandler.ResizeColumns();
+			columnHandler.AdjustColumns();
 		}
 	}
 
@@ -488,7 +488,7 @@ internal class frmProjectGroup : System.Windows.Forms.Form
 	{
 		if (columnHandler != null)
 		{
-			columnHandler.ResizeColumns();
+			columnHandler.AdjustColumns();
 		}
 	}
 }

@@ -240,7 +240,7 @@ internal class frmProjectGroups : System.Windows.Forms.Form
 	//Display help
 	private void frmProjectGroups_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
 	{
-		OnlineHelp.Show(OnlineHelp.BaseUrl + "#project-conversion-groups");
+		ProductWebsite.OpenUrl(ProductWebsite.HelpUrl + "#project-conversion-groups");
 		// Cancelling the event stops the default help cursor mode after the online help is opened.
 		e.Cancel = true;
 	}

@@ -114,12 +114,12 @@ namespace NRefactoryToVisualBasicConverter
             for (int oIndex = 0; oIndex < oCount; oIndex++)
             {
                 string oProjectFile = oProjects[oIndex].Key;
-                string oLang = oProjects[oIndex].Value;
+                string oTargetFolder = oProjects[oIndex].Value;
 
-                // ConvertProject reads the project file and language from the main form, so these
-                // must be set before each call.
+                // ConvertProject reads the project file and target folder from the main form, so
+                // these must be set before each call.
                 AppUI.MainForm.ProjectFileName = oProjectFile;
-                AppUI.MainForm.ProjectLanguage = oLang;
+                AppUI.MainForm.TargetFolder = oTargetFolder;
 
                 ProjectFileConverter.ConvertProject(true);
 
