@@ -32,6 +32,23 @@ internal partial class _g198 : _g156
     /// </summary>
     public bool _g202(ref string name)
     {
+        if (!TryResolve(ref name))
+        {
+            return false;
+        }
+        if (!pending.Contains(name))
+        {
+            pending.Add(name);
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// True when the reference names a framework assembly that can be found; name is then set to
+    /// the assembly's simple name, without version or culture.
+    /// </summary>
+    public bool TryResolve(ref string name)
+    {
         if (name == null)
         {
             return false;
@@ -46,10 +63,6 @@ internal partial class _g198 : _g156
             return false;
         }
         name = simpleName;
-        if (!pending.Contains(simpleName))
-        {
-            pending.Add(simpleName);
-        }
         return true;
     }
 
@@ -133,13 +146,10 @@ internal partial class _g198 : _g156
     /// </summary>
     public void _g207(string code)
     {
-        foreach (string name in ConverterSettings.SnippetAssemblies)
+        foreach (string name in DefaultAssemblies)
         {
-            if (ConverterSettings.SnippetAssembly(name))
-            {
-                string assemblyName = name;
-                _g202(ref assemblyName);
-            }
+            string assemblyName = name;
+            _g202(ref assemblyName);
         }
         foreach (string line in Copyright_LorriVik_g1155._g1164(ConverterSettings.SnippetAssemblyLines))
         {

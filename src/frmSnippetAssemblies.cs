@@ -26,7 +26,7 @@ internal class frmSnippetAssemblies : Form
 		string defaultAssemblies = "";
 		foreach (string assemblyName in GacAssemblies.Current.DefaultAssemblies)
 		{
-			defaultAssemblies = defaultAssemblies + assemblyName + TextUtil.NewLine;
+			defaultAssemblies = defaultAssemblies + assemblyName + StringFunctions.NewLine;
 		}
 		txtDefaultAssemblies.Text = defaultAssemblies;
 		txtDefaultAssemblies.SelectionStart = 0;
@@ -45,7 +45,7 @@ internal class frmSnippetAssemblies : Form
 		string additionalAssemblies = txtAdditionalAssemblies.Text.Trim();
 		if (additionalAssemblies.Length > 0)
 		{
-			string[] tempArray = TextUtil.SplitLines(additionalAssemblies);
+			string[] tempArray = StringFunctions.SplitLines(additionalAssemblies);
 			foreach (string assembly in tempArray)
 			{
 				string trimmed = assembly.Trim();
@@ -98,7 +98,7 @@ internal class frmSnippetAssemblies : Form
 
 	private void frmSnippetAssemblies_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
 	{
-		HelpUtil.OpenUrl(HelpUtil.HelpPageUrl + "#snippet-assemblies");
+		ProductWebsite.OpenUrl(ProductWebsite.HelpUrl + "#snippet-assemblies");
 		// Cancel stops the default context-help cursor once the help page is opened.
 		e.Cancel = true;
 	}

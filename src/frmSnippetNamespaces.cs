@@ -50,7 +50,7 @@ internal class frmSnippetNamespaces : System.Windows.Forms.Form {
             // Each non-blank line is checked; the first duplicate of a default or non-namespace
             // shows a message and returns, leaving the dialog open and the additional text
             // unsaved.
-            foreach (string line in StringFunctions.SplitIntoLines(additionalNamespaces))
+            foreach (string line in StringFunctions.SplitLines(additionalNamespaces))
             {
                 string additionalNamespace = line.Trim();
                 if (additionalNamespace.Length > 0)
@@ -82,7 +82,7 @@ internal class frmSnippetNamespaces : System.Windows.Forms.Form {
 
     private void frmSnippetNamespaces_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
     {
-        WebPages.LaunchWebPage(WebPages.HelpURLString + "#snippet-namespaces");
+        ProductWebsite.OpenUrl(ProductWebsite.HelpUrl + "#snippet-namespaces");
         // Cancelling stops the standard help cursor mode after the help page opens.
         e.Cancel = true;
     }
