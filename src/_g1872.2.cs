@@ -585,6 +585,10 @@ internal static partial class _g1872 {
 					AppUI.DoEvents();
 				}
 			}
+			if (App._g21)
+			{
+				ConversionLog.WriteLastLines();
+			}
 			return request._g1876;
 		}
 		finally

@@ -56,7 +56,7 @@ internal class frmAdditionsAndOmissions : System.Windows.Forms.Form
 
     private void frmAdditionsAndOmissions_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
     {
-        HelpLauncher.ShowHelp(HelpLauncher.HelpPageUrl + "#pre-and-post-conversion-options");
+        ProductWebsite.OpenUrl(ProductWebsite.HelpUrl + "#pre-and-post-conversion-options");
         e.Cancel = true;
     }
 

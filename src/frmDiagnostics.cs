@@ -36,14 +36,14 @@ class frmDiagnostics : Form
         if (DiagnosticSettings.RecordLastLinesParsed && File.Exists(DiagnosticSettings.LastLinesParsedFilePath))
         {
             String output;
-            FileHelper.ReadTextFile(DiagnosticSettings.LastLinesParsedFilePath, out output);
+            FileUtilities.ReadFile(DiagnosticSettings.LastLinesParsedFilePath, out output);
             txtLastCancelledConversionLinesParsed.Text = output;
         }
 
         if (DiagnosticSettings.RecordProcessByFile && File.Exists(DiagnosticSettings.ProcessByFileFilePath))
         {
             String output;
-            FileHelper.ReadTextFile(DiagnosticSettings.ProcessByFileFilePath, out output);
+            FileUtilities.ReadFile(DiagnosticSettings.ProcessByFileFilePath, out output);
             txtLastConversionProcess.Text = output;
         }
     }
@@ -70,7 +70,7 @@ class frmDiagnostics : Form
     /// </summary>
     private void frmDiagnostics_HelpButtonClicked(Object sender, CancelEventArgs e)
     {
-        WebLinks.OpenWebPage(WebLinks.HelpPageUrl + "#diagnostic-options");
+        ProductWebsite.OpenUrl(ProductWebsite.HelpUrl + "#diagnostic-options");
         e.Cancel = true;
     }
 
