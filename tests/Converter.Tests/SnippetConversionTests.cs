@@ -94,4 +94,22 @@ namespace Demo
         }
         });
     }
+
+    [Fact]
+    public void OptionLinesOfOneRunDoNotCarryIntoTheNext()
+    {
+        Ui.Run(() =>
+        {
+        using (Dialogs dialogs = new Dialogs())
+        using (frmMain form = NewWindow())
+        {
+            form.SourceCode = "void F() { var x = 1; }";
+            NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode("", true);
+            Assert.Contains("Option Infer On", form.TargetCode);
+            form.SourceCode = "void F() { int x = 1; }";
+            NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode("", true);
+            Assert.DoesNotContain("Option Infer On", form.TargetCode);
+        }
+        });
+    }
 }
