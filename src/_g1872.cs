@@ -1036,6 +1036,8 @@ internal static partial class _g1872
                             _g912.Copyright_LorriVik_g915(ref trimLine, sb, lines, lineIndex, ref insertionIndex);
                             _g1738._g1763(ref trimLine);
                             _g1738._g1764(ref trimLine);
+                            // The comparisons with Nothing below look for VB's Nothing, which the pre-pass leaves as C#'s null.
+                            StringFunctions.ReplaceWordNotMember(ref trimLine, Keywords.CSNull, Keywords.VBNothing, true, false, true);
 
                             if (Copyright_LorriVik_g1145._g1152(trimLine, "==") > -1 || Copyright_LorriVik_g1145._g1152(trimLine, "!=") > -1)
                             {
