@@ -61,7 +61,7 @@ internal static partial class _g1738
         {
             { "public", "Public" }, { "private", "Private" }, { "protected", "Protected" }, { "internal", "Friend" },
             { "static", "Shared" }, { "override", "Overrides" }, { "virtual", "Overridable" }, { "readonly", "ReadOnly" },
-            { "const", "Const" }, { "async", "Async" }, { "extern", "Declare" }, { "volatile", "" }, { "unsafe", "" },
+            { "const", "Const" }, { "async", "Async" }, { "volatile", "" }, { "unsafe", "" },
             { "partial", "Partial" },
         };
         for (int i = 0; i < table.GetLength(0); i++)
@@ -77,8 +77,8 @@ internal static partial class _g1738
     #endregion
 
     /// <summary>
-    /// Splits leading attributes "[A][B(x)]" from a line. leading holds them in VB form "&lt;A, B(x)&gt;",
-    /// trailing what comes after the last attribute on an attribute-only line ("" otherwise).
+    /// Splits leading attributes "[A][B(x)]" from a line. leading holds them in VB form "&lt;A, B(x)&gt;";
+    /// trailing (the attributes a member header takes inline) stays empty.
     /// </summary>
     public static void _g1741(ref string line, out string leading, out string trailing, out bool hasAttributes, out string target)
     {
@@ -114,7 +114,7 @@ internal static partial class _g1738
             {
                 string attribute = part.Trim();
                 if (attribute.Length > 0)
-                    attributes.Add(attribute.Replace("typeof(", "GetType(").Replace("==", "=").Replace("!=", "<>"));
+                    attributes.Add(NamedArguments(attribute.Replace("typeof(", "GetType(").Replace("==", "=").Replace("!=", "<>")));
             }
             rest = rest.Substring(close + 1).TrimStart();
         }
@@ -123,7 +123,21 @@ internal static partial class _g1738
         hasAttributes = true;
         leading = indent + "<" + string.Join(", ", attributes) + ">";
         line = rest.Length > 0 ? indent + rest : "";
-        trailing = rest;
+    }
+
+    /// <summary>
+    /// The named arguments of an attribute take VB's ":=" ("Obsolete(\"x\", Error = true)" gives
+    /// "Obsolete(\"x\", Error:=true)").
+    /// </summary>
+    private static string NamedArguments(string attribute)
+    {
+        int open = attribute.IndexOf('(');
+        if (open == -1 || !attribute.EndsWith(")", StringComparison.Ordinal))
+            return attribute;
+        List<string> arguments = new List<string>();
+        foreach (string argument in StringFunctions.SplitOutsideGroups(attribute.Substring(open + 1, attribute.Length - open - 2), ','))
+            arguments.Add(System.Text.RegularExpressions.Regex.Replace(argument.Trim(), @"^([A-Za-z_]\w*)\s*=(?!=)\s*", "$1:="));
+        return attribute.Substring(0, open + 1) + string.Join(", ", arguments) + ")";
     }
 
     /// <summary>

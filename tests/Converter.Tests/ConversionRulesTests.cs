@@ -35,6 +35,14 @@ public class ConversionRulesTests
     }
 
     [Fact]
+    public void AttributesStayAboveTheirMembersWithNamedArguments()
+    {
+        string vb = ConvertCode("using System.Runtime.InteropServices;\nclass Native\n{\n    [System.Xml.Serialization.XmlElement(\"item\", IsNullable = false)]\n    public void Old() { }\n    [DllImport(\"kernel32.dll\", SetLastError = true)]\n    public static extern uint GetTickCount();\n}");
+        Assert.Matches(@"<System.Xml.Serialization.XmlElement\(""item"", IsNullable:=False\)>\s+Public Sub Old\(\)\s+End Sub", vb);
+        Assert.Matches(@"<DllImport\(""kernel32.dll"", SetLastError:=True\)>\s+Public Shared Function GetTickCount\(\) As UInteger\s+End Function", vb);
+    }
+
+    [Fact]
     public void ExpressionsTakeTheirVisualBasicForms()
     {
         string vb = Convert("int x = flag ? 1 : 2;\nstring s = a + \"x\";\nchar c = 'c';\nchar n = '\\n';\nstring t = (string)o;\nstring u = o as string;\nlong big = 10L;\nfloat f = 1.5f;\nbool known = o != null && a == null;");
