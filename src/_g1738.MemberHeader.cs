@@ -128,7 +128,7 @@ internal static partial class _g1738
             memberName = "Item";
             blockType = _g1846.PropertyBlock;
             declaration = indent + "Default " + prefix.TrimStart() + "Property Item(" + ConvertParameters(parameters, renamedParameters, out isExtension) + ") As " + returnType;
-            ReadOnlyWriteOnly(accessorText, ref declaration);
+            ReadOnlyWriteOnly(accessorText.Length > 0 ? accessorText : FollowingAccessors(lines, lineIndex), ref declaration);
         }
         else if (StringFunctions.IndexOfWord(head, "operator", 0, false, true) > -1)
         {

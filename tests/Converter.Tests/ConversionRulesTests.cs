@@ -23,12 +23,13 @@ public class ConversionRulesTests
     [Fact]
     public void TypesAndMembersTakeTheirVisualBasicForms()
     {
-        string vb = ConvertCode("public delegate void Notify(string message);\ninterface IShape\n{\n    int Sides { get; }\n}\nstatic class Util\n{\n    public static int Twice(int x) { return x * 2; }\n}\nclass Square : IShape, System.IDisposable\n{\n    public int Sides { get { return 4; } }\n    public void Dispose() { }\n}\nclass Box\n{\n    public int Size { get; set; }\n    public Box(int size) { Size = size; }\n}\nclass Named\n{\n    private string name;\n    public Named(string name) { this.name = name; }\n    public string Name\n    {\n        get { return name; }\n    }\n}");
+        string vb = ConvertCode("public delegate void Notify(string message);\ninterface IShape\n{\n    int Sides { get; }\n}\nstatic class Util\n{\n    public static int Twice(int x) { return x * 2; }\n}\nclass Square : IShape, System.IDisposable\n{\n    public int Sides { get { return 4; } }\n    public void Dispose() { }\n}\nclass Box\n{\n    public int Size { get; set; }\n    public Box(int size) { Size = size; }\n}\nclass Named\n{\n    private string name;\n    public Named(string name) { this.name = name; }\n    public string Name\n    {\n        get { return name; }\n    }\n    public char this[int i]\n    {\n        get { return name[i]; }\n    }\n}");
         Assert.Contains("Public Delegate Sub Notify(ByVal message As String)", vb);
         Assert.Contains("ReadOnly Property Sides As Integer", vb);
         Assert.Matches(@"Module Util\s+Public Function Twice\(ByVal x As Integer\) As Integer\s+Return x \* 2\s+End Function\s+End Module", vb);
         Assert.Contains("Me.name_Conflict = name", vb);
         Assert.Contains("Public ReadOnly Property Name() As String", vb);
+        Assert.Contains("Default Public ReadOnly Property Item(ByVal i As Integer) As Char", vb);
         Assert.Contains("Public ReadOnly Property Sides() As Integer Implements IShape.Sides", vb);
         Assert.Contains("Public Sub Dispose() Implements System.IDisposable.Dispose", vb);
         Assert.Contains("Me.Size = size", vb);
