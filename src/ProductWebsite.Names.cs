@@ -1,5 +1,9 @@
 global using WebLinks = ProductWebsite;
 global using _g1600 = ProductWebsite;
+global using HelpLauncher = ProductWebsite;
+global using HelpUtility = ProductWebsite;
+global using OnlineHelp = ProductWebsite;
+global using Links = ProductWebsite;
 
 /// <summary>
 /// The names that the dialogs give the product pages; each forwards to the page or action of
@@ -17,6 +21,22 @@ static partial class ProductWebsite
     public static string _g1606 { get { return HelpUrl; } }
 
     public static void OpenWebPage(string url)
+    {
+        OpenUrl(url);
+    }
+
+    // The options dialogs' names for the help page and for opening it.
+    public static string BaseUrl { get { return HelpUrl; } }
+    public static string HtmlOptionsPage { get { return HelpUrl; } }
+    public static void ShowHelp(string url)
+    {
+        OpenUrl(url);
+    }
+    public static void Show(string url)
+    {
+        OpenUrl(url);
+    }
+    public static void OpenWebsiteInBrowser(string url)
     {
         OpenUrl(url);
     }

@@ -2,7 +2,7 @@
 /// Convert.ToBoolean accepts only "true" or "false", ignoring case, and throws FormatException on
 /// any other stored text. The setters always write lowercase, which it reads back unchanged.
 /// </summary>
-internal static class PseudoCommentOptions
+internal static partial class PseudoCommentOptions
 {
     public static bool OmitByVal { get => System.Convert.ToBoolean(DorbevoSettings.GetOptionValue("Omit ByVal", "false")); set => DorbevoSettings.SetOptionValue("Omit ByVal", value.ToString().ToLower()); }
     public static bool ArraySpecifierAfterType { get => System.Convert.ToBoolean(DorbevoSettings.GetOptionValue("Array Specifier After Type", "false")); set => DorbevoSettings.SetOptionValue("Array Specifier After Type", value.ToString().ToLower()); }

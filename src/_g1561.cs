@@ -13,7 +13,7 @@ internal static partial class _g1561
 {
     private const string DefaultIndent = "    ";
 
-    private static string indentUnit = DefaultIndent;
+    private static string indentUnit;
 
     /// <summary>Names seen in the code being converted (type names, parameter and local names).</summary>
     private static readonly HashSet<string> usedNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -22,12 +22,20 @@ internal static partial class _g1561
     private static int tempCounter;
 
     /// <summary>
-    /// The unit of indentation of the written VB code (default four spaces). The formatting options
-    /// set it (SettingVB.TabEquivalent); an empty value falls back to the default.
+    /// The unit of indentation of the written VB code: as many spaces as the saved indent size
+    /// ("Tab Size", default four). The formatting options set it (SettingVB.TabEquivalent); an empty
+    /// value falls back to the default.
     /// </summary>
     public static string Copyright_LorriVik_g1585
     {
-        get { return indentUnit; }
+        get
+        {
+            if (indentUnit == null)
+            {
+                indentUnit = "".PadLeft(ConverterSettings.TabSize, ' ');
+            }
+            return indentUnit;
+        }
         set { indentUnit = string.IsNullOrEmpty(value) ? DefaultIndent : value; }
     }
 
