@@ -16,7 +16,7 @@ internal partial class frmMain : Form
     private ToolStripMenuItem mnuFile, mnuFileOpen, mnuFileSave, mnuFileExit;
     private ToolStripMenuItem mnuEdit, mnuEditFind, mnuEditFindAgain, mnuEditCopy, mnuEditPaste, mnuEditFont;
     internal ToolStripMenuItem mnuSamples;
-    private ToolStripMenuItem mnuOptions, mnuTools, mnuToolsProjectGroups, mnuToolsConvertGroup, mnuToolsDiagnostics;
+    private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuHelp, mnuHelpHelp, mnuHelpWebsite, mnuHelpUpdates, mnuHelpRegister, mnuHelpDeactivate, mnuHelpAbout;
     internal TabControl tabMain;
     private TabPage tabSnippet, tabProject, tabFolder;
@@ -36,10 +36,14 @@ internal partial class frmMain : Form
     {
         InitializeComponent();
         JoinConversion();
+        JoinOptions();
     }
 
     /// <summary>Hooks the controls that run conversions (frmMain.Conversion.cs).</summary>
     partial void JoinConversion();
+
+    /// <summary>Opens the Options window from the Options menu (frmMain.Options.cs).</summary>
+    partial void JoinOptions();
 
     private static ToolStripMenuItem MenuItem(string text, EventHandler click)
     {
@@ -118,11 +122,6 @@ internal partial class frmMain : Form
         this.mnuEdit.DropDownItems.AddRange(new ToolStripItem[] { this.mnuEditFind, this.mnuEditFindAgain, new ToolStripSeparator(), this.mnuEditCopy, this.mnuEditPaste, new ToolStripSeparator(), this.mnuEditFont });
         this.mnuSamples = MenuItem("&Samples", null);
         this.mnuOptions = MenuItem("&Options", null);
-        this.mnuToolsProjectGroups = MenuItem("&Project Groups...", null);
-        this.mnuToolsConvertGroup = MenuItem("&Convert Project Group...", null);
-        this.mnuToolsDiagnostics = MenuItem("&Diagnostics...", null);
-        this.mnuTools = MenuItem("&Tools", null);
-        this.mnuTools.DropDownItems.AddRange(new ToolStripItem[] { this.mnuToolsProjectGroups, this.mnuToolsConvertGroup, this.mnuToolsDiagnostics });
         this.mnuHelpHelp = MenuItem("&Help", (s, e) => ProductWebsite.OpenUrl(ProductWebsite.HelpUrl));
         this.mnuHelpWebsite = MenuItem("&Website", (s, e) => ProductWebsite.OpenUrl(ProductWebsite.SiteUrl));
         this.mnuHelpUpdates = MenuItem("Check for &Updates", null);
@@ -132,7 +131,7 @@ internal partial class frmMain : Form
         this.mnuHelp = MenuItem("&Help", null);
         this.mnuHelp.DropDownItems.AddRange(new ToolStripItem[] { this.mnuHelpHelp, this.mnuHelpWebsite, this.mnuHelpUpdates, new ToolStripSeparator(), this.mnuHelpRegister, this.mnuHelpDeactivate, new ToolStripSeparator(), this.mnuHelpAbout });
         this.mnuMain = new MenuStrip();
-        this.mnuMain.Items.AddRange(new ToolStripItem[] { this.mnuFile, this.mnuEdit, this.mnuSamples, this.mnuOptions, this.mnuTools, this.mnuHelp });
+        this.mnuMain.Items.AddRange(new ToolStripItem[] { this.mnuFile, this.mnuEdit, this.mnuSamples, this.mnuOptions, this.mnuHelp });
         // 
         // tabs: snippet, project and solution, folder
         // 

@@ -4,7 +4,7 @@ using Xunit;
 
 public class CommandLineTests
 {
-    private static void RunProgram(params string[] arguments)
+    internal static void RunProgram(params string[] arguments)
     {
         string program = typeof(frmMain).Assembly.Location;
         string text = "\"" + program + "\"";

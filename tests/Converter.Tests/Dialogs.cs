@@ -10,6 +10,9 @@ internal sealed class Dialogs : IDisposable
 {
     public readonly List<string> Texts = new List<string>();
 
+    /// <summary>Sees each modal form first; a form it returns true for is left open.</summary>
+    public Func<Form, bool> Drive;
+
     public Dialogs()
     {
         Application.Idle += CloseModalForms;
@@ -19,7 +22,7 @@ internal sealed class Dialogs : IDisposable
     {
         foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
         {
-            if (form.Modal)
+            if (form.Modal && (Drive == null || !Drive(form)))
             {
                 Texts.Add(form.Text + ": " + TextOf(form));
                 form.Close();

@@ -17,7 +17,7 @@ public class MainWindowTests
             Assert.True(AppUI.IsMainFormShown);
             form.SourceCode = "int i = 0;";
             Assert.Equal("int i = 0;", form.SourceCode);
-            Assert.Equal(new[] { "&File", "&Edit", "&Samples", "&Options", "&Tools", "&Help" },
+            Assert.Equal(new[] { "&File", "&Edit", "&Samples", "&Options", "&Help" },
                 System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<ToolStripItem>(form.MainMenuStrip.Items), i => i.Text)));
             form.Close();
         }
