@@ -1,3 +1,6 @@
+// The options dialogs' name for the same positions.
+global using FormLayoutSettings = FormPositions;
+
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -29,5 +32,23 @@ internal static class FormPositions
             Rectangle bounds = form.Bounds;
             TorbeLio.SetUserValue(form.Name + " Bounds", bounds.Left + "," + bounds.Top + "," + bounds.Width + "," + bounds.Height);
         }
+    }
+
+    // The options dialogs' names for the same two steps.
+    public static void Restore(Form form)
+    {
+        RestorePosition(form);
+    }
+    public static void ApplySavedWindowPositionAndSize(Form form)
+    {
+        RestorePosition(form);
+    }
+    public static void Save(Form form)
+    {
+        SavePosition(form);
+    }
+    public static void SaveWindowPositionAndSize(Form form)
+    {
+        SavePosition(form);
     }
 }

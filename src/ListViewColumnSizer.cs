@@ -1,3 +1,6 @@
+// The custom-replacements dialog's name for the sizer.
+global using ListViewColumnAutoSizer = ListViewColumnSizer;
+
 using System.Windows.Forms;
 
 /// <summary>
@@ -34,5 +37,10 @@ internal class ListViewColumnSizer
         }
         if (designedWidths.Length > 0)
             listView.Columns[designedWidths.Length - 1].Width = available - used;
+    }
+
+    public void ResizeColumns()
+    {
+        AdjustColumns();
     }
 }

@@ -24,14 +24,6 @@ public class OptionDialogsTests
         Find<Button>(form, button).PerformClick();
     }
 
-    private static frmMain NewWindow()
-    {
-        TorbeLio.SetOptionValue(ProductWebsite.SiteUrlKey, "http://127.0.0.1:9");
-        frmMain form = new frmMain();
-        AppUI.MainForm = form;
-        return form;
-    }
-
     private static string ConvertSnippet(frmMain window, string code, string fileName)
     {
         window.SourceCode = code;
@@ -181,7 +173,7 @@ public class OptionDialogsTests
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain window = NewWindow())
+        using (frmMain window = Ui.NewWindow())
         {
             try
             {
@@ -209,7 +201,7 @@ public class OptionDialogsTests
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain window = NewWindow())
+        using (frmMain window = Ui.NewWindow())
         {
             try
             {
@@ -237,7 +229,7 @@ public class OptionDialogsTests
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain window = NewWindow())
+        using (frmMain window = Ui.NewWindow())
         {
             try
             {
@@ -264,7 +256,7 @@ public class OptionDialogsTests
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain window = NewWindow())
+        using (frmMain window = Ui.NewWindow())
         {
             try
             {

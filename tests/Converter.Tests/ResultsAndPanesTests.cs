@@ -7,15 +7,6 @@ using Xunit;
 
 public class ResultsAndPanesTests
 {
-    private static frmMain NewWindow()
-    {
-        TorbeLio.SetOptionValue(ProductWebsite.SiteUrlKey, "http://127.0.0.1:9");
-        frmMain form = new frmMain();
-        AppUI.MainForm = form;
-        form.Show();
-        return form;
-    }
-
     /// <summary>
     /// Runs job while answer gets each modal window it opens, once; the message boxes are closed
     /// (Dialogs, which runs after answer) and their texts returned.
@@ -70,8 +61,9 @@ public class ResultsAndPanesTests
     {
         Ui.Run(() =>
         {
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
+            form.Show();
             string code = "class Square\n{\n    public int Side;\n}\n";
             string source = ConvertFolder(form, code);
             string original = null, converted = null;
@@ -95,8 +87,9 @@ public class ResultsAndPanesTests
     {
         Ui.Run(() =>
         {
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
+            form.Show();
             string source = ConvertFolder(form, "class Square\n{\n    int Twice(int side)\n    {\n        checked\n        {\n            return side * 2;\n        }\n    }\n}\n");
             string export = source + "-messages.txt";
             List<string> listed = new List<string>();
@@ -128,8 +121,9 @@ public class ResultsAndPanesTests
     {
         Ui.Run(() =>
         {
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
+            form.Show();
             string term = "";
             Action<Form> findTerm = window =>
             {
@@ -164,8 +158,9 @@ public class ResultsAndPanesTests
     {
         Ui.Run(() =>
         {
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
+            form.Show();
             List<ToolStripMenuItem> samples = new List<ToolStripMenuItem>();
             foreach (ToolStripMenuItem item in form.mnuSamples.DropDownItems)
             {

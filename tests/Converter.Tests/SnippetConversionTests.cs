@@ -28,21 +28,13 @@ namespace Demo
     }
 }";
 
-    private static frmMain NewWindow()
-    {
-        TorbeLio.SetOptionValue(ProductWebsite.SiteUrlKey, "http://127.0.0.1:9");
-        frmMain form = new frmMain();
-        AppUI.MainForm = form;
-        return form;
-    }
-
     [Fact]
     public void ConvertButtonConvertsTheSnippetInTheCSharpPane()
     {
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
             form.SourceCode = Sample;
             NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode("", true);
@@ -61,7 +53,7 @@ namespace Demo
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
             form.SourceCode = "using System.Collections.Generic;\nclass Shape { }\nclass B { private List<int> xs = new List<int>(); public void F() { }\n"
                 + "public List<int> Values { get; set; }\npublic Dictionary<string,int> M() { return null; }\n"
@@ -85,7 +77,7 @@ namespace Demo
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
             form.SourceCode = "  ";
             NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode("", true);
@@ -101,7 +93,7 @@ namespace Demo
         Ui.Run(() =>
         {
         using (Dialogs dialogs = new Dialogs())
-        using (frmMain form = NewWindow())
+        using (frmMain form = Ui.NewWindow())
         {
             form.SourceCode = "void F() { var x = 1; }";
             NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode("", true);

@@ -49,4 +49,18 @@ internal static class Ui
         if (error != null)
             error.Throw();
     }
+
+    /// <summary>
+    /// The main window as the program makes it at its start; the product site is pointed at a
+    /// closed port of this machine, so nothing reaches the network. A window that an earlier test
+    /// closed has set the program's closing flag, which a new start has clear.
+    /// </summary>
+    public static frmMain NewWindow()
+    {
+        App._g14 = false;
+        TorbeLio.SetOptionValue(ProductWebsite.SiteUrlKey, "http://127.0.0.1:9");
+        frmMain form = new frmMain();
+        AppUI.MainForm = form;
+        return form;
+    }
 }
