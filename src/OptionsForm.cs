@@ -24,7 +24,8 @@ internal class OptionsForm : Form
         InitializeComponent();
         foreach (CategoryItem item in OptionCategories.Categories)
         {
-            TreeNode node = new TreeNode(item.Category);
+            // A tree shows its text as it is, so the doubled ampersand of a control text is shown as one.
+            TreeNode node = new TreeNode(item.Category.Replace("&&", "&"));
             node.Tag = item;
             tvwCategories.Nodes.Add(node);
         }

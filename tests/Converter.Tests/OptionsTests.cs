@@ -86,7 +86,7 @@ public class OptionsTests
             };
             Application.Idle += drive;
             form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "&Options").PerformClick();
-            Assert.Equal(OptionCategories.Categories.Select(c => c.Category), categories);
+            Assert.Equal(OptionCategories.Categories.Select(c => c.Category.Replace("&&", "&")), categories);
             Assert.IsType<frmNewLineOptions>(shown);
             Assert.Equal(1, ConverterSettings.LastOptionTab);
         }
