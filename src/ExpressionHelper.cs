@@ -3201,6 +3201,11 @@ internal static partial class ExpressionHelper
 		{
 			int iOpen = pLine.IndexOf('[');
 			int iClose = BracketMethods.FindClosingInCode(pLine, iOpen, BracketKind.Square);
+			// A jagged array type has a rank list per level: "int[][]".
+			while (iClose > -1 && iClose + 1 < pLine.Length && pLine[iClose + 1] == '[')
+			{
+				iClose = BracketMethods.FindClosingInCode(pLine, iClose + 1, BracketKind.Square);
+			}
 
 			if (iClose > -1)
 			{

@@ -757,14 +757,22 @@ internal static partial class _g333
                 continue;
             }
             // VB needs braces after an array creation with bounds: "{}" is appended when the
-            // brackets end the line and inserted when no '{' follows.
-            if (bracketClose + 1 == line.Length)
+            // brackets end the line and inserted when no '{' follows; the ranks of a jagged
+            // array ("new int[3][]") come before them.
+            int ranksEnd = bracketClose + 1;
+            int rankClose;
+            while (ranksEnd < line.Length && line[ranksEnd] == '[' && (rankClose = DelimiterHelper.FindClosing(line, ranksEnd, _g231.Square)) > -1
+                && line.Substring(ranksEnd + 1, rankClose - ranksEnd - 1).Trim(',', ' ').Length == 0)
+            {
+                ranksEnd = rankClose + 1;
+            }
+            if (ranksEnd == line.Length)
             {
                 line = line + "{}";
             }
-            else if (StringFunctions.NextNonWhiteChar(line, bracketClose + 1) != '{')
+            else if (StringFunctions.NextNonWhiteChar(line, ranksEnd) != '{')
             {
-                line = line.Insert(bracketClose + 1, "{}");
+                line = line.Insert(ranksEnd, "{}");
             }
             string[] sizes = StringFunctions.SplitOutsideGroups(sizeText, ',');
             StringBuilder upperBounds = new StringBuilder();

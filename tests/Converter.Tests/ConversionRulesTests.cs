@@ -46,7 +46,7 @@ public class ConversionRulesTests
     [Fact]
     public void ExpressionsTakeTheirVisualBasicForms()
     {
-        string vb = Convert("int x = flag ? 1 : 2;\nstring s = a + \"x\";\nchar c = 'c';\nchar n = '\\n';\nstring t = (string)o;\nstring u = o as string;\nlong big = 10L;\nfloat f = 1.5f;\nbool known = o != null && a == null;");
+        string vb = Convert("int x = flag ? 1 : 2;\nstring s = a + \"x\";\nchar c = 'c';\nchar n = '\\n';\nstring t = (string)o;\nstring u = o as string;\nlong big = 10L;\nfloat f = 1.5f;\nbool known = o != null && a == null;\nint[][] jagged = new int[3][];");
         Assert.Contains("Dim x As Integer = If(flag, 1, 2)", vb);
         Assert.Contains("Dim s As String = a & \"x\"", vb);
         Assert.Contains("Dim c As Char = \"c\"c", vb);
@@ -56,6 +56,7 @@ public class ConversionRulesTests
         Assert.Contains("Dim big As Long = 10L", vb);
         Assert.Contains("Dim f As Single = 1.5F", vb);
         Assert.Contains("Dim known As Boolean = o IsNot Nothing AndAlso a Is Nothing", vb);
+        Assert.Contains("Dim jagged As Integer()() = New Integer(2)(){}", vb);
     }
 
     [Fact]
