@@ -228,8 +228,15 @@ internal partial class _g1852
             case _g1846.SetBlock:
                 ending = CSharpVisualBasic.Keywords.VBEndSet;
                 break;
+            case _g1846.CheckedBlock:
+            case _g1846.UncheckedBlock:
+            case _g1846.FixedBlock:
+                // No VB ending: a note marks where the original block ended.
+                _g857._g873(block._g1853 == _g1846.CheckedBlock ? ConversionIssue.EndOfCheckedBlock : block._g1853 == _g1846.UncheckedBlock ? ConversionIssue.EndOfUnCheckedBlock : ConversionIssue.EndOfFixedBlock);
+                ending = "";
+                break;
             default:
-                // A plain scope, checked, unchecked and fixed blocks have no VB ending.
+                // A plain scope has no VB ending.
                 ending = "";
                 break;
         }

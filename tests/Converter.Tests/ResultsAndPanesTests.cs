@@ -112,6 +112,7 @@ public class ResultsAndPanesTests
             string note = "TODO TASK: There is no equivalent to a 'checked' block in VB:";
             Assert.Equal(new[] { Path.Combine(source + "-vb", "Shapes", "Square.vb") }, listed.Where(l => l.Contains(note)).Select(l => l.Split('|')[0]).ToArray());
             Assert.Contains(note, File.ReadAllText(export));
+            Assert.Contains(listed, l => l.Contains("TODO TASK: End of the original C# 'checked' block."));
         }
         });
     }
