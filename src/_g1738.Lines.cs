@@ -114,7 +114,7 @@ internal static partial class _g1738
             {
                 string attribute = part.Trim();
                 if (attribute.Length > 0)
-                    attributes.Add(NamedArguments(attribute.Replace("typeof(", "GetType(").Replace("==", "=").Replace("!=", "<>")));
+                    attributes.Add(ArgumentsInVBForm(attribute.Replace("typeof(", "GetType(").Replace("==", "=").Replace("!=", "<>")));
             }
             rest = rest.Substring(close + 1).TrimStart();
         }
@@ -126,17 +126,22 @@ internal static partial class _g1738
     }
 
     /// <summary>
-    /// The named arguments of an attribute take VB's ":=" ("Obsolete(\"x\", Error = true)" gives
-    /// "Obsolete(\"x\", Error:=true)").
+    /// The arguments of an attribute in VB form: a named argument takes ":=" ("Obsolete(\"x\",
+    /// Error = true)" gives "Obsolete(\"x\", Error:=true)") and flags combine with Or.
     /// </summary>
-    private static string NamedArguments(string attribute)
+    private static string ArgumentsInVBForm(string attribute)
     {
         int open = attribute.IndexOf('(');
         if (open == -1 || !attribute.EndsWith(")", StringComparison.Ordinal))
             return attribute;
         List<string> arguments = new List<string>();
         foreach (string argument in StringFunctions.SplitOutsideGroups(attribute.Substring(open + 1, attribute.Length - open - 2), ','))
-            arguments.Add(System.Text.RegularExpressions.Regex.Replace(argument.Trim(), @"^([A-Za-z_]\w*)\s*=(?!=)\s*", "$1:="));
+        {
+            string vbArgument = System.Text.RegularExpressions.Regex.Replace(argument.Trim(), @"^([A-Za-z_]\w*)\s*=(?!=)\s*", "$1:=");
+            StringFunctions.ReplaceWordAnywhere(ref vbArgument, "|", " Or ", true, true, true);
+            StringFunctions.CollapseDoubleSpaces(ref vbArgument);
+            arguments.Add(vbArgument);
+        }
         return attribute.Substring(0, open + 1) + string.Join(", ", arguments) + ")";
     }
 

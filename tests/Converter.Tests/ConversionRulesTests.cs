@@ -38,9 +38,9 @@ public class ConversionRulesTests
     [Fact]
     public void AttributesStayAboveTheirMembersWithNamedArguments()
     {
-        string vb = ConvertCode("using System.Runtime.InteropServices;\nclass Native\n{\n    [System.Xml.Serialization.XmlElement(\"item\", IsNullable = false)]\n    public void Old() { }\n    [DllImport(\"kernel32.dll\", SetLastError = true)]\n    public static extern uint GetTickCount();\n}");
+        string vb = ConvertCode("using System.Runtime.InteropServices;\nclass Native\n{\n    [System.Xml.Serialization.XmlElement(\"item\", IsNullable = false)]\n    public void Old() { }\n    [DllImport(\"kernel32.dll\", SetLastError = true, CharSet = CharSet.Ansi | CharSet.Unicode)]\n    public static extern uint GetTickCount();\n}");
         Assert.Matches(@"<System.Xml.Serialization.XmlElement\(""item"", IsNullable:=False\)>\s+Public Sub Old\(\)\s+End Sub", vb);
-        Assert.Matches(@"<DllImport\(""kernel32.dll"", SetLastError:=True\)>\s+Public Shared Function GetTickCount\(\) As UInteger\s+End Function", vb);
+        Assert.Matches(@"<DllImport\(""kernel32.dll"", SetLastError:=True, CharSet:=CharSet.Ansi Or CharSet.Unicode\)>\s+Public Shared Function GetTickCount\(\) As UInteger\s+End Function", vb);
     }
 
     [Fact]
