@@ -64,3 +64,17 @@ internal static partial class StringFunctions
         return StringExtensions.IndexOfExact(text, find) > -1;
     }
 }
+
+/// <summary>Colours converted code in a pane: the VB pane, the compare window, the debug window.</summary>
+internal static class CodeColorizer
+{
+    public static void ColorizeVB(System.Windows.Forms.RichTextBox box, string code)
+    {
+        CodeFormatter.FormatCode(box, code, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, false, CodeType.VBCode);
+    }
+
+    public static void ColorizeCode(System.Windows.Forms.RichTextBox box, string code, ContentType sourceContent, ContentType shownContent, CodeType language, bool isCurlyBrace, CodeType displayLanguage)
+    {
+        CodeFormatter.FormatCode(box, code, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, isCurlyBrace, language);
+    }
+}

@@ -375,7 +375,7 @@ class frmCompare : Form
 				{
 					// The converted pane is highlighted again rather than reassigned, so its
 					// colors are rebuilt with the new font.
-					CodeFormatter.FormatCode(txtConverted, txtConverted.Text, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, false, CodeType.VBCode);
+					CodeColorizer.ColorizeVB(txtConverted, txtConverted.Text);
 				}
 			}
 		}
@@ -402,7 +402,7 @@ class frmCompare : Form
 				{
 										string convertedText;
 					FileUtilities.ReadFile(convertedFiles[cboFiles.SelectedIndex], out convertedText);
-					CodeFormatter.FormatCode(txtConverted, convertedText, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, false, CodeType.VBCode);
+					CodeColorizer.ColorizeVB(txtConverted, convertedText);
 					mnuTargetFind.Enabled = true;
 					// Find Again needs an earlier search string, which may come from either pane.
 					mnuTargetFindAgain.Enabled = FindHelper.SearchText.Length > 0;

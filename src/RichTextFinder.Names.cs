@@ -1,4 +1,4 @@
-// The names that the compare and debug windows give the pane finder (RichTextFinder) and the pane
+// The names that the main, compare and debug windows give the pane finder (RichTextFinder) and the pane
 // enum it takes (CodePane: the original or the converted code).
 global using FindHelper = RichTextFinder;
 global using CodeSide = CodePane;
@@ -13,5 +13,18 @@ internal static partial class RichTextFinder
     public static void SetActiveTextBox(RichTextBox rtb, Form sender)
     {
         Initialize(rtb, sender);
+    }
+
+    /// <summary>The debug window's name for SetActiveTextBox.</summary>
+    public static void UpdateEditMenuForDockedForm(RichTextBox rtb, Form sender)
+    {
+        Initialize(rtb, sender);
+    }
+
+    public static string LastSearchedString { get { return SearchText; } }
+
+    public static void FindAgain()
+    {
+        FindNext();
     }
 }

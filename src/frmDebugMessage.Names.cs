@@ -1,7 +1,5 @@
-// The names that the changed-conversion-results window (frmDebugMessage) gives the pane finder
-// (RichTextFinder, whose aliases stand in RichTextFinder.Names.cs) and the VB pane colouring
-// (CodeFormatter).
-using System.Windows.Forms;
+// The names of the changed-conversion-results window (frmDebugMessage); its names for the pane
+// finder stand in RichTextFinder.Names.cs, for the pane colouring in CodeFormatter.Names.cs.
 
 /// <summary>Where the code of a changed conversion result came from.</summary>
 internal enum DebugMessageType
@@ -15,31 +13,6 @@ internal enum ContentType
 {
     Source,
     ConvertedCode
-}
-
-internal static partial class RichTextFinder
-{
-    public static string LastSearchedString { get { return SearchText; } }
-
-    public static void FindAgain()
-    {
-        FindNext();
-    }
-
-    /// <summary>Makes the pane the user entered the one that Find Again searches.</summary>
-    public static void UpdateEditMenuForDockedForm(RichTextBox rtb, Form sender)
-    {
-        Initialize(rtb, sender);
-    }
-}
-
-/// <summary>Colours converted code in a pane as the main window's VB pane does.</summary>
-internal static class CodeColorizer
-{
-    public static void ColorizeCode(RichTextBox box, string code, ContentType sourceContent, ContentType shownContent, CodeType language, bool isCurlyBrace, CodeType displayLanguage)
-    {
-        CodeFormatter.FormatCode(box, code, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, isCurlyBrace, language);
-    }
 }
 
 internal static partial class App

@@ -44,6 +44,6 @@ internal partial class frmMain
     /// <summary>Shows the VB result in the VB pane, coloured.</summary>
     public void SetResult(string code)
     {
-        CodeFormatter.FormatCode(this.rtbTarget, code, VariousModule.VBCaseSensitiveKeywords, VariousModule.TargetDirectives, App._g16, false, CodeType.VBCode);
+        CodeColorizer.ColorizeVB(this.rtbTarget, code);
     }
 }
