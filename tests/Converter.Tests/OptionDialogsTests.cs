@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Xunit;
@@ -11,24 +12,12 @@ using Xunit;
 /// </summary>
 public class OptionDialogsTests
 {
-    private static T Find<T>(Form form, string name) where T : Control
-    {
-        return (T)form.Controls.Find(name, true)[0];
-    }
-
     /// <summary>Clicks a dialog's button as the user does, with the dialog on screen.</summary>
     private static void Click(Form form, string button)
     {
         if (!form.Visible)
             form.Show();
-        Find<Button>(form, button).PerformClick();
-    }
-
-    private static string ConvertSnippet(frmMain window, string code, string fileName)
-    {
-        window.SourceCode = code;
-        NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode(fileName, true);
-        return window.TargetCode;
+        Ui.Find<Button>(form, button).PerformClick();
     }
 
     private static string NewFolder()
@@ -47,10 +36,10 @@ public class OptionDialogsTests
             {
             using (FileEncodingOptionsForm dialog = new FileEncodingOptionsForm(false))
             {
-                Assert.True(Find<CheckBox>(dialog, "chkIncludeUtf8Bom").Checked);
-                Assert.Equal(0, Find<ComboBox>(dialog, "cboInputEncoding").SelectedIndex);
-                Find<ComboBox>(dialog, "cboInputEncoding").SelectedIndex = 1;
-                Find<CheckBox>(dialog, "chkIncludeUtf8Bom").Checked = false;
+                Assert.True(Ui.Find<CheckBox>(dialog, "chkIncludeUtf8Bom").Checked);
+                Assert.Equal(0, Ui.Find<ComboBox>(dialog, "cboInputEncoding").SelectedIndex);
+                Ui.Find<ComboBox>(dialog, "cboInputEncoding").SelectedIndex = 1;
+                Ui.Find<CheckBox>(dialog, "chkIncludeUtf8Bom").Checked = false;
                 Click(dialog, "cmdOK");
             }
             });
@@ -136,22 +125,22 @@ public class OptionDialogsTests
             steps.Add<frmProjectGroup>(dialog => Click(dialog, "cmdAddProject"));
             steps.Add<frmAddGroupProject>(dialog =>
             {
-                Find<TextBox>(dialog, "txtSourceProject").Text = project;
-                Find<TextBox>(dialog, "txtConvertedProjectFolder").Text = output;
+                Ui.Find<TextBox>(dialog, "txtSourceProject").Text = project;
+                Ui.Find<TextBox>(dialog, "txtConvertedProjectFolder").Text = output;
                 Click(dialog, "cmdOK");
             });
             steps.Add<frmProjectGroup>(dialog =>
             {
-                Find<TextBox>(dialog, "txtGroup").Text = groupName;
+                Ui.Find<TextBox>(dialog, "txtGroup").Text = groupName;
                 Click(dialog, "cmdOK");
             });
             Click(groups, "cmdAddGroup");
-            Assert.Contains(groupName, Find<ListBox>(groups, "lsbGroups").Items.Cast<string>());
+            Assert.Contains(groupName, Ui.Find<ListBox>(groups, "lsbGroups").Items.Cast<string>());
 
             // A second group under the same name is refused with the dialog's message.
             steps.Add<frmProjectGroup>(dialog =>
             {
-                Find<TextBox>(dialog, "txtGroup").Text = groupName;
+                Ui.Find<TextBox>(dialog, "txtGroup").Text = groupName;
                 Click(dialog, "cmdOK");
             });
             steps.Add<frmProjectGroup>(dialog => Click(dialog, "cmdCancel"));
@@ -177,14 +166,14 @@ public class OptionDialogsTests
         {
             try
             {
-                Assert.Contains("Return f.Text(0)", ConvertSnippet(window, snippet, ""));
+                Assert.Contains("Return f.Text(0)", Ui.ConvertSnippet(window, snippet, ""));
                 using (frmSnippetAssemblies dialog = new frmSnippetAssemblies())
                 {
-                    Assert.Contains("System.Xml", Find<TextBox>(dialog, "txtDefaultAssemblies").Text);
-                    Find<TextBox>(dialog, "txtAdditionalAssemblies").Text = "System.Windows.Forms";
+                    Assert.Contains("System.Xml", Ui.Find<TextBox>(dialog, "txtDefaultAssemblies").Text);
+                    Ui.Find<TextBox>(dialog, "txtAdditionalAssemblies").Text = "System.Windows.Forms";
                     Click(dialog, "cmdOK");
                 }
-                Assert.Contains("Return f.Text.Chars(0)", ConvertSnippet(window, snippet, ""));
+                Assert.Contains("Return f.Text.Chars(0)", Ui.ConvertSnippet(window, snippet, ""));
             }
             finally
             {
@@ -205,15 +194,15 @@ public class OptionDialogsTests
         {
             try
             {
-                Assert.Contains("Return m.Value(0)", ConvertSnippet(window, snippet, ""));
+                Assert.Contains("Return m.Value(0)", Ui.ConvertSnippet(window, snippet, ""));
                 using (frmSnippetNamespaces dialog = new frmSnippetNamespaces())
                 {
-                    CheckedListBox defaults = Find<CheckedListBox>(dialog, "DefaultNamespaces");
+                    CheckedListBox defaults = Ui.Find<CheckedListBox>(dialog, "DefaultNamespaces");
                     Assert.Contains("System.Text", defaults.CheckedItems.Cast<object>());
-                    Find<TextBox>(dialog, "txtAdditionalNamespaces").Text = "System.Text.RegularExpressions";
+                    Ui.Find<TextBox>(dialog, "txtAdditionalNamespaces").Text = "System.Text.RegularExpressions";
                     Click(dialog, "cmdOK");
                 }
-                Assert.Contains("Return m.Value.Chars(0)", ConvertSnippet(window, snippet, ""));
+                Assert.Contains("Return m.Value.Chars(0)", Ui.ConvertSnippet(window, snippet, ""));
             }
             finally
             {
@@ -235,11 +224,11 @@ public class OptionDialogsTests
             {
                 using (frmAdditionsAndOmissions dialog = new frmAdditionsAndOmissions())
                 {
-                    Assert.Equal("", Find<TextBox>(dialog, "txtAddToTopOfFiles").Text);
-                    Find<TextBox>(dialog, "txtAddToTopOfFiles").Text = "' Converted for the team";
+                    Assert.Equal("", Ui.Find<TextBox>(dialog, "txtAddToTopOfFiles").Text);
+                    Ui.Find<TextBox>(dialog, "txtAddToTopOfFiles").Text = "' Converted for the team";
                     Click(dialog, "cmdOK");
                 }
-                string vb = ConvertSnippet(window, "class A\n{\n}", Path.Combine(Path.GetTempPath(), "A.cs"));
+                string vb = Ui.ConvertSnippet(window, "class A\n{\n}", Path.Combine(Path.GetTempPath(), "A.cs"));
                 Assert.StartsWith("' Converted for the team", vb);
             }
             finally
@@ -262,15 +251,15 @@ public class OptionDialogsTests
             {
                 using (frmDiagnostics dialog = new frmDiagnostics())
                 {
-                    Assert.False(Find<CheckBox>(dialog, "chkRecordProcessByFileAndTime").Checked);
-                    Find<CheckBox>(dialog, "chkRecordProcessByFileAndTime").Checked = true;
+                    Assert.False(Ui.Find<CheckBox>(dialog, "chkRecordProcessByFileAndTime").Checked);
+                    Ui.Find<CheckBox>(dialog, "chkRecordProcessByFileAndTime").Checked = true;
                     Click(dialog, "cmdOK");
                 }
-                ConvertSnippet(window, "class A\n{\n}", "");
+                Ui.ConvertSnippet(window, "class A\n{\n}", "");
                 using (frmDiagnostics dialog = new frmDiagnostics())
                 {
-                    Assert.True(Find<CheckBox>(dialog, "chkRecordProcessByFileAndTime").Checked);
-                    Assert.Contains("snippet - MP", Find<TextBox>(dialog, "txtLastConversionProcess").Text);
+                    Assert.True(Ui.Find<CheckBox>(dialog, "chkRecordProcessByFileAndTime").Checked);
+                    Assert.Contains("snippet - MP", Ui.Find<TextBox>(dialog, "txtLastConversionProcess").Text);
                 }
             }
             finally
@@ -279,14 +268,5 @@ public class OptionDialogsTests
             }
         }
         });
-    }
-}
-
-internal static class ListBoxItemsExtensions
-{
-    public static IEnumerable<T> Cast<T>(this System.Collections.IEnumerable items)
-    {
-        foreach (object item in items)
-            yield return (T)item;
     }
 }

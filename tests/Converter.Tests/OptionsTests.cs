@@ -16,9 +16,7 @@ public class OptionsTests
         using (Dialogs dialogs = new Dialogs())
         using (frmMain form = Ui.NewWindow())
         {
-            form.SourceCode = code;
-            NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode("", true);
-            return form.TargetCode;
+            return Ui.ConvertSnippet(form, code, "");
         }
     }
 
@@ -32,16 +30,11 @@ public class OptionsTests
         return options;
     }
 
-    private static T Find<T>(Form form, string name) where T : Control
-    {
-        return (T)form.Controls.Find(name, true)[0];
-    }
-
     /// <summary>Clicks the category's OK; the window then shows the category again as stored.</summary>
     private static void ClickOK(OptionsForm options)
     {
         Form saved = options.CategoryForm;
-        Find<Button>(options.CategoryForm, "cmdOK").PerformClick();
+        Ui.Find<Button>(options.CategoryForm, "cmdOK").PerformClick();
         Application.DoEvents();
         Assert.NotSame(saved, options.CategoryForm);
     }
@@ -54,11 +47,11 @@ public class OptionsTests
     {
         using (OptionsForm options = OpenCategory(category))
         {
-            CheckBox box = Find<CheckBox>(options.CategoryForm, checkBoxName);
+            CheckBox box = Ui.Find<CheckBox>(options.CategoryForm, checkBoxName);
             Assert.Equal(stored, box.Checked);
             box.Checked = !stored;
             ClickOK(options);
-            Assert.Equal(!stored, Find<CheckBox>(options.CategoryForm, checkBoxName).Checked);
+            Assert.Equal(!stored, Ui.Find<CheckBox>(options.CategoryForm, checkBoxName).Checked);
         }
     }
 
@@ -107,12 +100,12 @@ public class OptionsTests
             {
             using (OptionsForm options = OpenCategory("Code Formatting Options"))
             {
-                NumericUpDown indent = Find<NumericUpDown>(options.CategoryForm, "numTabSize");
+                NumericUpDown indent = Ui.Find<NumericUpDown>(options.CategoryForm, "numTabSize");
                 Assert.Equal(6, indent.Value);
-                Find<RadioButton>(options.CategoryForm, "optSpaces").Checked = true;
+                Ui.Find<RadioButton>(options.CategoryForm, "optSpaces").Checked = true;
                 indent.Value = 2;
                 ClickOK(options);
-                Assert.Equal(2, Find<NumericUpDown>(options.CategoryForm, "numTabSize").Value);
+                Assert.Equal(2, Ui.Find<NumericUpDown>(options.CategoryForm, "numTabSize").Value);
             }
             });
             CommandLineTests.RunProgram(input, output);
@@ -164,21 +157,21 @@ public class OptionsTests
                     if (step == 0)
                     {
                         step = 1;
-                        Find<Button>(form, "cmdOK").PerformClick();
+                        Ui.Find<Button>(form, "cmdOK").PerformClick();
                     }
                     else if (step == 1 && dialogs.Texts.Count > 0)
                     {
                         step = 2;
-                        Find<TextBox>(form, "txtFind").Text = "Console.WriteLine";
-                        Find<TextBox>(form, "txtReplacement").Text = "Debug.Print";
-                        Find<Button>(form, "cmdOK").PerformClick();
+                        Ui.Find<TextBox>(form, "txtFind").Text = "Console.WriteLine";
+                        Ui.Find<TextBox>(form, "txtReplacement").Text = "Debug.Print";
+                        Ui.Find<Button>(form, "cmdOK").PerformClick();
                     }
                     return true;
                 };
-                Find<Button>(options.CategoryForm, "cmdAddCustomReplacment").PerformClick();
+                Ui.Find<Button>(options.CategoryForm, "cmdAddCustomReplacment").PerformClick();
                 Assert.Contains(dialogs.Texts, t => t.Contains("Enter the text to find"));
                 ClickOK(options);
-                Assert.Equal("Console.WriteLine", Find<ListView>(options.CategoryForm, "lsvReplacements").Items[0].SubItems[2].Text);
+                Assert.Equal("Console.WriteLine", Ui.Find<ListView>(options.CategoryForm, "lsvReplacements").Items[0].SubItems[2].Text);
             }
             Assert.Contains("Debug.Print(1)", ConvertSnippet("Console.WriteLine(1);"));
         }
@@ -225,12 +218,12 @@ public class OptionsTests
             Assert.Contains(message, ConvertSnippet("int x = 1 +"));
             using (OptionsForm options = OpenCategory("Conversion Message Options"))
             {
-                CheckedListBox list = Find<CheckedListBox>(options.CategoryForm, "MessageList");
+                CheckedListBox list = Ui.Find<CheckedListBox>(options.CategoryForm, "MessageList");
                 int index = list.Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith(message));
                 Assert.True(list.GetItemChecked(index));
                 list.SetItemChecked(index, false);
                 ClickOK(options);
-                Assert.False(Find<CheckedListBox>(options.CategoryForm, "MessageList").GetItemChecked(index));
+                Assert.False(Ui.Find<CheckedListBox>(options.CategoryForm, "MessageList").GetItemChecked(index));
             }
             Assert.DoesNotContain(message, ConvertSnippet("int x = 1 +"));
         }

@@ -35,11 +35,6 @@ public class ResultsAndPanesTests
         }
     }
 
-    private static T Find<T>(Control parent, string name) where T : Control
-    {
-        return (T)parent.Controls.Find(name, true)[0];
-    }
-
     private static string ConvertFolder(frmMain form, string code)
     {
         string source = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -69,10 +64,10 @@ public class ResultsAndPanesTests
             string original = null, converted = null;
             Answering(window =>
             {
-                ComboBox files = Find<ComboBox>(window, "cboFiles");
+                ComboBox files = Ui.Find<ComboBox>(window, "cboFiles");
                 files.SelectedIndex = files.Items.IndexOf(Path.Combine(source, "Shapes", "Square.cs"));
-                original = Find<RichTextBox>(window, "txtOriginal").Text;
-                converted = Find<RichTextBox>(window, "txtConverted").Text;
+                original = Ui.Find<RichTextBox>(window, "txtOriginal").Text;
+                converted = Ui.Find<RichTextBox>(window, "txtConverted").Text;
                 window.Close();
             }, () => form.btnCompare_Click(null, EventArgs.Empty));
             Assert.Equal(code, original.Replace("\r", ""));
@@ -97,9 +92,9 @@ public class ResultsAndPanesTests
             {
                 if (window is frmRemainingMessages)
                 {
-                    foreach (ListViewItem item in Find<ListView>(window, "lsvMessages").Items)
+                    foreach (ListViewItem item in Ui.Find<ListView>(window, "lsvMessages").Items)
                         listed.Add(item.SubItems[0].Text + "|" + item.SubItems[2].Text);
-                    Find<Button>(window, "cmdOutputToFile").PerformClick();
+                    Ui.Find<Button>(window, "cmdOutputToFile").PerformClick();
                     window.Close();
                 }
                 else

@@ -63,4 +63,18 @@ internal static class Ui
         AppUI.MainForm = form;
         return form;
     }
+
+    /// <summary>The control of that name anywhere inside parent.</summary>
+    public static T Find<T>(Control parent, string name) where T : Control
+    {
+        return (T)parent.Controls.Find(name, true)[0];
+    }
+
+    /// <summary>Converts code in the window's C# pane as the Convert button does.</summary>
+    public static string ConvertSnippet(frmMain window, string code, string fileName)
+    {
+        window.SourceCode = code;
+        NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode(fileName, true);
+        return window.TargetCode;
+    }
 }
