@@ -228,11 +228,17 @@ internal partial class _g1852
             case _g1846.SetBlock:
                 ending = CSharpVisualBasic.Keywords.VBEndSet;
                 break;
+            // No VB ending for these three: a note marks where the original block ended.
             case _g1846.CheckedBlock:
+                _g857._g873(ConversionIssue.EndOfCheckedBlock);
+                ending = "";
+                break;
             case _g1846.UncheckedBlock:
+                _g857._g873(ConversionIssue.EndOfUnCheckedBlock);
+                ending = "";
+                break;
             case _g1846.FixedBlock:
-                // No VB ending: a note marks where the original block ended.
-                _g857._g873(block._g1853 == _g1846.CheckedBlock ? ConversionIssue.EndOfCheckedBlock : block._g1853 == _g1846.UncheckedBlock ? ConversionIssue.EndOfUnCheckedBlock : ConversionIssue.EndOfFixedBlock);
+                _g857._g873(ConversionIssue.EndOfFixedBlock);
                 ending = "";
                 break;
             default:
