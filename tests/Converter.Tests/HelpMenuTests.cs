@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
@@ -13,27 +14,6 @@ public class HelpMenuTests
         foreach (ToolStripItem item in help.DropDownItems)
             if (item.Text == text)
                 item.PerformClick();
-    }
-
-    /// <summary>
-    /// Runs act on the first dialog of type T that opens. Call it before making the Dialogs that
-    /// closes the message boxes act brings up, so that act runs first.
-    /// </summary>
-    private static void WhenOpen<T>(Action<T> act) where T : Form
-    {
-        EventHandler handler = null;
-        handler = (s, e) =>
-        {
-            T dialog = null;
-            foreach (Form form in Application.OpenForms)
-                if (form is T)
-                    dialog = (T)form;
-            if (dialog == null)
-                return;
-            Application.Idle -= handler;
-            act(dialog);
-        };
-        Application.Idle += handler;
     }
 
     [Fact]
@@ -68,17 +48,16 @@ public class HelpMenuTests
             AppUI.MainForm = form;
             foreach (string[] entry in cases)
             {
-                WhenOpen<frmRegCode>(dialog =>
+                List<string> texts = Ui.Answering(window =>
                 {
-                    dialog.Controls["txtRegCode"].Text = entry[0];
-                    dialog.Controls["mskOrderNumber"].Text = entry[1];
-                    ((Button)dialog.Controls["cmdOK"]).PerformClick();
-                });
-                using (Dialogs dialogs = new Dialogs())
-                {
-                    ClickHelpItem(form, "&Register...");
-                    Assert.Contains(dialogs.Texts, t => t.Contains(entry[2]));
-                }
+                    if (window is frmRegCode dialog)
+                    {
+                        dialog.Controls["txtRegCode"].Text = entry[0];
+                        dialog.Controls["mskOrderNumber"].Text = entry[1];
+                        ((Button)dialog.Controls["cmdOK"]).PerformClick();
+                    }
+                }, () => ClickHelpItem(form, "&Register..."));
+                Assert.Contains(texts, t => t.Contains(entry[2]));
             }
             Assert.True(App.IsFreeEdition);
             Assert.Equal("", App.RegistrationCode);
@@ -94,12 +73,12 @@ public class HelpMenuTests
         using (frmMain form = new frmMain())
         {
             AppUI.MainForm = form;
-            WhenOpen<frmDeactivateRegCode>(dialog => ((Button)dialog.Controls["cmdDeactivate"]).PerformClick());
-            using (Dialogs dialogs = new Dialogs())
+            List<string> texts = Ui.Answering(window =>
             {
-                ClickHelpItem(form, "&Deactivate...");
-                Assert.Contains(dialogs.Texts, t => t.Contains("Deactivating will reset the converter to the Free Edition - are you sure?"));
-            }
+                if (window is frmDeactivateRegCode dialog)
+                    ((Button)dialog.Controls["cmdDeactivate"]).PerformClick();
+            }, () => ClickHelpItem(form, "&Deactivate..."));
+            Assert.Contains(texts, t => t.Contains("Deactivating will reset the converter to the Free Edition - are you sure?"));
         }
         });
     }

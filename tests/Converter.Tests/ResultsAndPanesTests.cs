@@ -7,34 +7,6 @@ using Xunit;
 
 public class ResultsAndPanesTests
 {
-    /// <summary>
-    /// Runs job while answer gets each modal window it opens, once; the message boxes are closed
-    /// (Dialogs, which runs after answer) and their texts returned.
-    /// </summary>
-    private static List<string> Answering(Action<Form> answer, Action job)
-    {
-        HashSet<Form> answered = new HashSet<Form>();
-        EventHandler idle = (s, e) =>
-        {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                if (form.Modal && form.Text != App.ProductName && answered.Add(form))
-                    answer(form);
-        };
-        Application.Idle += idle;
-        try
-        {
-            using (Dialogs dialogs = new Dialogs())
-            {
-                job();
-                return dialogs.Texts;
-            }
-        }
-        finally
-        {
-            Application.Idle -= idle;
-        }
-    }
-
     private static string ConvertFolder(frmMain form, string code)
     {
         string source = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -62,7 +34,7 @@ public class ResultsAndPanesTests
             string code = "class Square\n{\n    public int Side;\n}\n";
             string source = ConvertFolder(form, code);
             string original = null, converted = null;
-            Answering(window =>
+            Ui.Answering(window =>
             {
                 ComboBox files = Ui.Find<ComboBox>(window, "cboFiles");
                 files.SelectedIndex = files.Items.IndexOf(Path.Combine(source, "Shapes", "Square.cs"));
@@ -88,7 +60,7 @@ public class ResultsAndPanesTests
             string source = ConvertFolder(form, "class Square\n{\n    int Twice(int side)\n    {\n        checked\n        {\n            return side * 2;\n        }\n    }\n}\n");
             string export = source + "-messages.txt";
             List<string> listed = new List<string>();
-            Answering(window =>
+            Ui.Answering(window =>
             {
                 if (window is frmRemainingMessages)
                 {
@@ -136,14 +108,14 @@ public class ResultsAndPanesTests
                 pane.Focus();
                 pane.SelectionStart = 0;
                 term = pane == form.rtbSource ? "count" : "total";
-                Answering(findTerm, () => form.mnuEditFind_Click(null, EventArgs.Empty));
+                Ui.Answering(findTerm, () => form.mnuEditFind_Click(null, EventArgs.Empty));
                 Assert.Equal(pane.Text.IndexOf(term), pane.SelectionStart);
                 Assert.Equal(term, pane.SelectedText);
                 form.mnuEditFindAgain_Click(null, EventArgs.Empty);
                 Assert.Equal(pane.Text.LastIndexOf(term), pane.SelectionStart);
             }
             term = "missing";
-            List<string> messages = Answering(findTerm, () => form.mnuEditFind_Click(null, EventArgs.Empty));
+            List<string> messages = Ui.Answering(findTerm, () => form.mnuEditFind_Click(null, EventArgs.Empty));
             Assert.Contains(messages, t => t.Contains("The term \"missing\" was not found."));
         }
         });
@@ -165,7 +137,7 @@ public class ResultsAndPanesTests
                 samples.AddRange(item.DropDownItems.Cast<ToolStripMenuItem>());
             }
             Assert.Equal(25, samples.Count);
-            List<string> messages = Answering(window => { }, () =>
+            List<string> messages = Ui.Answering(window => { }, () =>
             {
                 foreach (ToolStripMenuItem sample in samples)
                 {

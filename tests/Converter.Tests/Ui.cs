@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -76,5 +78,33 @@ internal static class Ui
         window.SourceCode = code;
         NRefactoryToVisualBasicConverter.ProjectConverter.ConvertCode(fileName, true);
         return window.TargetCode;
+    }
+
+    /// <summary>
+    /// Runs job while answer gets each modal window it opens, once; the message boxes are closed
+    /// (Dialogs, which runs after answer) and their texts returned.
+    /// </summary>
+    public static List<string> Answering(Action<Form> answer, Action job)
+    {
+        HashSet<Form> answered = new HashSet<Form>();
+        EventHandler idle = (s, e) =>
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                if (form.Modal && form.Text != App.ProductName && answered.Add(form))
+                    answer(form);
+        };
+        Application.Idle += idle;
+        try
+        {
+            using (Dialogs dialogs = new Dialogs())
+            {
+                job();
+                return dialogs.Texts;
+            }
+        }
+        finally
+        {
+            Application.Idle -= idle;
+        }
     }
 }
