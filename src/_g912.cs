@@ -235,6 +235,10 @@ internal static partial class _g912
                 }
                 continue;
             }
+            if (depth == 0 && ch == find)
+            {
+                return i;
+            }
             if (ch == '(' || ch == '[' || ch == '{')
             {
                 depth++;
@@ -242,10 +246,6 @@ internal static partial class _g912
             else if (ch == ')' || ch == ']' || ch == '}')
             {
                 depth--;
-            }
-            else if (depth == 0 && ch == find)
-            {
-                return i;
             }
         }
         return -1;
@@ -302,37 +302,7 @@ internal static partial class _g912
     /// </summary>
     private static int HoleEnd(string text, int index)
     {
-        int depth = 0;
-        for (int i = index + 1; i < text.Length; i++)
-        {
-            char ch = text[i];
-            if (ch == '"' || ch == '\'')
-            {
-                int end = ch == '"' ? StringFunctions.StringLiteralEnd(text, i) : StringFunctions.CharLiteralEnd(text, i);
-                if (end > i)
-                {
-                    i = end;
-                }
-                continue;
-            }
-            if (ch == '(' || ch == '[' || ch == '{')
-            {
-                depth++;
-            }
-            else if (ch == ')' || ch == ']')
-            {
-                depth--;
-            }
-            else if (ch == '}')
-            {
-                if (depth == 0)
-                {
-                    return i;
-                }
-                depth--;
-            }
-        }
-        return -1;
+        return IndexAtLevel0(text, '}', index + 1);
     }
 
     #endregion
