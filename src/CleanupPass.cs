@@ -1576,9 +1576,17 @@ static partial class CleanupPass
             return;
         }
 
-        // An auto-property stays whole on its line, where the main pass recognises it.
-        if (LineClassifier.IsShortHandProperty(trimmed))
+        // An auto-property stays whole on its line with its initializer, where the main pass
+        // recognises it; other text after its accessor list goes on to the next line, as after
+        // any other closing brace.
+        int accessorListStart = CodeText.IndexOfOutsideLiterals(line, '{', 0);
+        int accessorListEnd = accessorListStart > -1 ? Brackets.FindClosing(line, accessorListStart, BracketKind.Curly) : -1;
+        if (accessorListEnd > -1 && !StringChecks.StartsWith(trimmed, '}') && LineClassifier.IsShortHandProperty(line.Substring(0, accessorListEnd + 1)))
+        {
+            if (CodeText.NextNonSpaceChar(line, accessorListEnd + 1) != '=')
+                splitIndex = accessorListEnd;
             return;
+        }
 
         if (trimmed == "{")
         {

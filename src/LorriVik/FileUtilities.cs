@@ -360,9 +360,7 @@ namespace LorriVik
 			}
 
 			FolderSettings.LastResultsFolder = Path.GetDirectoryName(filePath);
-			// The text is trimmed and every "\n" is replaced, so input that already has CRLF will
-			// end up with an extra CR unless NewLine is "\n".
-			WriteFile(filePath, contents.Trim().Replace("\n", StringFunctions.NewLine), new UTF8Encoding(IncludeUtf8Bom));
+			WriteFile(filePath, contents.Trim().Replace("\r\n", "\n").Replace("\n", StringFunctions.NewLine), new UTF8Encoding(IncludeUtf8Bom));
 
 			if (AppUI.CommandLineMode)
 			{

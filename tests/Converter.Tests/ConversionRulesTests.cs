@@ -33,6 +33,8 @@ public class ConversionRulesTests
         Assert.Contains("Public ReadOnly Property Sides() As Integer Implements IShape.Sides", vb);
         Assert.Contains("Public Sub Dispose() Implements System.IDisposable.Dispose", vb);
         Assert.Contains("Me.Size = size", vb);
+        Assert.Matches(@"Class G\s+Public Property N As Integer\s+End Class\s+Friend Class H\s+Public Property N As Integer\s+Public Function M\(\) As Integer\s+Return 1\s+End Function\s+End Class",
+            ConvertCode("class G { public int N { get; set; } }\nclass H\n{\n    public int N { get; set; } public int M() { return 1; }\n}"));
     }
 
     [Fact]

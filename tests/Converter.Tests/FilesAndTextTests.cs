@@ -9,10 +9,10 @@ public class FilesAndTextTests
         string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vb");
         LorriVik.FileUtilities.SaveResults(path, "first");
         LorriVik.FileUtilities.SaveResults(path, "second");
-        LorriVik.FileUtilities.SaveResults(path, "third");
+        LorriVik.FileUtilities.SaveResults(path, "third\r\nfrom a pane\nwith LF");
         string text;
         LorriVik.FileUtilities.ReadFile(path, out text);
-        Assert.Equal("third", text);
+        Assert.Equal("third\r\nfrom a pane\r\nwith LF", text);
         Assert.Equal("first", File.ReadAllText(path + ".bak"));
         Assert.Equal("second", File.ReadAllText(path + ".bak1"));
     }
