@@ -316,7 +316,14 @@ internal static partial class CSharp_Support
       // Stage 1:
 
       // Load the assembly by its name after applying the policy.
-      var ReflectionOnlyLoadedAssembly = Assembly.ReflectionOnlyLoad(AssemblyName);
+      Assembly ReflectionOnlyLoadedAssembly = null;
+      try
+      {
+        ReflectionOnlyLoadedAssembly = Assembly.ReflectionOnlyLoad(AssemblyName);
+      }
+      catch (Exception)
+      {
+      }
 
       if (ReflectionOnlyLoadedAssembly != null)
       {
