@@ -224,6 +224,11 @@ internal static partial class CodeDetails
 		{
 			enumTypesByScope[scopeName].Add(enumName, underlyingType);
 		}
+
+		if (isFlags)
+		{
+			flagsEnumNames.Add(scopeName.Length > 0 ? scopeName + "." + enumName : enumName);
+		}
 	}
 
 	/// <summary>
@@ -373,6 +378,7 @@ internal static partial class CodeDetails
 		bool inEnum = false;
 		string enumName = "";
 		bool isFlags = false;
+		bool flagsPending = false;
 		Stack<NamespaceBlock> namespaceBlocks = new Stack<NamespaceBlock>();
 		bool inInterface = false;
 		int interfaceDepth = 0;
@@ -428,19 +434,21 @@ internal static partial class CodeDetails
 						continue;
 					}
 
-					// The Flags marker applies only to a declaration on the same line as its
-					// attribute; it is cleared for every line, so an attribute on its own line is
-					// dropped (that line continues) and never reaches the enum header below it.
-					isFlags = false;
+					// The Flags marker applies to a declaration on the same line as its attribute,
+					// or is carried from attribute-only lines to the next declaration line and
+					// cleared after it, so it reaches the enum header below it.
+					isFlags = flagsPending;
+					flagsPending = false;
 
 					if (TextEdges.StartsWithChar(trimmed, '['))
 					{
-						isFlags = TextSearch.IndexOfWord(trimmed, "Flags", 0, false, true) > -1 || TextSearch.IndexOfWord(trimmed, "FlagsAttribute", 0, false, true) > -1;
+						isFlags = isFlags || TextSearch.IndexOfWord(trimmed, "Flags", 0, false, true) > -1 || TextSearch.IndexOfWord(trimmed, "FlagsAttribute", 0, false, true) > -1;
 						AttributeText.Remove(ref line);
 						trimmed = line.Trim();
 
 						if (trimmed.Length == 0)
 						{
+							flagsPending = isFlags;
 							continue;
 						}
 					}
