@@ -214,7 +214,7 @@ internal static class CodeFormatter
 							multilineString = true;
 							codeBox.Select(firstQuote + lineStart + 1, line.Length - firstQuote);
 							codeBox.SelectionColor = TorbeLio.GetSnippetColor(SnippetColorItem.StringLiteralItems);
-							do //get the following lines, since the string goes on for multiple lines
+							while (lineEnd > -1) //get the following lines, since the string goes on for multiple lines
 							{
 								lineStart = lineEnd;
 								lineEnd = code.IndexOf('\n', lineStart + 1);
@@ -247,7 +247,7 @@ internal static class CodeFormatter
 								{
 									return;
 								}
-							} while (lineStart > -1);
+							}
 							break;
 						}
 

@@ -43,6 +43,9 @@ namespace Demo
                 "Public Function Add(ByVal value As Integer) As Integer", "If value > 0 Then", "Else", "End If",
                 "For i As Integer = 0 To count - 1", "Next", "List(Of String)", "Name & i", "End Function", "End Class", "End Namespace" })
                 Assert.Contains(expected, vb);
+            // A result whose last line leaves a string open is coloured to its end, and shown.
+            form.SetResult("Dim a = 1\nDim s = \"open");
+            Assert.EndsWith("\"open", form.TargetCode);
         }
         });
     }
