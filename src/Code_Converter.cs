@@ -58,11 +58,11 @@ public static class Code_Converter
 
                     if (Ext_Index > -1)
                     {
-                        // Keeps the line up to and including the closing quote after the
-                        // extension. This assumes the path is the last quoted value before the
-                        // extension match, so the first and last characters are the quotes that
-                        // the next line strips.
-                        string Project_Path = String_Functions.Nuke_Funny_Chars(Line.Substring(0, Ext_Index + Ext.Length + 1));
+                        // Keeps the text from the opening quote of the path up to and including
+                        // the closing quote after the extension, so the first and last characters
+                        // are the quotes that the next line strips.
+                        int Path_Start = Line.LastIndexOf('"', Ext_Index);
+                        string Project_Path = String_Functions.Nuke_Funny_Chars(Line.Substring(Path_Start, Ext_Index + Ext.Length + 1 - Path_Start));
 
                         // get the path in between quotes
                         string Quoted_Project_Path = Project_Path.Substring(1, Project_Path.Length - 2);
@@ -368,9 +368,11 @@ public static class Code_Converter
 
                     pText = pText.Replace("localhost/" + OLD_DIR.Name + "/", "localhost/" + NEW_DIR.Name + "/");
 
-                    // Read after the localhost rewrite using indexes taken before it. If that
-                    // replacement changed length ahead of the quotes, the substring shifts
-                    // accordingly.
+                    // Read after the localhost rewrite, using indexes taken again from the
+                    // rewritten text.
+                    URLPath_Index = String_Functions.IndexOf_NC(pText, "URLPath = ", 0, false, false);
+                    First_Quote_Index = pText.IndexOf('"', URLPath_Index);
+                    Second_Quote_Index = pText.IndexOf('"', First_Quote_Index + 1);
                     Project_Directory = pText.Substring(First_Quote_Index + 1, Second_Quote_Index - First_Quote_Index - 1);
                 }
             }
