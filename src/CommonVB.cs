@@ -192,6 +192,8 @@ internal static class CommonVB
             string line = lines[lineIndex].Trim();
             if (line.Length != 0 && !LineHelper.StartsWith(line, App.CommentMarker))
             {
+                string comment;
+                CodeParser.StripComment(ref line, out comment, false);
                 // The end check runs before TrackLambdaScopes on the same line, so an End Sub that
                 // closes a lambda is still seen as inside the lambda and is ignored; after that
                 // the stack is popped.
@@ -977,15 +979,14 @@ internal static class CommonVB
         int searchStart = -1;
         int ctypeIndex = -1;
         int directCastIndex = -1;
-        // CType( is always searched first, so DirectCast( is looked for only once no CType(
-        // remains; a DirectCast earlier on the line than a CType is therefore reached after the
-        // CType has been converted.
-        while ((ctypeIndex = TextHelper.IndexOfWord(line, "CType(", searchStart + 1, false, true)) > -1 || (directCastIndex = TextHelper.IndexOfWord(line, "DirectCast(", searchStart + 1, false, true)) > -1)
+        // CType( and DirectCast( are both searched on each pass, and whichever comes first on the
+        // line is converted first.
+        while ((ctypeIndex = TextHelper.IndexOfWord(line, "CType(", searchStart + 1, false, true)) > -1 | (directCastIndex = TextHelper.IndexOfWord(line, "DirectCast(", searchStart + 1, false, true)) > -1)
         {
             if (App.CancelRequested)
                 break;
             int castIndex;
-            if (ctypeIndex > -1)
+            if (ctypeIndex > -1 && (directCastIndex == -1 || ctypeIndex < directCastIndex))
                 castIndex = ctypeIndex;
             else if (directCastIndex > -1)
                 castIndex = directCastIndex;
