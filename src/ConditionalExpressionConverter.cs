@@ -1,3 +1,5 @@
+using System;
+
 internal static class ConditionalExpressionConverter
 {
     //Converts the result branches of a conditional expression, or of the arguments of an If(...) / IIf(...) call.
@@ -41,7 +43,7 @@ internal static class ConditionalExpressionConverter
         }
         else if (KeywordHelper.ContainsCall(_Line, "If(") || KeywordHelper.ContainsCall(_Line, "IIf("))
         {
-            int OpenPosition = _Line.IndexOf('(');
+            int OpenPosition = FindCallOpenPosition(_Line);
             // If no closing bracket is found, the result is -1 and the line is left unchanged.
             int ClosePosition = BracketHelper.FindClosing(_Line, OpenPosition, BracketType.Round);
 
@@ -97,5 +99,19 @@ internal static class ConditionalExpressionConverter
 
         // Also reached when the argument count is neither two nor three.
         return false;
+    }
+
+    //Returns the position of the open bracket of the first If(...) or IIf(...) call in the line.
+    private static int FindCallOpenPosition(string _Line)
+    {
+        int Position = _Line.IndexOf("If(", StringComparison.OrdinalIgnoreCase);
+        while (Position > -1)
+        {
+            int Start = Position > 0 && char.ToUpperInvariant(_Line[Position - 1]) == 'I' ? Position - 1 : Position;
+            if (Start == 0 || !(char.IsLetterOrDigit(_Line[Start - 1]) || _Line[Start - 1] == '_'))
+                return Position + 2;
+            Position = _Line.IndexOf("If(", Position + 1, StringComparison.OrdinalIgnoreCase);
+        }
+        return _Line.IndexOf('(');
     }
 }
