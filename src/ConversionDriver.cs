@@ -194,6 +194,9 @@ internal static class ConversionDriver
                     // segment. For example, localhost/App/ becomes localhost/App_Converted/ when
                     // the output folder is named App_Converted.
                     fileText = fileText.Replace("localhost/" + sourceCodeDirInfo.Name + "/", "localhost/" + resultSourceCodeDirInfo.Name + "/");
+                    indexOfURLPath = StringHelper.Find(fileText, "URLPath = ", 0, false, false);
+                    iQuoteOpen = StringFunctions.IndexOf(fileText, "\"", indexOfURLPath);
+                    iQuoteClose = StringFunctions.IndexOf(fileText, "\"", iQuoteOpen + 1);
                     fileUrlPath = fileText.Substring(iQuoteOpen + 1, iQuoteClose - iQuoteOpen - 1);
                 }
             }
