@@ -941,7 +941,7 @@ static class ConversionRunner
 		}
 
 		// Process projects in the root folder
-		string[] projectFiles = Directory.GetFiles(sourceFolder, "*.cs*proj");
+		string[] projectFiles = Directory.GetFiles(sourceFolder, App.ToVisualBasic == true ? "*.cs*proj" : "*.vb*proj");
 		projectCount = projectCount + projectFiles.Length;
 		for (int pCounter = 0; pCounter < projectFiles.Length; pCounter++)
 		{
@@ -949,9 +949,12 @@ static class ConversionRunner
 			int projectConvertedCount;
 			string targetName = Path.GetFileName(projectFiles[pCounter]);
 			targetName = TextUtility.ReplaceText(targetName, App.SourceProjectExtension, App.TargetProjectExtension, false, false, false);
-			// This runs after the general extension swap so that a .csdproj name, which the first
-			// replacement leaves alone, still ends up as .vbdproj.
-			targetName = TextUtility.ReplaceText(targetName, ".csdproj", ".vbdproj", false, false, false);
+			// This runs after the general extension swap so that a .csdproj or .vbdproj name, which
+			// the first replacement leaves alone, still ends up with the target language's extension.
+			if (App.ToVisualBasic == true)
+				targetName = TextUtility.ReplaceText(targetName, ".csdproj", ".vbdproj", false, false, false);
+			else
+				targetName = TextUtility.ReplaceText(targetName, ".vbdproj", ".csdproj", false, false, false);
 			string targetProject = targetFolder + Path.DirectorySeparatorChar + targetName;
 			bool failed;
 			ProjectFileConverter.Convert(sourceFolder, projectFiles[pCounter], targetFolder, targetProject, true, false, out projectConvertedCount, out projectMessage, batchMode || AppState.CommandLineMode, out failed, null);
