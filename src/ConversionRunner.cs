@@ -6,6 +6,8 @@ using System.Windows.Forms;
 
 internal static class ConversionRunner
 {
+	private static bool _folderProjectFailed;
+
 	public static void OpenFile(string filePath)
 	{
 			// An empty path is ignored without a message. Only a non-empty path that is missing
@@ -358,7 +360,10 @@ internal static class ConversionRunner
 
 			// Convert solutions and projects
 			int _totConvFileCount = 0;
+			_folderProjectFailed = false;
 			ConvertSolutionsAndProjects(sourceFolder, outputFolder, sourceFolder, outputFolder, ref _totFileCount, batchMode, ref _totConvFileCount);
+			if (_folderProjectFailed)
+				return false;
 			if (App.CancelRequested)
 			{
 				Messages.ShowInformation("The folder conversion was cancelled.");
@@ -875,16 +880,19 @@ internal static class ConversionRunner
 				FileHelper.WriteFile(_outputPath, _fileText, _charEncoding);
 			}
 
-			// The "*.cs*proj" pattern also matches ".csdproj", which is why the second
-			// ReplaceEnding below maps it to ".vbdproj".
-			string[] _projFiles = Directory.GetFiles(folder, "*.cs*proj");
+			// The "*.cs*proj" and "*.vb*proj" patterns also match ".csdproj" and ".vbdproj", which
+			// is why the second ReplaceEnding below maps them to the other kind.
+			string[] _projFiles = Directory.GetFiles(folder, App.ConvertsToVB ? "*.cs*proj" : "*.vb*proj");
 			projectFileCount += _projFiles.Length;
 
 			for (_length = 0; _length < _projFiles.Length; _length++)
 			{
 				string filename = System.IO.Path.GetFileName(_projFiles[_length]);
 				filename = TextHelper.ReplaceEnding(filename, App.SourceProjectExtension, App.TargetProjectExtension, false, false);
-				filename = TextHelper.ReplaceEnding(filename, ".csdproj", ".vbdproj", false, false);
+				if (App.ConvertsToVB)
+					filename = TextHelper.ReplaceEnding(filename, ".csdproj", ".vbdproj", false, false);
+				else
+					filename = TextHelper.ReplaceEnding(filename, ".vbdproj", ".csdproj", false, false);
 
 				int _newConversionsCount;
 				string _conversionMessages;
@@ -895,6 +903,7 @@ internal static class ConversionRunner
 					// If one project fails, the rest of this folder's projects and all later
 					// subfolders are abandoned.
 					Messages.ShowMessage(ProjectConversion.ConversionFailedMessage);
+					_folderProjectFailed = true;
 					return;
 				}
 
@@ -912,7 +921,7 @@ internal static class ConversionRunner
 
 				ConvertSolutionsAndProjects(_dirsInFolder[i], _newDirPath, sourceRoot, outputRoot, ref convertedCount, batchMode, ref projectFileCount);
 
-				if (App.CancelRequested)
+				if (App.CancelRequested || _folderProjectFailed)
 					return;
 			}
 	}
