@@ -255,7 +255,7 @@ class OpenBlock
 			case BlockType.IfBlock:
 			case BlockType.ElseIfBlock:
 				// If the next code line starts with Else, the If chain continues, so no End If is
-				// written and closeNext is cleared. Otherwise writeEnd is still cleared, and the
+				// written and closeNext is cleared. Otherwise writeEnd stays set, and the
 				// method ends with closeNext true.
 				nextLine = LineUtility.NextCodeLine(lines, lineIndex + 1);
 				if (nextLine > -1 && TextUtility.StartsWithKeyword(lines[nextLine].Trim(), Keywords.Else, false, true) == true) {
@@ -264,7 +264,7 @@ class OpenBlock
 					return;
 				}
 				else {
-					writeEnd = false;
+					writeEnd = true;
 				}
 				break;
 
@@ -289,7 +289,7 @@ class OpenBlock
 					return;
 				}
 				else {
-					writeEnd = false;
+					writeEnd = true;
 				}
 				break;
 
