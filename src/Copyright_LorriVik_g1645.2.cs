@@ -272,7 +272,7 @@ internal static partial class Copyright_LorriVik_g1645
 				continue;
 			}
 			// &H is the Visual Basic hex prefix, not an operator.
-			if (code[i + 1] == 'H')
+			if (i + 1 < code.Length && code[i + 1] == 'H')
 			{
 				continue;
 			}
