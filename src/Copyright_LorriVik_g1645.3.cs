@@ -664,6 +664,11 @@ internal static partial class Copyright_LorriVik_g1645
         }
 
         string word = text.Substring(position + 2).Trim();
+        if (word.Length == 0)
+        {
+            followedByOther = true;
+            return;
+        }
         char firstChar = word[0];
         if (_g786._g787(firstChar))
         {
