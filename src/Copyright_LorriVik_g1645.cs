@@ -186,7 +186,7 @@ internal static partial class Copyright_LorriVik_g1645
             {
                 line = originalLine.Substring(0, equalsIndex).TrimEnd();
                 int asIndex = TextSearch.IndexOf(line, " As ");
-                type = Identifiers.GetVariableName(line.Substring(0, asIndex));
+                type = Identifiers.GetVariableName(asIndex > -1 ? line.Substring(0, asIndex) : line);
             }
         }
 
