@@ -61,7 +61,7 @@ internal static class DataTypes
 				int pos = -1;
 				// The loop re-scans from pos + 1 after each hit; a replacement lengthens the text,
 				// so later positions shift, but the search always restarts past the last hit.
-				// Every whole-word match is rewritten once any unqualified occurrence is found.
+				// Each unqualified whole-word match is rewritten in place; qualified ones are kept.
 				while ((pos = StringHelper.IndexOfWholeWord(text, key, pos + 1, true)) > -1)
 				{
 					if (App.CancelRequested)
@@ -70,7 +70,7 @@ internal static class DataTypes
 					}
 					if (!CodeText.IsPartOfQualifiedName(text, pos, key, false))
 					{
-						text = StringHelper.ReplaceWholeWord(text, key, SystemTypesDictionary[key], true, true);
+						text = text.Substring(0, pos) + SystemTypesDictionary[key] + text.Substring(pos + key.Length);
 					}
 				}
 			}
@@ -94,6 +94,10 @@ internal static class DataTypes
 					return false;
 				}
 				if (KnownClassTypes.IsClass(typeName))
+				{
+					return true;
+				}
+				if (SourceTypeCatalog.Instance.IsDeclaredType(typeName) && !SourceTypeCatalog.Instance.IsStructure(typeName) && !SourceTypeCatalog.Instance.IsEnum(typeName))
 				{
 					return true;
 				}
