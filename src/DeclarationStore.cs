@@ -723,6 +723,7 @@ internal static class DeclarationStore
 		// This must run before the method is added to the list, so the method is only compared
 		// with members declared before it.
 		MarkNameOnlyOverloads(method, methodsByType);
+		bool hasSameNamedMember = !isConstructor && HasNonConstructorMember(name);
 
 		if (!methodsByType.ContainsKey(currentNamespace))
 			methodsByType.Add(currentNamespace, new List<MethodDeclaration>());
@@ -758,7 +759,7 @@ internal static class DeclarationStore
 			field.NewName = NameGenerator.MakeAlternateName(field.Name);
 		}
 
-		if (!isConstructor && HasNonConstructorMember(name))
+		if (hasSameNamedMember)
 		{
 			method.Conflict = ConflictKind.MethodSameNameAsOtherMethod;
 			method.NewName = NameGenerator.MakeAlternateName(method.Name);
