@@ -333,10 +333,11 @@ static partial class Directory_Processing
                                         else
                                             fullServerControlType = "System.Web.UI.WebControls." + serverControlType;
 
-                                        // The id is searched after the tag name, so it may belong
-                                        // to a later tag if this one has none.
+                                        // The id is searched after the tag name and only counts
+                                        // if it lies before the end of this tag.
                                         int idStartPosition = StringFunctions.IndexOfWholeWordInsensitive(aspxCsFileContent, "id=\"", tagNamePosition + serverControlType.Length, false, false);
-                                        if (idStartPosition > -1)
+                                        int tagEndPosition = aspxCsFileContent.IndexOf('>', tagNamePosition);
+                                        if (idStartPosition > -1 && (tagEndPosition == -1 || idStartPosition < tagEndPosition))
                                         {
                                             int idValueStartIndex = StringSearch.IndexOfInsensitive(aspxCsFileContent, "\"", idStartPosition);
                                             int idValueEndIndex = StringSearch.IndexOfInsensitive(aspxCsFileContent, "\"", idValueStartIndex + 1);
