@@ -26,8 +26,8 @@ namespace Dorbevo.Developer.CSharp.Utilities
             bool queryFound = false;
             int groupKeyCount = 0;
             // When the line itself begins with from, the search starts just past that keyword; the
-            // loop adds one more, so the leading from is found again rather than skipped, while a
-            // line without a leading from starts at -1 + 1 = 0.
+            // loop adds one more, so the leading from is skipped, while a line without a leading
+            // from starts at -1 + 1 = 0.
             int searchStart;
             if (StringHelper.StartsWithWord(line.TrimStart(), CSharpQueryKeywords.FromKeyword, false, true))
                 searchStart = StringHelper.IndexOfWord(line, CSharpQueryKeywords.FromKeyword, 0, false, true) + 1;
@@ -251,7 +251,7 @@ namespace Dorbevo.Developer.CSharp.Utilities
                                 if (keyName.Length > 0)
                                 {
                                     var keyLocation = TextSearch.IndexOfText(line, keyName, keyStart);
-                                    if (line.Substring(keyLocation) == keyName)
+                                    if (line.Substring(keyLocation).TrimEnd(';', ' ') == keyName)
                                         line = line.TrimEnd(';', ' ') + " Into Group";
                                 }
                             }
