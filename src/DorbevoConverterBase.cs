@@ -445,6 +445,8 @@ static partial class DorbevoConverterBase
                     // A closed group is jumped over as a whole. If it is the parameter list of a
                     // Function or Sub, the condition starts right after it.
                     int openParen = Find_Opening_Pos(stmt, temp, CodeBlockCharacters.Round);
+                    if (openParen < 0)
+                        break;
                     string precedingIdentifier = GetExtendedBeforeIdentifier(stmt.Substring(0, openParen));
                     if (precedingIdentifier == "Function" || precedingIdentifier == "Sub")
                     {
@@ -554,7 +556,7 @@ static partial class DorbevoConverterBase
                 else if (c == '{')
                     temp = Find_Closing_Pos(stmt, temp, CodeBlockCharacters.Curly);
 
-                if (temp >= stmt.Length)
+                if (temp < 0 || temp >= stmt.Length)
                     break;
                 nextStart = temp;
             }
@@ -570,8 +572,8 @@ static partial class DorbevoConverterBase
         if (stmt.TrimEnd().EndsWith(" Then"))
         {
             // For "If x Then" (length 9) this gives 9 - 5 - 1 = 3, the index of 'x'. The count
-            // uses the untrimmed length.
-            operandStart = stmt.Length - (" Then").Length - 1;
+            // uses the trimmed length.
+            operandStart = stmt.TrimEnd().Length - (" Then").Length - 1;
             return;
         }
 
