@@ -1577,7 +1577,7 @@ internal static partial class ExpressionHelper
 				// for the '(' insert.
 				pLine = pLine.Insert(iClose, ")");
 				pLine = pLine.Insert(pStart, "(");
-				pWrapStart = pLine.LastIndexOf('(', pStart - 1);
+				pWrapStart = pStart;
 				pWrapEnd = iClose + 2;
 				pStart++;
 				pOpen++;
