@@ -1089,6 +1089,8 @@ internal sealed class ExpressionTypeInfo : Copyright_LorriVik_g2451
                 }
 
                 code = _g2600._g2602(code, plusLoc, 1, TempAdditionMarker);
+                start += TempAdditionMarker.Length - 1;
+                end += TempAdditionMarker.Length - 1;
             }
         }
     }
