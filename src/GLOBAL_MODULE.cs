@@ -718,7 +718,7 @@ internal static partial class GLOBAL_MODULE
 		}
 		else
 		{
-			statement = StringExtensions.InsertAt(statement, openParen, ' ');
+			statement = StringExtensions.ReplaceRange(statement, openParen, 1, " ");
 		}
 	}
 
