@@ -43,7 +43,7 @@ internal static partial class GeneralReplacements
 
             // Seeing "<<" moves the index onto the second '<', so the next search starts past both
             // characters of the shift operator.
-            if (inputString[genericAttributeListStartingIndex + 1] == '<') // skip over C# shift operation
+            if (genericAttributeListStartingIndex + 1 < inputString.Length && inputString[genericAttributeListStartingIndex + 1] == '<') // skip over C# shift operation
                 genericAttributeListStartingIndex++;
             else
             {
@@ -344,7 +344,7 @@ internal static partial class GeneralReplacements
                 // A single unparenthesized parameter is wrapped in parentheses so both lambda
                 // forms share the code below. For example, "x => x + 1" becomes "(x) => x + 1".
                 string param = inputString.GetRValue(lambdaOperatorIndex - 1);
-                int paramStartIndex = inputString.IndexOfOrdinal(param, lambdaOperatorIndex);
+                int paramStartIndex = inputString.LastIndexOf(param, lambdaOperatorIndex, StringComparison.Ordinal);
 
                 // The same async spacing applies here, but only when a character exists before the
                 // parameter.
