@@ -976,7 +976,7 @@ namespace InstantVB
                                             {
                                                 string hasGenStuffRemoved = actualTypeNameWithoutGenerics + (actualHasGenericStuff ? "Generic" : "") + "_" + _p17.TrimStart('@');
 
-                                                _p3.Append("\r\n" + leadingWhiteSpace + "Private ReadOnly Property " + hasGenStuffRemoved + "() As " + _p9 + startOfArrayType + " Implements " + interfaceMemberName + "." + actualSimpleMemberName);
+                                                _p3.Append("\r\n" + leadingWhiteSpace + "Private ReadOnly Property " + hasGenStuffRemoved + "() As " + _p9 + " Implements " + interfaceMemberName + "." + actualSimpleMemberName);
                                                 _p3.Append("\r\n" + leadingWhiteSpace + _g3285._g3293 + "Get");
                                                 _p3.Append("\r\n" + leadingWhiteSpace + _g3285._g3293 + _g3285._g3293 + "Return " + _p17);
                                                 _p3.Append("\r\n" + leadingWhiteSpace + _g3285._g3293 + "End Get");
@@ -997,8 +997,8 @@ namespace InstantVB
                                                 {
                                                     string hasGenStuffRemoved = actualTypeNameWithoutGenerics + (actualHasGenericStuff ? "Generic" : "") + "_" + _p17.TrimStart('@');
 
-                                                    _p3.Append("\r\n" + leadingWhiteSpace + "Private WriteOnly Property " + hasGenStuffRemoved + "() As " + _p9 + startOfArrayType + " Implements " + interfaceMemberName + "." + actualSimpleMemberName);
-                                                    _p3.Append("\r\n" + leadingWhiteSpace + _g3285._g3293 + "Set(ByVal value As " + _p9 + startOfArrayType + ")");
+                                                    _p3.Append("\r\n" + leadingWhiteSpace + "Private WriteOnly Property " + hasGenStuffRemoved + "() As " + _p9 + " Implements " + interfaceMemberName + "." + actualSimpleMemberName);
+                                                    _p3.Append("\r\n" + leadingWhiteSpace + _g3285._g3293 + "Set(ByVal value As " + _p9 + ")");
                                                     _p3.Append("\r\n" + leadingWhiteSpace + _g3285._g3293 + _g3285._g3293 + _p17 + " = value");
                                                     _p3.Append("\r\n" + leadingWhiteSpace + _g3285._g3293 + "End Set");
                                                     _p3.Append("\r\n" + leadingWhiteSpace + "End Property");
