@@ -2444,11 +2444,12 @@ namespace InstantVB
             var isAbstract = !isStatic && TextSearch.IndexOfKeyword(line,
                 CsKeywords.Abstract, 0, true) > -1;
 
-            // Properties are always passed with inline accessors and no parameters.
+            // Properties are passed with no parameters; accessors are inline when the line has a
+            // brace.
             AddMethodDeclaration(line, memberName,
                 ConversionState.Instance.GetCurrentClassName(), isExplicitImplementation,
                 isOverridable, true, isStatic, 0, 0, null,
-                null, false, accessorLines, lineIndex, true,
+                null, false, accessorLines, lineIndex, line.IndexOf('{') > -1,
                 isOverride, false, isAbstract);
 
             var currentClass =
@@ -3894,7 +3895,10 @@ namespace InstantVB
 
             if (FieldsByFile.TryGetValue(fileKey, out var fileFields))
             {
-                fileFields.Add(field);
+                if (!fileFields.Contains(field))
+                {
+                    fileFields.Add(field);
+                }
             }
             else
             {
@@ -3902,7 +3906,8 @@ namespace InstantVB
                     new List<VariableDeclaration> { field });
             }
 
-            if (!field.IsHidden)
+            // AddField already indexed non-explicit fields by name.
+            if (!field.IsHidden && member.IsExplicit)
             {
                 if (FieldsByName.TryGetValue(member.Name,
                         out List<VariableDeclaration> sameNameFields))
