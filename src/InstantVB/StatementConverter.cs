@@ -495,7 +495,7 @@ namespace InstantVB
                         {
                             int iLastParen = line.IndexOf(')', closeParen + 1);
                             int openParen = Brackets.FindOpen(line, iLastParen);
-                            string castword = line.Substring(0, openParen).TrimEnd();
+                            string castword = openParen > 0 ? line.Substring(0, openParen).TrimEnd() : "";
                             if (openParen > 0
                                 && (CodeText.MatchesBefore(castword, -1, "CType", false, false, true)
                                 || CodeText.MatchesBefore(castword, -1, "DirectCast", false, false, true)
