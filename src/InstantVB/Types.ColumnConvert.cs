@@ -97,13 +97,16 @@ namespace InstantVB
                 {
                     int s = -1;
                     // Searching resumes one character past the previous hit; the replacement
-                    // inside the loop changes the whole text, but the loop checks App._g79 on each
+                    // inside the loop changes only that hit, and the loop checks App._g79 on each
                     // pass and stops early.
                     while ((s = _g2534._g2580(text, searchText, s + 1, true)) > -1)
                     {
                         if (App._g79) return;
                         if (_g2199._g2202(text, s, searchText, false))
-                            text = _g2534.Copyright_LorriVik_g2576(text, searchText, dicCopy[searchText], true, true);
+                        {
+                            text = text.Substring(0, s) + dicCopy[searchText] + text.Substring(s + searchText.Length);
+                            s += dicCopy[searchText].Length - 1;
+                        }
                     }
                 }
             }
