@@ -231,7 +231,7 @@ internal static partial class InstantVB_Converter_ForMethodModifiersAndDeclarati
 		// Class C", this gives "Friend NotInheritable Class C".
 		if (isStatic && StringSearch.IndexOf(declaration, Keywords.VBNotInheritable) == -1)
 		{
-			InstantVB_StringHelperClass.ReplaceWord(ref declaration, Keywords.VBClass, Keywords.VBNotInheritable + " " + Keywords.VBClass, false, false, true);
+			InstantVB_StringHelperClass.ReplaceFirstWord(ref declaration, Keywords.VBClass, Keywords.VBNotInheritable + " " + Keywords.VBClass, false, false, true);
 		}
 	}
 
