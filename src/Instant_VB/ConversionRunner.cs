@@ -21,17 +21,17 @@ namespace Instant_VB
             // IsConverting guards against re-entry, because DoEvents below can dispatch another
             // convert request. ConvertSample and ConvertSnippet return early while it is set.
             IsolationHelper.IsConverting = true;
-            string OptionWarnings;
-            // Option warnings are shown before the finally block starts, so IsConverting is
-            // already set by this point. If Validate throws, the flag is never cleared.
-            ConverterBase.Instance.Settings.Validate(out OptionWarnings);
-            if (OptionWarnings.Length > 0)
-            {
-                MessageBoxFunctions.DisplayWarning(OptionWarnings);
-            }
-            DesignerFunctions.PrepareConversion();
             try
             {
+                string OptionWarnings;
+                // Option warnings are shown inside the try block, so IsConverting is
+                // already set by this point. If Validate throws, the flag is still cleared.
+                ConverterBase.Instance.Settings.Validate(out OptionWarnings);
+                if (OptionWarnings.Length > 0)
+                {
+                    MessageBoxFunctions.DisplayWarning(OptionWarnings);
+                }
+                DesignerFunctions.PrepareConversion();
                 CurrentConverter = Converter;
                 if (IsolationHelper.CoreConvertCalled)
                 {
@@ -47,6 +47,7 @@ namespace Instant_VB
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(10);
                 }
+                ConversionTask.Wait();
             }
             finally
             {
@@ -92,9 +93,8 @@ namespace Instant_VB
                 }
             }
             UserSettings.LastSaveFolder = Path.GetDirectoryName(FileName);
-            // Bare LF is turned into CRLF. Text that already has CRLF comes out with a doubled CR
-            // ("\r\r\n").
-            TextFileHandling.Write(FileName, Results.Trim().Replace("\n", "\r\n"), new UTF8Encoding(TextFileHandling.WriteByteOrderMark));
+            // Bare LF is turned into CRLF. Text that already has CRLF keeps a single CR.
+            TextFileHandling.Write(FileName, Results.Trim().Replace("\r\n", "\n").Replace("\n", "\r\n"), new UTF8Encoding(TextFileHandling.WriteByteOrderMark));
             // Under CoreConvert, saving is the last step: the completion message is printed and
             // the application exits.
             if (IsolationHelper.CoreConvertCalled)
