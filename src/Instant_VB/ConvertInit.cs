@@ -110,7 +110,7 @@ namespace Instant_VB
                 }
 
                 // Also add configuration files, if present.
-                string[] WebConFigsList = Directory.GetFiles(SourceFolderOrFileName, "*.config");
+                string[] WebConFigsList = Directory.GetFiles(Directory.Exists(SourceFolderOrFileName) ? SourceFolderOrFileName : Path.GetDirectoryName(Path.GetFullPath(SourceFolderOrFileName)), "*.config");
                 if (WebConFigsList != null)
                 {
                     // Config files already in the list are skipped so the paired lists never hold
