@@ -423,7 +423,8 @@ namespace Instant_VB
 					{
 						string converted;
 						int tupleParameterCount;
-						converted = ConvertParameterList(CSharpGenericParenthesesExtractor.GetParenthesesContents(CSharpReturnTypeNullableChar, 0), false, null, out parameterTypes, out tupleParameterCount, "", false, false, false, -1, true);
+						List<string> tupleParameterTypes;
+						converted = ConvertParameterList(CSharpGenericParenthesesExtractor.GetParenthesesContents(CSharpReturnTypeNullableChar, 0), false, null, out tupleParameterTypes, out tupleParameterCount, "", false, false, false, -1, true);
 						CSharpReturnType = "(" + converted + ")" + CSharpReturnTypeNullableBrackets;
 						ReturnType = CSharpReturnType;
 					}
