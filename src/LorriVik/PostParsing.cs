@@ -359,9 +359,9 @@ namespace LorriVik
                         int name_index = TextUtilities.IndexOfIdentifier(converted_code, variable_name, close_index + 1);
                         int after_name_index = name_index + variable_name.Length;
                         char next_char = StringHelperFunctions.NextNonSpaceChar(converted_code, after_name_index);
-                        // The check after_name_index + 1 == Length accepts exactly one trailing
-                        // character after the name.
-                        if (after_name_index + 1 == converted_code.Length || next_char == '=')
+                        // The check after_name_index == Length accepts a name that ends the
+                        // line.
+                        if (after_name_index == converted_code.Length || next_char == '=')
                         {
                             string tuple_members = Brackets.GetInnerText(converted_code, open_index, close_index).Trim();
                             List<string> member_names;
