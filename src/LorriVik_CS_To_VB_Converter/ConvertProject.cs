@@ -26,12 +26,15 @@ namespace LorriVik_CS_To_VB_Converter
 
         BackgroundWorker ConvertFilesWorker = new BackgroundWorker();
 
+        Exception ConvertFilesError;
+
         private ConvertProject()
         {
             ConvertFilesWorker.WorkerReportsProgress = true;
             ConvertFilesWorker.WorkerSupportsCancellation = true;
             ConvertFilesWorker.DoWork += ConvertFilesWorker_DoWork;
             ConvertFilesWorker.ProgressChanged += ConvertFilesWorker_ProgressChanged;
+            ConvertFilesWorker.RunWorkerCompleted += ConvertFilesWorker_RunWorkerCompleted;
 
             // The reference lists may overlap, so each name is added once. false means the
             // namespace is not imported until SetAllowedReferences marks it.
@@ -546,7 +549,7 @@ namespace LorriVik_CS_To_VB_Converter
                         // Example: in "<DefineConstants>A</DefineConstants>" the value starts at
                         // 17, the closing tag is at 18 and valueEnd is 17.
                         int valueEnd = StringFunctions.IndexOfOrdinal(line, "</DefineConstants>", valueStart) - 1;
-                        if (valueEnd == -1)
+                        if (valueEnd < 0)
                         {
                             // An element split over two or three lines is joined onto this line,
                             // and the joined lines are blanked so later iterations treat them as
@@ -556,7 +559,7 @@ namespace LorriVik_CS_To_VB_Converter
                             {
                                 line += lines[lineIndex + 1].Trim();
                                 lines[lineIndex + 1] = "";
-                                valueEnd = StringFunctions.IndexOfOrdinal(line, "</DefineConstants>", defineStart);
+                                valueEnd = StringFunctions.IndexOfOrdinal(line, "</DefineConstants>", defineStart) - 1;
                             }
                             else if (lineIndex + 2 < lines.Length && StringFunctions.IndexOfOrdinal(lines[lineIndex + 2], "</DefineConstants>") > -1)
                             {
@@ -564,7 +567,7 @@ namespace LorriVik_CS_To_VB_Converter
                                 line += lines[lineIndex + 2].Trim();
                                 lines[lineIndex + 1] = "";
                                 lines[lineIndex + 2] = "";
-                                valueEnd = StringFunctions.IndexOfOrdinal(line, "</DefineConstants>", defineStart);
+                                valueEnd = StringFunctions.IndexOfOrdinal(line, "</DefineConstants>", defineStart) - 1;
                             }
                         }
 
@@ -734,9 +737,9 @@ namespace LorriVik_CS_To_VB_Converter
 
                     if (IsWpfProject)
                     {
-                        line = line.Replace("\"App.xaml", "\"Application.xaml");
                         line = line.Replace("\"App.xaml.cs", "\"Application.xaml.vb");
                         line = line.Replace("\"App.xaml.CS", "\"Application.xaml.vb");
+                        line = line.Replace("\"App.xaml", "\"Application.xaml");
                         line = line.Replace(">App.xaml", ">Application.xaml");
                         line = line.Replace("> App.xaml", ">Application.xaml");
                     }
@@ -946,6 +949,11 @@ namespace LorriVik_CS_To_VB_Converter
             ConverterHost.ProgressForm.ShowFileProgress((string)e.UserState, e.ProgressPercentage);
         }
 
+        private void ConvertFilesWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            ConvertFilesError = e.Error;
+        }
+
         private void ReportPass(string passName)
         {
             if (ConverterHost.IsCommandLine)
@@ -1069,11 +1077,14 @@ namespace LorriVik_CS_To_VB_Converter
                     // In the UI the worker runs in the background while this loop pumps messages,
                     // so ProgressChanged can update the form and the method still returns only
                     // once the work is done.
+                    ConvertFilesError = null;
                     ConvertFilesWorker.RunWorkerAsync(work);
                     while (ConvertFilesWorker.IsBusy)
                     {
                         Application.DoEvents();
                     }
+                    if (ConvertFilesError != null)
+                        throw ConvertFilesError;
                 }
 
                 conversionCount = work.ConversionCount;
