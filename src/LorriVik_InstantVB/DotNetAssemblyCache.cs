@@ -158,12 +158,12 @@ static class DotNetAssemblyCache
             
             // Built lazily, only once a candidate cache key exists.
             if (uniqueValue == null)
-              uniqueValue = GetStringForUniqueId(namespaceName, typeParameterCount);
+              uniqueValue = GetStringForUniqueId(namespaceName + "." + name, typeParameterCount);
             
             // Check if type-parameter-specific setter has already been added.
             HashSet<string> list = null;
             
-            // Each cached key is checked against a given namespace and arity only once per
+            // Each cached key is checked against a given type and arity only once per
             // process; repeat calls skip keys already seen for it.
             if (DotNetReflection._isFileVersion)
             {
