@@ -691,11 +691,11 @@ internal static partial class MethodInvocationParser
 					// Explicit implementations get a private-style name made from the interface
 					// and the member, for example IFoo_Bar, or IFooGeneric_Bar when type arguments
 					// were given, because VB.NET has no explicit-implementation syntax.
-					StringHelper.Replace(ref line, methodName, Identifiers.LastPart(interfaceName) + "Generic_" + methodName.TrimStart('@'), false, false, true);
+					StringHelper.ReplaceFirst(ref line, methodName, Identifiers.LastPart(interfaceName) + "Generic_" + methodName.TrimStart('@'), false, false, true);
 				}
 				else
 				{
-					StringHelper.Replace(ref line, methodName, Identifiers.LastPart(interfaceName) + "_" + methodName.TrimStart('@'), false, false, true);
+					StringHelper.ReplaceFirst(ref line, methodName, Identifiers.LastPart(interfaceName) + "_" + methodName.TrimStart('@'), false, false, true);
 				}
 
 				if (isIndexer)
@@ -958,7 +958,7 @@ internal static partial class MethodInvocationParser
 									if (MethodRegistry.IsReadOnlyInterfaceProperty(methodName, plainInterfaceName) || (KnownTypes.ReferencedTypes.TryGetMember(methodName, implementedName, out memberInfo) && !memberInfo.HasSetter || KnownTypes.FrameworkTypes.TryGetMember(methodName, implementedName, out memberInfo) && !memberInfo.HasSetter))
 									{
 										string wrapperName = interfaceNameWithoutGenerics + (interfaceIsGeneric ? "Generic" : "") + "_" + methodName.TrimStart('@');
-										extraMembers.Append(StringHelper.NewLine + indentation + "Private ReadOnly Property " + wrapperName + "() As " + returnType + typeSuffix + " Implements " + implementedName + "." + memberName);
+										extraMembers.Append(StringHelper.NewLine + indentation + "Private ReadOnly Property " + wrapperName + "() As " + returnType + " Implements " + implementedName + "." + memberName);
 										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + "Get");
 										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + Formatting.IndentUnit + "Return " + methodName);
 										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + "End Get");
@@ -968,9 +968,9 @@ internal static partial class MethodInvocationParser
 									if (MethodRegistry.IsWriteOnlyInterfaceProperty(methodName, plainInterfaceName) || (KnownTypes.ReferencedTypes.TryGetMember(methodName, implementedName, out memberInfo) && !memberInfo.HasGetter || KnownTypes.FrameworkTypes.TryGetMember(methodName, implementedName, out memberInfo) && !memberInfo.HasGetter))
 									{
 										string wrapperName = interfaceNameWithoutGenerics + (interfaceIsGeneric ? "Generic" : "") + "_" + methodName.TrimStart('@');
-										extraMembers.Append(StringHelper.NewLine + indentation + "Private WriteOnly Property " + wrapperName + "() As " + returnType + typeSuffix + " Implements " + implementedName + "." + memberName);
-										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + "Set(ByVal value As " + returnType + typeSuffix + ")");
-										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + Formatting.IndentUnit + "value = " + methodName);
+										extraMembers.Append(StringHelper.NewLine + indentation + "Private WriteOnly Property " + wrapperName + "() As " + returnType + " Implements " + implementedName + "." + memberName);
+										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + "Set(ByVal value As " + returnType + ")");
+										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + Formatting.IndentUnit + methodName + " = value");
 										extraMembers.Append(StringHelper.NewLine + indentation + Formatting.IndentUnit + "End Set");
 										extraMembers.Append(StringHelper.NewLine + indentation + "End Property");
 										continue;
