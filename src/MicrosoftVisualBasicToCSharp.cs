@@ -287,6 +287,7 @@ internal static partial class MicrosoftVisualBasicToCSharp
 			{
 				// The 'Nothing != E' spellings are turned into 'E != Nothing', so the checks below
 				// need only one form.
+				string strBeforeCheck = strLine;
 				StringTools.Replace(ref strLine, "Nothing != " + strFullName, strFullName + " != Nothing", true, false, true);
 				StringTools.Replace(ref strLine, "Nothing!=" + strFullName, strFullName + " != Nothing", true, false, true);
 				StringTools.Replace(ref strLine, "Nothing!= " + strFullName, strFullName + " != Nothing", true, false, true);
@@ -404,6 +405,8 @@ internal static partial class MicrosoftVisualBasicToCSharp
 						}
 					}
 				}
+
+				strLine = strBeforeCheck;
 			}
 
 			// Any other use of the name is rewritten to the event field, which is the name plus
@@ -463,7 +466,10 @@ internal static partial class MicrosoftVisualBasicToCSharp
 						return;
 
 					if (MethodCalls.CanReplace(strLine, intPos, strKey, replacements[strKey], out bUnused))
-						StringTools.Replace(ref strLine, strKey, replacements[strKey], true, false, true);
+					{
+						StringTools.ReplaceAt(ref strLine, intPos, strKey.Length, replacements[strKey]);
+						intPos += replacements[strKey].Length - 1;
+					}
 				}
 			}
 		}
