@@ -14,6 +14,7 @@ namespace NRefactoryToVisualBasicConverter
         /// </summary>
         public const string AmpersandPlaceholder = "DorbevoTempAmpersand";
         public static List<StringReplacementRule> Rules = new List<StringReplacementRule>();
+        private static HashSet<string> ReportedRegexErrors = null;
 
         static StringReplacements()
         {
@@ -59,6 +60,7 @@ namespace NRefactoryToVisualBasicConverter
         public static void ApplyToLines(List<string> lines)
         {
             if (Rules.Count == 0) return;
+            ReportedRegexErrors = new HashSet<string>();
 
             for (int oLineIndex = 0; oLineIndex < lines.Count; oLineIndex++)
             {
@@ -73,6 +75,7 @@ namespace NRefactoryToVisualBasicConverter
                     }
                 }
             }
+            ReportedRegexErrors = null;
         }
 
         /// <summary>
@@ -109,7 +112,8 @@ namespace NRefactoryToVisualBasicConverter
                         }
                         catch
                         {
-                            AppUI.DisplayMessageBox("The regex expression " + oRule.Find + " caused an exception.");
+                            if (ReportedRegexErrors == null || ReportedRegexErrors.Add(oRule.Find))
+                                AppUI.DisplayMessageBox("The regex expression " + oRule.Find + " caused an exception.");
                         }
                     }
                     else if (oRule.IncludeStrings)
@@ -203,6 +207,7 @@ namespace NRefactoryToVisualBasicConverter
         {
             List<string> oLines = new List<string>();
             oLines.AddRange(StringUtils.SplitLines(code));
+            ReportedRegexErrors = new HashSet<string>();
 
             StringBuilder oSB = new StringBuilder();
             for (int oLineIndex = 0; oLineIndex < oLines.Count; oLineIndex++)
@@ -223,6 +228,7 @@ namespace NRefactoryToVisualBasicConverter
             }
 
             code = oSB.ToString();
+            ReportedRegexErrors = null;
         }
 
         private static bool ApplyAfterConversionToLine(ref string line, ref string comment)
@@ -251,7 +257,8 @@ namespace NRefactoryToVisualBasicConverter
                         }
                         catch
                         {
-                            AppUI.DisplayMessageBox("The regex expression " + oRule.Find + " caused an exception.");
+                            if (ReportedRegexErrors == null || ReportedRegexErrors.Add(oRule.Find))
+                                AppUI.DisplayMessageBox("The regex expression " + oRule.Find + " caused an exception.");
                         }
                     }
                     else if (oRule.IncludeStrings)
@@ -273,7 +280,8 @@ namespace NRefactoryToVisualBasicConverter
                             }
                             catch
                             {
-                                AppUI.DisplayMessageBox("The regex expression " + oRule.Find + " caused an exception.");
+                                if (ReportedRegexErrors == null || ReportedRegexErrors.Add(oRule.Find))
+                                    AppUI.DisplayMessageBox("The regex expression " + oRule.Find + " caused an exception.");
                             }
                         }
                         else
