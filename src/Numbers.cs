@@ -276,6 +276,11 @@ internal static partial class Numbers
                     if (value > 65535 || value < 0)
                         return true;
                 }
+                else if (targetType == NumericType.UnsignedInt || targetType == NumericType.UnsignedLong)
+                {
+                    if (value < 0)
+                        return true;
+                }
             }
             else if (literalType == NumericType.UnsignedInt)
             {
@@ -1307,7 +1312,7 @@ internal static partial class Numbers
                 return i - start - 1;
             }
         }
-        return code.Length - start - 2;
+        return code.Length - start - 1;
     }
 
 
@@ -1711,7 +1716,7 @@ internal static partial class Numbers
                                 {
                                     if (char.IsDigit(code[i + 1]) || code[i + 1] == '+' || code[i + 1] == '-')
                                     {
-                                        if (code[i] == 'E' || code[i] != 'e')
+                                        if (code[i] == 'E' || code[i] == 'e')
                                         {
                                             ++i;
                                             continue;
