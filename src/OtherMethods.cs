@@ -27,7 +27,7 @@ internal static partial class OtherMethods
 
         // Me is rewritten only when the type context asks for removal and the type is not a
         // structure.
-        if (! (TypeContext.Current.RemoveMe || Symbols.Current.IsStructure (TypeName))) // must stay Me for structs
+        if (TypeContext.Current.RemoveMe && ! Symbols.Current.IsStructure (TypeName)) // must stay Me for structs
         {
             int IndexOfMe = -1;
             while ((IndexOfMe = CommonMethods.IndexOfIgnoreCaseExtra (Line, "Me", IndexOfMe + 1, true)) > -1)
