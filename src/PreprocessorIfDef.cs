@@ -93,9 +93,9 @@ class PreprocessorIfDef
 			if (_parentCondition.Length == 0)
 				_condition = _ifCondition;
 			else if (App._g42 == 0)
-				_condition = _parentCondition + " AndAlso " + _ifCondition;
+				_condition = "(" + _parentCondition + ") AndAlso (" + _ifCondition + ")";
 			else
-				_condition = _parentCondition + " && " + _ifCondition;
+				_condition = "(" + _parentCondition + ") && (" + _ifCondition + ")";
 		}
 		public IfDefBlock Clone
 		{
@@ -136,9 +136,9 @@ class PreprocessorIfDef
 			else
 			{
 				if (condition.IndexOf(' ') > -1)
-					_condition = _parentCondition + " " + t + " " + NegatedConditions + " " + t + " (" + condition + ")";
+					_condition = "(" + _parentCondition + ") " + t + " " + NegatedConditions + " " + t + " (" + condition + ")";
 				else
-					_condition = _parentCondition + " " + t + " " + NegatedConditions + " " + t + " " + condition;
+					_condition = "(" + _parentCondition + ") " + t + " " + NegatedConditions + " " + t + " " + condition;
 			}
 			// Add the condition only after _condition is built, so NegatedConditions covers the
 			// earlier branches but not the branch now starting.
@@ -149,9 +149,9 @@ class PreprocessorIfDef
 			if (_parentCondition.Length == 0)
 				_condition = NegatedConditions;
 			else if (App._g42 == 0)
-				_condition = _parentCondition + " AndAlso " + NegatedConditions;
+				_condition = "(" + _parentCondition + ") AndAlso " + NegatedConditions;
 			else
-				_condition = _parentCondition + " && " + NegatedConditions;
+				_condition = "(" + _parentCondition + ") && " + NegatedConditions;
 		}
 
 		private string NegatedConditions
