@@ -37,6 +37,7 @@ internal static partial class ProjectConversion
 	 static public List<string> ConvertedFiles = new List<string>();
 	 static private Dictionary<string, bool> projectImports = new Dictionary<string, bool>();
 	 static private BackgroundWorker worker = new BackgroundWorker();
+	 static private Exception workerError;
 	 static private List<ProjectConversion.XamlClassInfo> xamlClasses = new List<ProjectConversion.XamlClassInfo>();
 	 static private void OnWorkerProgressChanged(object sender, ProgressChangedEventArgs e) {
 		if (e.ProgressPercentage == -1) {
@@ -45,6 +46,10 @@ internal static partial class ProjectConversion
 		else {
 			AppUI.MainForm.SetProgressItem((string)e.UserState, e.ProgressPercentage);
 		}
+	}
+
+	 static private void OnWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+		workerError = e.Error;
 	}
 
 	 /// <summary>
@@ -237,6 +242,7 @@ internal static partial class ProjectConversion
 		worker.WorkerSupportsCancellation = true;
 		worker.DoWork += OnWorkerDoWork;
 		worker.ProgressChanged += OnWorkerProgressChanged;
+		worker.RunWorkerCompleted += OnWorkerCompleted;
 		projectImports.Add("Microsoft.VisualBasic", false);
 		projectImports.Add("System.Collections.Generic", false);
 		projectImports.Add("System.Collections", false);
@@ -865,11 +871,15 @@ internal static partial class ProjectConversion
 				OnWorkerDoWork(null, new DoWorkEventArgs(arguments));
 			}
 			else {
+				workerError = null;
 				worker.RunWorkerAsync(arguments);
 				// The UI thread pumps messages while it waits, so progress events are still shown.
 				// The call then stays synchronous for whoever called it.
 				while (worker.IsBusy) {
 					AppUI.DoEvents();
+				}
+				if (workerError != null) {
+					throw workerError;
 				}
 			}
 			issueCount = arguments.IssueCount;
