@@ -1067,8 +1067,11 @@ internal static partial class ProjectConversionHelpers
 			if (StringExtensions.StartsWith(line.Substring(leftParenthesisIndex), "(Of "))
 			{
 				int rightParenthesisOfGenericArguments = CSharpMethods.GetRightParenthesisOrBrace(line, leftParenthesisIndex, ParenthesisPair.Round);
-				// If the "(Of" list is unmatched this becomes -1, and the scan starts again from
-				// position 0.
+				// If the "(Of" list is unmatched, no parameter list can be found and -1 is returned.
+				if (rightParenthesisOfGenericArguments == -1)
+				{
+					return -1;
+				}
 				leftParenthesisIndex = rightParenthesisOfGenericArguments;
 				continue;
 			}
@@ -1145,9 +1148,8 @@ internal static partial class ProjectConversionHelpers
 				requiredParameterCount = 1;
 				return;
 			}
-			// Without a top-level comma both counts stay 0, even when there is one parameter. One
-			// parameter is only counted when a comma is present.
-			if (StringParser.ContainsAtLevel0(parameters, ","))
+			// Parameters are split at top-level commas, so a single parameter gives one element.
+			if (parameters.Length > 0)
 			{
 				string[] parameterArray = StringParser.SplitAtLevel0(parameters, ',');
 				parameterCount = parameterArray.Length;
