@@ -442,7 +442,7 @@ static partial class ProjectConverter
 				}
 				else
 				{
-					secondPath = projectFolder;
+					secondPath = ".";
 				}
 				int pos2 = -1;
 				while ((pos2 = ElvaLin_g1145._g1152(sharedProjContent, "Include=\"", pos2 + 1)) > -1)
@@ -1639,6 +1639,8 @@ static partial class ProjectConverter
 		bool hasUserFile = File.Exists(userFilePath);
 
 		List<_g1077> requiredAssemblies = new List<_g1077>();
+
+		SetProjectFormat(xmlProjectContent, projectModern);
 
 		if (projectModern)
 		{
