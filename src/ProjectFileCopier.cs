@@ -205,6 +205,9 @@ internal static partial class ProjectFileCopier
 
                     // replace the the folder name of each 'Url' path
                     input = input.Replace("localhost/" + dirProject.Name + "/", "localhost/" + dirProductProject.Name + "/");
+                    startIndex = StringMatching.IndexOfText(input, "URLPath = ", 0, false, false);
+                    urlPathIndex = input.IndexOf('"', startIndex);
+                    endUrlPathIndex = input.IndexOf('"', urlPathIndex + 1);
 
                     // get the 'Url' path
                     url = input.Substring(urlPathIndex + 1, endUrlPathIndex - urlPathIndex - 1);
