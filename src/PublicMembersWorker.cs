@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
+using System.Runtime.ExceptionServices;
 
 /// <summary>
 /// Runs the member analysis on one shared BackgroundWorker, so only one Run can be active at a
@@ -13,7 +14,19 @@ static class PublicMembersWorker
     {
         _worker.WorkerReportsProgress = true;
         _worker.WorkerSupportsCancellation = true;
-        _worker.DoWork += Worker_DoWork;
+        _worker.DoWork += Worker_DoWorkCapturingError;
+    }
+
+    private static void Worker_DoWorkCapturingError(object sender, DoWorkEventArgs e)
+    {
+        try
+        {
+            Worker_DoWork(sender, e);
+        }
+        catch (Exception ex)
+        {
+            ((PublicMembersWorker.WorkerArgs)e.Argument).Error = ex;
+        }
     }
 
     private static void Worker_DoWork(object sender, DoWorkEventArgs e)
@@ -85,6 +98,8 @@ static class PublicMembersWorker
                 {
                     Application.DoEvents();
                 }
+                if (args.Error != null)
+                    ExceptionDispatchInfo.Capture(args.Error).Throw();
             }
             // The worker writes the result into args, so the same object is read back after the
             // wait instead of using RunWorkerCompleted.
@@ -105,6 +120,7 @@ static class PublicMembersWorker
         public readonly string SourceCode;
         public readonly bool Flag;
         public readonly string Context;
+        public Exception Error;
         public string Result { get; private set; } = "";
         public WorkerArgs(string sourceCode, bool flag, string context)
         {
