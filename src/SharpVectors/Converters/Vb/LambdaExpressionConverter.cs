@@ -58,7 +58,7 @@ namespace SharpVectors.Converters.Vb
 
                 // The operator is the last non-blank text, so the body must be on later lines.
                 bool isMultiLineSubOrFunction = indexAfter == header.TrimEnd().Length;
-                bool isSingleLineBlockLambda = !isMultiLineSubOrFunction && indexAfter < header.Length && ConversionHelper.CharAt(header, indexAfter) == '{';
+                bool isSingleLineBlockLambda = !isMultiLineSubOrFunction && indexAfter < header.Length && header.Substring(indexAfter).TrimStart().StartsWith("{", StringComparison.Ordinal);
 
                 if (App.Cancelling)
                     return;
