@@ -120,6 +120,8 @@ static partial class Snippets {
                                 {
                                     Utilities.ReplaceAt(ref trimmedSingle, quoteIndex + 1, propertiesResourcesIndex - quoteIndex - 1 + "Properties.Resources".Length, "My.Resources.Resources");
                                 }
+                                else
+                                    Utilities.ReplaceAt(ref trimmedSingle, propertiesResourcesIndex, "Properties.Resources".Length, "My.Resources.Resources");
                             }
                             else
                                 Utilities.ReplaceAt(ref trimmedSingle, propertiesResourcesIndex, "Properties.Resources".Length, "My.Resources.Resources");
