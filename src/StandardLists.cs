@@ -169,7 +169,7 @@ internal static partial class StandardLists
             return;
         } // We don't add these comments in the timing tests.
 
-        k_plus_Count = commentsAdded.Count;
+        k_plus_Count = k;
         // Each comment is inserted at k and k then moves forward, so the comments keep their
         // stored order in lns.
         for (int i = 0; i < commentsAdded.Count; i++)
