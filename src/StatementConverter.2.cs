@@ -494,6 +494,10 @@ internal static partial class StatementConverter
             {
                 collecting = true;
             }
+            else
+            {
+                collecting = false;
+            }
             if (collecting)
             {
                 moved.Add(lines[i]);
@@ -704,11 +708,6 @@ internal static partial class StatementConverter
                                     if (upperBounds.Length == 0)
                                     {
                                         upperBounds = "-1";
-                                    }
-                                    else if (!CodeText.Contains(upperBounds, ", "))
-                                    {
-                                        upperBounds = upperBounds.Replace(",", "-1,");
-                                        upperBounds = upperBounds + "-1";
                                     }
                                     CodeText.ReplaceRange(ref line, declarationBracket + 1, (declarationBracketClose - declarationBracket) - 1, upperBounds);
                                 }
