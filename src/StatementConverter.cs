@@ -27,7 +27,16 @@ internal static partial class StatementConverter
                     string operand = line.Substring(open + 1, index - open - 1).Trim();
                     if (Identifiers.IsIdentifier(operand))
                     {
-                        StringSearch.ReplaceRange(ref line, open, 1 + close - open, op + op + operand);
+                        char beforeOpen = open > 0 ? StringSearch.PreviousNonSpaceChar(line, open - 1) : ' ';
+                        if (char.IsLetterOrDigit(beforeOpen) || beforeOpen == '_')
+                        {
+                            // The brackets belong to a call, so they stay around the argument.
+                            StringSearch.ReplaceRange(ref line, open + 1, close - open - 1, op + op + operand);
+                        }
+                        else
+                        {
+                            StringSearch.ReplaceRange(ref line, open, 1 + close - open, op + op + operand);
+                        }
                     }
                 }
             }
