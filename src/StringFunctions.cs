@@ -110,7 +110,7 @@ internal static partial class StringFunctions
 			{
 				// The escape letter is checked per source language. For example '\0..' is not
 				// accepted for C# code by this rule, and '\x..' is not accepted for Java code.
-				if (text[2] == 'u' || (App._g43 != Copyright_LorriVik_g0.CSharpCode && text[3] == '0') || (App._g43 != Copyright_LorriVik_g0.JavaCode && text[3] == 'x') || text[3] == 'U')
+				if (text[2] == 'u' || (App._g43 != Copyright_LorriVik_g0.CSharpCode && text[2] == '0') || (App._g43 != Copyright_LorriVik_g0.JavaCode && text[2] == 'x') || text[2] == 'U')
 				{
 					return true;
 				}
@@ -845,6 +845,7 @@ internal static partial class StringFunctions
 			else
 			{
 				text = text.Remove(pos, 1);
+				newLinePos = text.IndexOf(NewLine, StringComparison.Ordinal);
 			}
 		}
 	}
