@@ -101,7 +101,7 @@ internal static class TypeReferenceHelper
 
 				if (dimDetected && asStart > -1)
 				{
-					int asPos = TextMatch.IndexOfWord(statement, "As");
+					int asPos = TextMatch.IndexOfWord(statement, "As", nameEnd);
 					int i = asPos + "As".Length;
 					string declaredType = TokenUtil.GetFirstToken(statement.Substring(i));
 					if (declaredType.Length > 0)
