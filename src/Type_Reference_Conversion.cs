@@ -25,6 +25,7 @@ private Type_Reference_Conversion _indexerTypeInfo;
 private bool _isEnumerable;
 public readonly bool IsDelegate;
 private static bool _creatingIndexerTypeInfo;
+private static readonly HashSet<string> _indexerTypesInProgress = new HashSet<string>();
 
 /// <summary>
 /// Builds the conversion profile for one referenced type: the flags decide which rewrites
@@ -476,7 +477,7 @@ private void Initialize_Element_Type_Info(bool removeRemainingArrayBrackets)
 			_elementTypeInfo = new Type_Reference_Conversion(elementTypeName, elementGenericArguments, elementArrayBrackets, new Parameter_List(), removeRemainingArrayBrackets);
 		}
 	}
-	else if (_hasIndexer && !_creatingIndexerTypeInfo && _indexerTypes != null)
+	else if (_hasIndexer && !_creatingIndexerTypeInfo && _indexerTypes != null && !_indexerTypesInProgress.Contains(TypeName))
 	{
 		string indexerTypeName;
 		string indexerGenericArguments;
@@ -489,6 +490,7 @@ private void Initialize_Element_Type_Info(bool removeRemainingArrayBrackets)
 		_creatingIndexerTypeInfo = TypeName == simpleName || String_Helper.Ends_With(TypeName, "." + simpleName);
 		try
 		{
+			_indexerTypesInProgress.Add(TypeName);
 			Type_Name_Normalizer.Normalize(ref indexerGenericArguments, ref indexerArrayBrackets);
 			string nameWithoutGenerics = Type_Categories.Get_Type_Name_Without_Generics(indexerTypeName);
 			_indexerTypeInfo = new Type_Reference_Conversion(nameWithoutGenerics, indexerGenericArguments, indexerArrayBrackets, new Parameter_List(), removeRemainingArrayBrackets);
@@ -496,6 +498,7 @@ private void Initialize_Element_Type_Info(bool removeRemainingArrayBrackets)
 		finally
 		{
 			_creatingIndexerTypeInfo = false;
+			_indexerTypesInProgress.Remove(TypeName);
 		}
 	}
 }
@@ -925,7 +928,7 @@ private static void Convert_Interface_Reference(ref string line, string expressi
 			return;
 		}
 		int openParen = line.IndexOf('(', end);
-		if (Bracket_Helper.Get_Parenthesized_Contents(line, openParen).Length > 0 && Text_Helper.Split_At(line, ',', false).Length == 1)
+		if (Bracket_Helper.Get_Parenthesized_Contents(line, openParen).Length > 0 && Text_Helper.Split_At(Bracket_Helper.Get_Parenthesized_Contents(line, openParen), ',', false).Length == 1)
 		{
 			line = String_Helper.Replace_Range(line, start, expression.Length, "DirectCast(" + expression + ", Object)");
 			start = start + "DirectCast(".Length;
@@ -981,8 +984,8 @@ private static void Mark_String_Concatenation(ref string line, ref int start, re
 			{
 				line = line.Insert(plusIndex + 1, " ");
 			}
-			// This takes the first '+' in the line, not one searched from end.
-			operatorEnd = line.IndexOf('+');
+			// This takes the first '+' searched from end.
+			operatorEnd = line.IndexOf('+', end);
 			isCompoundAssignment = false;
 		}
 		if (Convert_Simple_Member_Type.Is_String_Expression(Type_Name_Helper.Get_Following_Operand(line, operatorEnd, Operand_Options.None).Trim()))
@@ -1020,6 +1023,8 @@ private static void Mark_String_Concatenation(ref string line, ref int start, re
 				end = end + 1;
 			}
 			line = String_Helper.Replace_Range(line, plusIndex, 1, TempAdditionMarker);
+			start = start + TempAdditionMarker.Length - 1;
+			end = end + TempAdditionMarker.Length - 1;
 		}
 	}
 }
@@ -1068,7 +1073,7 @@ private static void Add_ToString_For_Concatenation(ref string line, ref int star
 			{
 				line = line.Insert(plusIndex + 1, " ");
 			}
-			operatorEnd = line.IndexOf('+');
+			operatorEnd = line.IndexOf('+', end);
 		}
 		if (Convert_Simple_Member_Type.Is_String_Expression(Type_Name_Helper.Get_Following_Operand(line, operatorEnd, Operand_Options.None).Trim()))
 		{
