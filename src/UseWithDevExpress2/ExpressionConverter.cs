@@ -49,6 +49,12 @@ namespace UseWithDevExpress2
         private static bool indexerConverterIsBeingCreated;
 
         /// <summary>
+        /// Names of the types whose indexer converters are being built, so that indexers whose
+        /// return types lead back to one of them do not build converters endlessly.
+        /// </summary>
+        private static readonly HashSet<string> indexerTypesBeingCreated = new HashSet<string>();
+
+        /// <summary>
         /// Order matters: type arguments and array dimensions are set before ResolveType and before
         /// the element converters are built, because both read them. An empty typeArguments or
         /// arrayDimensions means "not generic" or "not an array". An array type builds an element
@@ -542,15 +548,16 @@ namespace UseWithDevExpress2
                     return;
                 }
             }
-            else if (this.hasIndexer && !indexerConverterIsBeingCreated && this.indexers != null)
+            else if (this.hasIndexer && !indexerConverterIsBeingCreated && !indexerTypesBeingCreated.Contains(this.typeName) && this.indexers != null)
             {
                 string indexerTypeName, indexerTypeArguments, indexerArrayDimensions;
                 this.indexers[0].GetReturnType(out indexerTypeName, out indexerTypeArguments, out indexerArrayDimensions);
                 string shortTypeName = ExpressionParser.GetShortTypeName(indexerTypeName);
                 // The flag is set only when the indexer returns this same type, by short name or
-                // by a trailing ".Name" match. Only that case could recurse, so it is the only
-                // case that blocks the nested build.
+                // by a trailing ".Name" match. Longer cycles through other types are blocked by
+                // the set of types being built.
                 indexerConverterIsBeingCreated = this.typeName == shortTypeName || CodeText.EndsWith(this.typeName, "." + shortTypeName);
+                indexerTypesBeingCreated.Add(this.typeName);
 
                 try
                 {
@@ -563,6 +570,7 @@ namespace UseWithDevExpress2
                     // Always cleared, even if the nested constructor throws, so later unrelated
                     // types can still build their indexer converters.
                     indexerConverterIsBeingCreated = false;
+                    indexerTypesBeingCreated.Remove(this.typeName);
                 }
             }
         }
@@ -750,7 +758,7 @@ namespace UseWithDevExpress2
                     }
                     else if (current.IsDelegateType)
                     {
-                        AdjustDelegateAssignment(ref line, expression, this.typeName, this.typeArguments, statementContext, ref start, ref end);
+                        AdjustDelegateAssignment(ref line, expression, current.typeName, current.typeArguments, statementContext, ref start, ref end);
                     }
                     else if (current.isDateTimeOrTimeSpan)
                     {
@@ -1461,6 +1469,8 @@ namespace UseWithDevExpress2
                     }
 
                     line = CodeStrings.ReplaceAt(line, plusPosition, 1, demotedAdditionSign);
+                    start = start + demotedAdditionSign.Length - 1;
+                    end = end + demotedAdditionSign.Length - 1;
                 }
             }
         }
