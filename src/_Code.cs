@@ -80,6 +80,10 @@ internal partial class CodeScope : _g1547
         {
 	        int startNestedAttributes = code.IndexOf('[');
 	        int endNestedAttributes = DelimiterHelper.FindClosingOfChain(code, startNestedAttributes, _g231.Square);
+	        if (endNestedAttributes == -1)
+	        {
+		        return;
+	        }
 	        string nestedAttributes = code.Substring(0, startNestedAttributes) + code.Substring(endNestedAttributes + 1).TrimStart();
             code = nestedAttributes;
         }
@@ -1010,7 +1014,7 @@ internal partial class CodeScope : _g1547
 		        return -1;
 	        }
 
-	        int closeDelimiter = FindClosing(str, startIndex, delimiter);
+	        int closeDelimiter = delimiter == _g231.Angle ? FindClosingAngle(str, startIndex) : FindClosing(str, startIndex, delimiter);
 
 	        char c = '\0';
 	        switch (delimiter)
@@ -1041,7 +1045,7 @@ internal partial class CodeScope : _g1547
 				if (Copyright_LorriVik_g1155._g1207(str, closeDelimiter + 1) == c)
 				{
 					int nextOpen = str.IndexOf(c, closeDelimiter + 1);
-					closeDelimiter = FindClosing(str, nextOpen, delimiter);
+					closeDelimiter = delimiter == _g231.Angle ? FindClosingAngle(str, nextOpen) : FindClosing(str, nextOpen, delimiter);
 				}
 				else
 				{
