@@ -272,9 +272,10 @@ static class _g1049
 											controlFullName = "System.Web.UI.WebControls." + controlType;
 
 										// The id search starts just past the control type name,
-										// and it is not limited to the control's own tag.
+										// and only an id found before the end of the control's own tag is used.
 										int idIndex = _g2539._g2585(fileContent, "id=\"", aspControlIndex + controlType.Length, false);
-										if (idIndex > -1)
+										int tagEndIndex = fileContent.IndexOf('>', aspControlIndex);
+										if (idIndex > -1 && (tagEndIndex == -1 || idIndex < tagEndIndex))
 										{
 											int idOpeningQuoteIndex = fileContent.IndexOf('\"', idIndex);
 											int idClosingQuoteIndex = fileContent.IndexOf('\"', idOpeningQuoteIndex + 1);
