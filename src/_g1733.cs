@@ -1074,6 +1074,8 @@ internal partial class _g1733 : _g87
                 parameterCount--;
                 requiredCount--;
                 parameterList.RemoveAt(0);
+                convertibleFlags.RemoveAt(0);
+                parameterTypes.RemoveAt(0);
             }
             else
             {
@@ -1138,6 +1140,7 @@ internal partial class _g1733 : _g87
                         }
                         bool differs = false;
                         bool hasGenericOverload = false;
+                        int receiverOffset = isExtension ? 1 : 0;
                         for (int otherIndex = 0; otherIndex < methods.Length; otherIndex++)
                         {
                             // Each other public overload with the same name and parameter count is
@@ -1146,7 +1149,7 @@ internal partial class _g1733 : _g87
                             if (otherIndex != index && !_g537._g577(methods[otherIndex]) && methods[otherIndex].Name == method.Name)
                             {
                                 System.Reflection.ParameterInfo[] otherParameters = methods[otherIndex].GetParameters();
-                                if (otherParameters.Length == parameterCount)
+                                if (otherParameters.Length == parameterCount + receiverOffset)
                                 {
                                     Type[] otherGenerics = methods[otherIndex].GetGenericArguments();
                                     int otherRequired;
@@ -1165,12 +1168,12 @@ internal partial class _g1733 : _g87
                                             // convertible position, this method is not recorded as
                                             // an overload at all, because any argument could bind
                                             // to the generic one.
-                                            if (otherParameters[parameterIndex].ParameterType.IsGenericParameter)
+                                            if (otherParameters[parameterIndex + receiverOffset].ParameterType.IsGenericParameter)
                                             {
                                                 hasGenericOverload = true;
                                                 break;
                                             }
-                                            if (parameterTypes[parameterIndex] != otherTypes[parameterIndex])
+                                            if (parameterTypes[parameterIndex] != otherTypes[parameterIndex + receiverOffset])
                                             {
                                                 differs = true;
                                                 // The other overload's parameter type is added as an
@@ -1180,7 +1183,7 @@ internal partial class _g1733 : _g87
                                                 _g2137 conversion = parameterList[parameterIndex].Copyright_LorriVik_g1800();
                                                 if (conversion != null && conversion._g2139)
                                                 {
-                                                    Copyright_LorriVik_g1375 targetType = _g1378._g1419(otherTypes[parameterIndex]);
+                                                    Copyright_LorriVik_g1375 targetType = _g1378._g1419(otherTypes[parameterIndex + receiverOffset]);
                                                     if (_g1378._g1394(targetType))
                                                     {
                                                         parameterList[parameterIndex]._g1799.Add(targetType);
