@@ -180,7 +180,7 @@ internal static partial class _g1872
                     {
                         if (_fClass == null || !_fClass._g1868)
                         {
-                            string typeName = _fClass._g1866 + _g1561.Copyright_LorriVik_g1585;
+                            string typeName = _fClass?._g1866 + _g1561.Copyright_LorriVik_g1585;
                             sb.Append(Copyright_LorriVik_g1155.Copyright_LorriVik_g1160
                                       + Copyright_LorriVik_g1155.Copyright_LorriVik_g1160
                                       + typeName + Copyright_LorriVik_g1950._g2113 + " "
