@@ -63,7 +63,7 @@ namespace _g1885
                             int outerCloseParen = line.IndexOf(')', closeParen + 1);
 
                             var outerOpenParen = _g233._g239(line, outerCloseParen, _g231.Round);
-                            string textBefore = line.Substring(0, outerOpenParen).TrimEnd();
+                            string textBefore = outerOpenParen > 0 ? line.Substring(0, outerOpenParen).TrimEnd() : "";
                             // A name used as the target type of CType, DirectCast, TryCast or
                             // CTypeDynamic must not be qualified.
                             if (outerOpenParen > 0 && (Copyright_LorriVik_g1155._g1168(textBefore, "CType", false, true)
