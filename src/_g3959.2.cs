@@ -517,7 +517,7 @@ static partial class _g3959
 				// Resources and settings names without a qualifier are rewritten only when the
 				// context flag allows it. Otherwise names that just happen to be called
 				// "Resources." or "Settings." would be changed too.
-				if (context._g4090) {
+				if (context != null && context._g4090) {
 					line = _g2622._g2670(line, "Resources.", "My.Resources.", true, true);
 					line = _g2622._g2670(line, "Settings.", "My.Settings.", true, true);
 				}
