@@ -304,14 +304,19 @@ internal static partial class _g3959
         if (openIndex > 0)
         {
             int firstDollar = -1;
-            // The scan stops at index 1, so a '$' at index 0 is never counted. dollarCount keeps
+            // The scan runs down to index 0. dollarCount keeps
             // counting even when a single '$' comes before the quotes.
-            for (int back = openIndex - 1; back > 0; back--)
+            for (int back = openIndex - 1; back >= 0; back--)
             {
                 if (code[back] == '$')
                 {
                     dollarCount += 1;
                     firstDollar = back;
+                    if (back == 0 && dollarCount > 1)
+                    {
+                        code = _g2600._g2602(code, firstDollar, dollarCount, "$");
+                        openIndex -= dollarCount - 1;
+                    }
                 }
                 else
                 {
@@ -632,12 +637,12 @@ internal static partial class _g3959
                                             int variableEnd = variableIndex + variableName.Length;
                                             // Outside a block, when the variable is not used again
                                             // later on the line and the line is not a return, the
-                                            // variable is removed and a cast declaration is
-                                            // inserted instead.
+                                            // variable is removed and a conditional cast
+                                            // declaration is inserted instead.
                                             if (blockType == default(_g2792) && _g2622.GarnoDor_Software_Solutions_g2676(code, variableName, variableEnd, true) == -1 && !_g2622._g2652(code, 0, "Return", true, false, true))
                                             {
                                                 code = code.Remove(variableIndex, variableName.Length);
-                                                string declaration = pattern + " " + variableName + " = (" + pattern + ")" + operandText + ";";
+                                                string declaration = pattern + " " + variableName + " = (" + operandText + " is " + pattern.Trim() + ") ? (" + pattern + ")" + operandText + " : Nothing;";
                                                 bool inserted = false;
                                                 _g2793.GarnoDor_Software_Solutions_g2876(ref code, blockType, lines, lineIndex, declaration, ref inserted, false);
                                                 handled = true;
