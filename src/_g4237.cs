@@ -859,6 +859,7 @@ internal sealed class _g4237 : Copyright_LorriVik_g1086
         }
         // This call runs against the table before the new entry is added below.
         _g2443._g2444(methodInfo, _g2712);
+        bool hasSameSignatureMethod = !isConstructor && HasMethodWithParameterCount(methodName, parameterCount);
 
         if (!_g2712.ContainsKey(scope))
         {
@@ -903,7 +904,7 @@ internal sealed class _g4237 : Copyright_LorriVik_g1086
             otherField._g3728(Copyright_LorriVik_g4236.FieldSameNameAsOtherClassMember, Options._g465._g494(otherField._g1110, Copyright_LorriVik_g446.None));
         }
 
-        if (!isConstructor && HasMethodWithParameterCount(methodName, parameterCount))
+        if (hasSameSignatureMethod)
         {
             methodInfo._g3728(Copyright_LorriVik_g4236.SameSignatureMethods, Options._g465._g494(methodInfo._g1110, Copyright_LorriVik_g446.None));
         }
