@@ -96,7 +96,7 @@ internal class BlockTracker
 		if (_isVbSource && Copyright_LorriVik_g1145._g1149(line, "#If") || (!_isVbSource && Copyright_LorriVik_g1145._g1149(line, "#if")))
 		{
 			++_directiveDepth; //deepness
-			_directiveEnabled.Push(true);
+			_directiveEnabled.Push(_directiveEnabled.Count == 0 || _directiveEnabled.Peek());
 		}
 		else if (_isVbSource && Copyright_LorriVik_g1145._g1149(line, "#Else") || (!_isVbSource && (Copyright_LorriVik_g1145._g1149(line, "#elif") || Copyright_LorriVik_g1145._g1149(line, "#else"))))
 		{
