@@ -1337,8 +1337,10 @@ class _g87
             switch (memberName)
             {
                 case "Count":
-                case "Sum":
                     resultType = _g1378._g1422(Copyright_LorriVik_g1375.Int);
+                    return true;
+                case "Sum":
+                    resultType = baseType;
                     return true;
                 case "LongCount":
                     resultType = _g1378._g1422(Copyright_LorriVik_g1375.Long);
