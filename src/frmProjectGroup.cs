@@ -421,14 +421,15 @@ internal class frmProjectGroup : System.Windows.Forms.Form
 		{
 			string item = lsvProjects.SelectedItems[0].Text;
 			// Each project name is recorded for deletion at most once; the item is removed from
-			// the list only when it is newly recorded.
+			// the list only when it is not already recorded. A project added in this session is
+			// dropped from addedProjects instead of being recorded.
 			if (!deletedProjects.Contains(item))
 			{
-				deletedProjects.Add(item);
+				if (!addedProjects.Remove(item))
+				{
+					deletedProjects.Add(item);
+				}
 				lsvProjects.Items.RemoveAt(lsvProjects.SelectedIndices[0]);
-				// This flag is also set by OK, and success is taken from it, so a delete followed
-				// by Cancel still reports success.
-				changed = true;
 				cmdDeleteProject.Enabled = false;
 			}
 		}
