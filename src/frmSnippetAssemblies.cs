@@ -43,6 +43,7 @@ internal class frmSnippetAssemblies : Form
 		// duplicate.
 		HashSet<string> listedAssemblies = new HashSet<string>();
 		string additionalAssemblies = txtAdditionalAssemblies.Text.Trim();
+		string resolvedAssemblies = "";
 		if (additionalAssemblies.Length > 0)
 		{
 			string[] tempArray = StringFunctions.SplitLines(additionalAssemblies);
@@ -52,7 +53,6 @@ internal class frmSnippetAssemblies : Form
 
 				if (trimmed.Length > 0)
 				{
-					string original = trimmed;
 					if (!AssemblyNameUtil.LooksLikeAssemblyName(trimmed))
 					{
 						AppUI.DisplayMessageBox(this, "The item '" + trimmed + "' does not look like an assembly name.");
@@ -75,16 +75,16 @@ internal class frmSnippetAssemblies : Form
 						AppUI.DisplayMessageBox(this, "The item '" + trimmed + "' has been listed more than once.");
 						return;
 					}
-					// Swaps the typed entry for its resolved name in the saved text. Replace
-					// changes every occurrence, including inside other lines.
-					additionalAssemblies = additionalAssemblies.Replace(original, trimmed);
+					// Puts the resolved name in place of the typed entry in the saved text, as
+					// its own line.
+					resolvedAssemblies = resolvedAssemblies.Length == 0 ? trimmed : resolvedAssemblies + StringFunctions.NewLine + trimmed;
 					listedAssemblies.Add(trimmed);
 				}
 			}
 		}
 		// Reached only if every line passes, so any invalid line leaves the stored setting
 		// unchanged.
-		Settings.AdditionalSnippetAssemblies = additionalAssemblies;
+		Settings.AdditionalSnippetAssemblies = resolvedAssemblies;
 		GacAssemblies.Current.Reload();
 		DialogResult = DialogResult.OK;
 		this.Close();
