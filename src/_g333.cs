@@ -477,7 +477,12 @@ internal static partial class _g333
                     string operand = line.Substring(open + 1, index - open - 1).Trim();
                     if (CharacterExtensionMethods.IsValidIdentifier(operand))
                     {
-                        StringFunctions.ReplaceAt(ref line, open, 1 + close - open, op + op + operand);
+                        // The brackets of a call stay around its argument: "Foo(x += 1)" gives "Foo(++x)".
+                        char beforeOpen = StringFunctions.PreviousNonWhiteChar(line, open - 1);
+                        if (char.IsLetterOrDigit(beforeOpen) || beforeOpen == '_')
+                            StringFunctions.ReplaceAt(ref line, open + 1, close - open - 1, op + op + operand);
+                        else
+                            StringFunctions.ReplaceAt(ref line, open, 1 + close - open, op + op + operand);
                     }
                 }
             }

@@ -100,11 +100,12 @@ public class ConversionRulesTests
     [Fact]
     public void StatementsAndLambdasTakeTheirVisualBasicForms()
     {
-        string vb = ConvertCode("using System;\nusing System.Threading.Tasks;\nclass Jobs\n{\n    async Task Run(int[] items)\n    {\n        foreach (int item in items)\n        {\n            Console.WriteLine(item);\n        }\n        var positive = from v in items where v > 0 select v;\n        using (var reader = new System.IO.StringReader(\"x\"))\n        {\n            await Task.Delay(1);\n        }\n    }\n    Func<int, int> Doubler()\n    {\n        return x => x * 2;\n    }\n    System.Collections.Generic.IEnumerable<int> Evens()\n    {\n        yield return 2;\n    }\n}");
+        string vb = ConvertCode("using System;\nusing System.Threading.Tasks;\nclass Jobs\n{\n    async Task Run(int[] items)\n    {\n        foreach (int item in items)\n        {\n            Console.WriteLine(item);\n        }\n        var positive = from v in items where v > 0 select v;\n        using (var reader = new System.IO.StringReader(\"x\"))\n        {\n            await Task.Delay(1);\n        }\n    }\n    Func<int, int> Doubler()\n    {\n        return x => x * 2;\n    }\n    System.Collections.Generic.IEnumerable<int> Evens()\n    {\n        yield return 2;\n    }\n    void Count(int n)\n    {\n        Count(n += 1);\n    }\n}");
         Assert.Matches(@"For Each item As Integer In items\s+Console.WriteLine\(item\)\s+Next item", vb);
         Assert.Matches(@"Using reader = New System.IO.StringReader\(""x""\)\s+Await Task.Delay\(1\)\s+End Using", vb);
         Assert.Contains("Return Function(x) x * 2", vb);
         Assert.Contains("Dim positive = From v In items Where v > 0 Select v", vb);
+        Assert.Matches(@"n \+= 1\s+('.*\s+)*Count\(n\)", vb);
         Assert.Matches(@"Private Iterator Function Evens\(\) As System.Collections.Generic.IEnumerable\(Of Integer\)\s+Yield 2", vb);
     }
 }
