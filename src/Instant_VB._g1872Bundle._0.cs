@@ -3,6 +3,7 @@ using System.Collections.Generic;
 internal static partial class _g1872
 {
 	private static System.ComponentModel.BackgroundWorker Worker = new System.ComponentModel.BackgroundWorker();
+	private static System.Exception WorkerError;
 
 	/// <summary>
 	/// Maps .NET string method names to VB built-in functions; Trim keeps its name.
@@ -16,6 +17,7 @@ internal static partial class _g1872
 		Worker.WorkerReportsProgress = true;
 		Worker.WorkerSupportsCancellation = true;
 		Worker.DoWork += new System.ComponentModel.DoWorkEventHandler(Worker_DoWork);
+		Worker.RunWorkerCompleted += (sender, e) => WorkerError = e.Error;
 	}
 
 	public static string _g1878(string sourceCode, bool option)

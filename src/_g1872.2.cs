@@ -579,10 +579,15 @@ internal static partial class _g1872 {
 			}
 			else
 			{
+				WorkerError = null;
 				Worker.RunWorkerAsync(request);
 				while (Worker.IsBusy)
 				{
 					AppUI.DoEvents();
+				}
+				if (WorkerError != null)
+				{
+					throw WorkerError;
 				}
 			}
 			if (App._g21)
