@@ -21,6 +21,9 @@ internal static partial class _g1137
 
     private static List<CustomStringReplacement> replacements;
 
+    /// <summary>The regex find texts already reported as invalid in this run, so each is told once.</summary>
+    private static HashSet<string> reportedRegexErrors = new HashSet<string>();
+
     /// <summary>The rules in the order they apply (the dialog's list order).</summary>
     public static List<CustomStringReplacement> Replacements
     {
@@ -74,6 +77,7 @@ internal static partial class _g1137
         {
             return;
         }
+        reportedRegexErrors.Clear();
 
         foreach (CustomStringReplacement rule in Replacements)
         {
@@ -128,7 +132,8 @@ internal static partial class _g1137
             }
             catch (ArgumentException)
             {
-                AppUI.DisplayMessageBox("The regex expression " + find + " caused an exception.");
+                if (reportedRegexErrors.Add(find))
+                    AppUI.DisplayMessageBox("The regex expression " + find + " caused an exception.");
             }
         }
         else if (rule.InStringLiterals)

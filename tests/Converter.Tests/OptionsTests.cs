@@ -174,6 +174,14 @@ public class OptionsTests
                 Assert.Equal("Console.WriteLine", Ui.Find<ListView>(options.CategoryForm, "lsvReplacements").Items[0].SubItems[2].Text);
             }
             Assert.Contains("Debug.Print(1)", ConvertSnippet("Console.WriteLine(1);"));
+            // A regex rule whose pattern does not parse is told of once, not once for each line.
+            TorbeLio.StringReplacementsList.Add(new System.Collections.Generic.KeyValuePair<string, string>("(open", "x@True@True@False@False@False@False@True"));
+            _g1137.Reload();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                ConvertSnippet("int a = 1;\nint b = 2;\nint c = 3;");
+                Assert.Single(dialogs.Texts, t => t.Contains("(open caused an exception"));
+            }
         }
         finally
         {
