@@ -1,6 +1,6 @@
 /// <summary>
 /// Other spellings of App members that the project and folder drivers' readable files use
-/// (ProjectConversion.2.cs, ProjectFileCopier.cs, Directory_Processing.cs); each reaches the member
+/// (ProjectConversion.CodePasses.cs, ProjectFileCopier.cs, Directory_Processing.cs); each reaches the member
 /// that holds the fact.
 /// </summary>
 internal static partial class App

@@ -6,8 +6,8 @@ using System.Text;
 
 /// <summary>
 /// The main version's project code passes (g1911) are the readable ProjectConversion
-/// (ProjectConversion.2.cs, member for member). Below: the numbered names the project driver and
-/// the session reset call, then the names ProjectConversion.2.cs gives to the engine and to the
+/// (ProjectConversion.CodePasses.cs, member for member). Below: the numbered names the project driver and
+/// the session reset call, then the names ProjectConversion.CodePasses.cs gives to the engine and to the
 /// shared helpers, each forwarding to the main version's member that does that work. They are
 /// nested here, so they reach only this class and cannot clash with other readable files' names.
 /// </summary>
@@ -75,7 +75,7 @@ internal static partial class ProjectConversion
         RegisterXamlClass(xamlText);
     }
 
-    // ---- the engine, under the names ProjectConversion.2.cs uses ----
+    // ---- the engine, under the names ProjectConversion.CodePasses.cs uses ----
 
     /// <summary>One code file of the run: its text as it goes through the passes.</summary>
     private partial class ConversionFile
@@ -198,7 +198,7 @@ internal static partial class ProjectConversion
         }
     }
 
-    // ---- the shared text helpers, under the names ProjectConversion.2.cs uses ----
+    // ---- the shared text helpers, under the names ProjectConversion.CodePasses.cs uses ----
 
     private static partial class TextUtil
     {
@@ -294,7 +294,7 @@ internal static partial class ProjectConversion
     }
 }
 
-/// <summary>ProjectConversion.2.cs names the engine's namespace in a using directive.</summary>
+/// <summary>ProjectConversion.CodePasses.cs names the engine's namespace in a using directive.</summary>
 namespace ConversionEngine
 {
 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// What the member header conversion (_g1738._g1756, its last out argument) reports about the
 /// member's return type, so that the main pass can build the Return converter of the member
-/// (new _g2137(_g68, _g1551, Copyright_LorriVik_g1440), _g1872.2.cs). Null when the member
+/// (new _g2137(_g68, _g1551, Copyright_LorriVik_g1440), _g1872.FinalPass.cs). Null when the member
 /// returns nothing to convert. The three texts are the ones _g2137 takes: the type name and its
 /// two suffixes (as in _g1792).
 /// </summary>

@@ -1,5 +1,5 @@
 /// <summary>
-/// Why a name was renamed (the readable twin is RenameReason in StatementConverter.2.cs:
+/// Why a name was renamed (the readable twin is RenameReason in StatementConverter.Expressions.cs:
 /// AddRenameNote = Copyright_LorriVik_g1645._g1686, GetRenameReason = _g1687). None means no
 /// rename.
 /// </summary>

@@ -4,7 +4,7 @@ using System.Text;
 
 /// <summary>
 /// The type header conversions of the main version (g1738: _g1746 class, _g1747 structure, _g1748
-/// interface), written from the engine's calls (_g1872.4.cs: the class, structure and interface
+/// interface), written from the engine's calls (_g1872.Declarations.cs: the class, structure and interface
 /// header handlers) and the readable twins (BlockStatementConverter.ConvertClassDeclaration,
 /// StatementConverter.ConvertStructureDeclaration / ConvertInterfaceDeclaration,
 /// ConversionPasses.ConvertClassHeader), whose header bodies (DeclarationConverter.*,

@@ -11,7 +11,7 @@ using System.Text;
 ///   _g341 = AnalyzeSwitch(lines, index, ref state.SwitchCounter): the switch body's "goto case"
 ///           and "goto default" jumps, which VB has no form for, become jumps to labels;
 ///   _g342 = ConvertIncrementsAndDecrements (StatementConverter.cs): ++ and -- inside expressions;
-///   _g343 = ConvertArrayCreation (StatementConverter.2.cs): array sizes become upper bounds.
+///   _g343 = ConvertArrayCreation (StatementConverter.Expressions.cs): array sizes become upper bounds.
 /// The line is C# text part way through the main pass: generic lists are already "(Of ...)",
 /// "new" is still lowercase.
 /// </summary>

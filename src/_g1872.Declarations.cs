@@ -5,26 +5,26 @@ using System.Text;
 /// <summary>
 /// The private steps of the main pass (_g1879) that no part of the engine held. Each one is written
 /// from its call site in _g1872.cs and from its readable twin: ConversionPasses.cs (MainPass's
-/// helpers), BlockStatementConverter.cs (the class header) and StatementConverter.3.cs (interface
+/// helpers), BlockStatementConverter.cs (the class header) and StatementConverter.Declarations.cs (interface
 /// and structure headers, lambdas, Len, parameterless calls, resource names, AddressOf). The
 /// "finished" out argument of the member steps means what the twins call "commented out": the line
 /// was turned into a comment and goes out as it is, without the later conversion steps.
 /// </summary>
 internal static partial class _g1872
 {
-    /// <summary>Clears the per-member state (ResetState, _g1872.2.cs).</summary>
+    /// <summary>Clears the per-member state (ResetState, _g1872.FinalPass.cs).</summary>
     private static void _m9(_g1882 state, Dictionary<string, string> names)
     {
         ResetState(state, names);
     }
 
-    /// <summary>A method, constructor, property or indexer header (ProcessMemberHeader, _g1872.2.cs).</summary>
+    /// <summary>A method, constructor, property or indexer header (ProcessMemberHeader, _g1872.FinalPass.cs).</summary>
     private static void Copyright_LorriVik_m10(ref string line, _g1882 state, bool preserveSource, StringBuilder output, List<string> lines, int index, ref int position, _g1861 options, out bool modified, ref bool pending, ref string pendingText, ref string attributes, out bool skipped, out bool handled, Dictionary<string, string> renames)
     {
         ProcessMemberHeader(ref line, state, preserveSource, output, lines, index, ref position, options, out modified, ref pending, ref pendingText, ref attributes, out skipped, out handled, renames);
     }
 
-    /// <summary>Splits leading attributes off the line (SplitLeadingAttributes, _g1872.2.cs).</summary>
+    /// <summary>Splits leading attributes off the line (SplitLeadingAttributes, _g1872.FinalPass.cs).</summary>
     private static void _m11(ref string line, _g1882 state, StringBuilder output, List<string> lines, int index, out bool hasAttributes, out string leading, out string trailing, out bool isEmpty, out string extra)
     {
         SplitLeadingAttributes(ref line, state, output, lines, index, out hasAttributes, out leading, out trailing, out isEmpty, out extra);
