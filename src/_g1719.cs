@@ -8,7 +8,7 @@ using System.Text;
 /// places the engine calls them and from what the rest of the chain leaves to them:
 ///   Copyright_LorriVik_g1720 (main pass, statement lines, after the array and initializer
 ///   conversions): C# operators and operator forms that no other step rewrites: the remainder
-///   operator "%" (Mod; the compound "%=" is the engine's _m38), plain type tests "x is T"
+///   operator "%" (Mod; the compound "%=" is the engine's ConvertCompoundStatements), plain type tests "x is T"
 ///   (TypeOf x Is T; "is null" and pattern variables are _g912._g926's), sizeof of a built-in
 ///   type (its size) and the notes for what VB has no form for (sizeof of other types,
 ///   __arglist);

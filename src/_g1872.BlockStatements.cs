@@ -6,7 +6,7 @@ internal static partial class _g1872
     /// Otherwise the caller goes on to emit the rewritten line. All other block keywords fall
     /// through with handled still false after their block is pushed.
     /// </summary>
-    private static void _m17(ref string line, _g1882 state, out bool isBlockStatement, out bool handled, bool skipFlush, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, int lineIndex, ref int position, ref _g1861 currentType, ref string trailingComment, ref bool continued, System.Collections.Generic.Dictionary<string, string> replacements, Copyright_LorriVik_g1070 directives)
+    private static void ConvertBlockStatement(ref string line, _g1882 state, out bool isBlockStatement, out bool handled, bool skipFlush, System.Text.StringBuilder output, System.Collections.Generic.List<string> lines, int lineIndex, ref int position, ref _g1861 currentType, ref string trailingComment, ref bool continued, System.Collections.Generic.Dictionary<string, string> replacements, Copyright_LorriVik_g1070 directives)
     {
         handled = false;
 
@@ -144,7 +144,7 @@ internal static partial class _g1872
                     // code is generated.
                     if (endsMember)
                     {
-                        _m9(state, replacements);
+                        ResetState(state, replacements);
 
                         if (endsCustomEvent)
                         {
@@ -655,7 +655,7 @@ internal static partial class _g1872
     /// Converts a C# namespace line. It always leaves handled false, so the caller still writes the
     /// rewritten line.
     /// </summary>
-    private static void _m18(ref string line, _g1882 state, System.Collections.Generic.List<string> lines, int lineIndex,
+    private static void ConvertNamespace(ref string line, _g1882 state, System.Collections.Generic.List<string> lines, int lineIndex,
         out bool handled)
     {
         handled = false;
@@ -694,7 +694,7 @@ internal static partial class _g1872
     /// while still in the header region (_g1901). Duplicate imports are dropped unless they are
     /// aliases.
     /// </summary>
-    private static void _m19(ref string line, _g1882 state, System.Text.StringBuilder output,
+    private static void ConvertUsingDirective(ref string line, _g1882 state, System.Text.StringBuilder output,
         System.Collections.Generic.Dictionary<string, string> aliases, System.Collections.Generic.Dictionary<string, string> addedAliases,
         System.Collections.Generic.HashSet<string> importedNamespaces, ref bool importsProperties, out bool handled)
     {

@@ -12,24 +12,6 @@ using System.Text;
 /// </summary>
 internal static partial class _g1872
 {
-    /// <summary>Clears the per-member state (ResetState, _g1872.FinalPass.cs).</summary>
-    private static void _m9(_g1882 state, Dictionary<string, string> names)
-    {
-        ResetState(state, names);
-    }
-
-    /// <summary>A method, constructor, property or indexer header (ProcessMemberHeader, _g1872.FinalPass.cs).</summary>
-    private static void Copyright_LorriVik_m10(ref string line, _g1882 state, bool preserveSource, StringBuilder output, List<string> lines, int index, ref int position, _g1861 options, out bool modified, ref bool pending, ref string pendingText, ref string attributes, out bool skipped, out bool handled, Dictionary<string, string> renames)
-    {
-        ProcessMemberHeader(ref line, state, preserveSource, output, lines, index, ref position, options, out modified, ref pending, ref pendingText, ref attributes, out skipped, out handled, renames);
-    }
-
-    /// <summary>Splits leading attributes off the line (SplitLeadingAttributes, _g1872.FinalPass.cs).</summary>
-    private static void _m11(ref string line, _g1882 state, StringBuilder output, List<string> lines, int index, out bool hasAttributes, out string leading, out string trailing, out bool isEmpty, out string extra)
-    {
-        SplitLeadingAttributes(ref line, state, output, lines, index, out hasAttributes, out leading, out trailing, out isEmpty, out extra);
-    }
-
     /// <summary>
     /// A member header VB cannot declare is commented out: unsafe code, and (where refReturn is
     /// checked) a ref return, which also gets its note.
@@ -54,7 +36,7 @@ internal static partial class _g1872
     /// A delegate declaration (ConversionPasses.ConvertDelegate): the header is converted like a
     /// member header without a body, and "delegate" becomes "Delegate".
     /// </summary>
-    private static void _m12(ref string line, _g1882 state, List<string> lines, int index, StringBuilder output, ref string memberAttributes, out bool isExtension, out bool finished)
+    private static void ConvertDelegate(ref string line, _g1882 state, List<string> lines, int index, StringBuilder output, ref string memberAttributes, out bool isExtension, out bool finished)
     {
         isExtension = false;
         finished = false;
@@ -84,7 +66,7 @@ internal static partial class _g1872
     /// An external (API) declaration, which has no body: the matching End statement is returned in
     /// closingStatement and written after the line (ConversionPasses.ConvertApiDeclaration).
     /// </summary>
-    private static void _m13(ref string line, List<string> lines, int index, StringBuilder output, _g1882 state, string originalAttributes, ref bool hasAttributes, ref string attributes, ref string memberAttributes, out bool isExtension, out string closingStatement, out bool finished)
+    private static void ConvertApiDeclaration(ref string line, List<string> lines, int index, StringBuilder output, _g1882 state, string originalAttributes, ref bool hasAttributes, ref string attributes, ref string memberAttributes, out bool isExtension, out string closingStatement, out bool finished)
     {
         isExtension = false;
         closingStatement = "";
@@ -112,7 +94,7 @@ internal static partial class _g1872
     /// property is expanded into a backing field and full accessors, written here; otherwise it
     /// stays a single-line property with its initializer (ConversionPasses.ConvertAutoProperty).
     /// </summary>
-    private static void _m14(ref string line, _g1882 state, StringBuilder output, List<string> lines, int index, bool hasAttributes, string attributes, ref string memberAttributes, out bool isExtension, out bool expanded, out bool finished)
+    private static void ConvertAutoProperty(ref string line, _g1882 state, StringBuilder output, List<string> lines, int index, bool hasAttributes, string attributes, ref string memberAttributes, out bool isExtension, out bool expanded, out bool finished)
     {
         isExtension = false;
         expanded = false;
@@ -233,7 +215,7 @@ internal static partial class _g1872
     /// caller to write after the header. A header that cannot be converted is commented out with
     /// its body.
     /// </summary>
-    private static void Copyright_LorriVik_m15(ref string line, _g1882 state, ref _g1861 currentType, List<string> lines, int index, ref string typeMembers, List<string> implementationLines, ref bool hasAttributes, ref string attributes, ref bool typeHeaderHandled, out bool finished)
+    private static void ConvertClassDeclaration(ref string line, _g1882 state, ref _g1861 currentType, List<string> lines, int index, ref string typeMembers, List<string> implementationLines, ref bool hasAttributes, ref string attributes, ref bool typeHeaderHandled, out bool finished)
     {
         finished = false;
         _g252._g256();
@@ -334,7 +316,7 @@ internal static partial class _g1872
     /// A for header (ConversionPasses.ConvertForStatement): a counting loop becomes For ... Next,
     /// any other one its initializer and a While loop whose block keeps the step for its end.
     /// </summary>
-    private static void _m16(ref string line, _g1882 state, StringBuilder output, List<string> lines, int index)
+    private static void ConvertForStatement(ref string line, _g1882 state, StringBuilder output, List<string> lines, int index)
     {
         bool closeBlocks = false;
         Copyright_LorriVik_g1645.Copyright_LorriVik_g1670(ref line, state, ref closeBlocks);
@@ -345,7 +327,7 @@ internal static partial class _g1872
     /// converted, the interface block pushed and its base interfaces left in typeMembers as the
     /// Inherits line.
     /// </summary>
-    private static void Copyright_LorriVik_m20(ref string line, _g1882 state, List<string> lines, int index, ref string typeMembers, out bool finished)
+    private static void ConvertInterfaceDeclaration(ref string line, _g1882 state, List<string> lines, int index, ref string typeMembers, out bool finished)
     {
         finished = false;
         state._g1901 = true;
@@ -379,7 +361,7 @@ internal static partial class _g1872
     /// converted, the structure block and the structure (currentType) are pushed, and the
     /// implemented interfaces are left in typeMembers as the Implements line.
     /// </summary>
-    private static void _m21(ref string line, _g1882 state, ref _g1861 currentType, List<string> lines, int index, ref string typeMembers, out bool finished)
+    private static void ConvertStructureDeclaration(ref string line, _g1882 state, ref _g1861 currentType, List<string> lines, int index, ref string typeMembers, out bool finished)
     {
         finished = false;
         _g252._g256();
@@ -423,7 +405,7 @@ internal static partial class _g1872
     /// whose body goes on to later lines is left as it is. checkEvents: a statement that starts
     /// with an event or delegate (a local declaration) decides by that name too.
     /// </summary>
-    private static void _m22(ref string line, bool checkEvents, _g1882 state)
+    private static void ConvertLambdaArrows(ref string line, bool checkEvents, _g1882 state)
     {
         int arrowStart = -1;
         while ((arrowStart = Copyright_LorriVik_g1155._g1191(line, "=>", arrowStart + 1, true, true)) > -1)
@@ -609,7 +591,7 @@ internal static partial class _g1872
     /// "x.Length" becomes "Len(x)" for a simple operand (StatementConverter.ConvertLengthProperty;
     /// option "Intrinsic VB methods", _g1777._g1786). ".Length(" and ".Length[" are left alone.
     /// </summary>
-    private static void _m23(ref string line)
+    private static void ConvertLengthProperty(ref string line)
     {
         int index = -1;
         while (index + 1 < line.Length && (index = Copyright_LorriVik_g1155._g1191(line, ".Length", index + 1, true, true)) > -1)
@@ -642,7 +624,7 @@ internal static partial class _g1872
     /// "CStr(x)"; StatementConverter.ConvertParameterlessMethodCalls). Only simple operands are
     /// wrapped.
     /// </summary>
-    private static void Copyright_LorriVik_m25(ref string line)
+    private static void ConvertParameterlessMethodCalls(ref string line)
     {
         foreach (KeyValuePair<string, string> method in stringMethodMap)
         {
@@ -692,7 +674,7 @@ internal static partial class _g1872
     /// C# folder path, so "new ResourceManager("A.B.Strings", ...)" keeps only "Strings", and
     /// "GetManifestResourceStream("Root.x.png")" loses the root namespace.
     /// </summary>
-    private static void _m26(ref string line, string rootNamespace)
+    private static void AdjustResourceNames(ref string line, string rootNamespace)
     {
         if (Copyright_LorriVik_g1155._g1192(line, "ResourceManager", 0, false, true) > -1)
         {
@@ -753,7 +735,7 @@ internal static partial class _g1872
     /// EventHandler(AddressOf OnClick)", "new D(target, M)" "new D(target, AddressOf M)". Only
     /// types known as delegates are taken.
     /// </summary>
-    private static void _m27(ref string line)
+    private static void InsertAddressOfInDelegateCreations(ref string line)
     {
         bool inserted = false;
         int newIndex = -1;
@@ -857,7 +839,7 @@ internal static partial class _g1872
     /// An abstract (or interface-like, bodiless) method header (ConversionPasses
     /// .ConvertAbstractMethod).
     /// </summary>
-    private static void _m28(ref string line, _g1882 state, List<string> lines, int index, StringBuilder output, ref string memberAttributes, out bool isExtension, out bool finished)
+    private static void ConvertAbstractMethod(ref string line, _g1882 state, List<string> lines, int index, StringBuilder output, ref string memberAttributes, out bool isExtension, out bool finished)
     {
         isExtension = false;
         finished = false;
@@ -878,7 +860,7 @@ internal static partial class _g1872
     /// Private" member with its End statement in closingStatement (ConversionPasses
     /// .ConvertPartialMethod).
     /// </summary>
-    private static void _m29(ref string line, List<string> lines, int index, StringBuilder output, ref string memberAttributes, out bool isExtension, out string closingStatement, out bool finished)
+    private static void ConvertPartialMethod(ref string line, List<string> lines, int index, StringBuilder output, ref string memberAttributes, out bool isExtension, out string closingStatement, out bool finished)
     {
         isExtension = false;
         closingStatement = "";
@@ -904,7 +886,7 @@ internal static partial class _g1872
     /// "ignore". When a default label follows, this line is dropped (handled) and the default's
     /// "Case Else" covers it.
     /// </summary>
-    private static void Copyright_LorriVik_m30(ref string line, _g1882 state, List<string> lines, int index, out bool handled)
+    private static void ConvertCaseStatement(ref string line, _g1882 state, List<string> lines, int index, out bool handled)
     {
         handled = false;
         NoteCasePattern(line);
@@ -969,7 +951,7 @@ internal static partial class _g1872
     /// literal compared with "==" or "!=" keeps its "c" type character so that VB compares Chars,
     /// not Strings: "x == 'a'" is "x = "a"c".
     /// </summary>
-    private static void _m31(ref string line)
+    private static void ConvertCharComparisons(ref string line)
     {
         int index = -1;
         while ((index = Copyright_LorriVik_g1155._g1191(line, "'", index + 1, true, true)) > -1)
@@ -1023,7 +1005,7 @@ internal static partial class _g1872
             && arraySuffix.Length == 0 && (typeName == "string" || typeName == "String" || typeName == "System.String");
     }
 
-    private static void _m32(ref string line)
+    private static void ConvertStringConcatenation(ref string line)
     {
         int index = -1;
         while ((index = Copyright_LorriVik_g1155._g1191(line, "+", index + 1, true, true)) > -1)
@@ -1059,7 +1041,7 @@ internal static partial class _g1872
     /// x, AddressOf handler"; a handler that is itself an event or delegate, a lambda or an
     /// AddressOf is written as it is.
     /// </summary>
-    private static void _m33(ref string line)
+    private static void ConvertRemoveHandler(ref string line)
     {
         string eventName;
         string handler;
@@ -1075,7 +1057,7 @@ internal static partial class _g1872
     /// (VB wires them with Handles), and written is set so the line is not written. Inside a custom
     /// event's accessor the target is kept for its RaiseEvent part.
     /// </summary>
-    private static void _m34(ref string line, _g1882 state, StringBuilder output, out bool written)
+    private static void ConvertAddHandler(ref string line, _g1882 state, StringBuilder output, out bool written)
     {
         written = false;
         if (state.Copyright_LorriVik_g1890)
@@ -1155,7 +1137,7 @@ internal static partial class _g1872
     /// its braces; otherwise the header becomes "Using x As T = expr" (or "Using expr") and the
     /// using block is pushed. handled is set when the line is not written.
     /// </summary>
-    private static void Copyright_LorriVik_m35(ref string line, _g1882 state, List<string> lines, int index, StringBuilder output, out bool handled)
+    private static void ConvertUsingStatement(ref string line, _g1882 state, List<string> lines, int index, StringBuilder output, out bool handled)
     {
         handled = false;
         _g432._g481(lines, index);
@@ -1240,7 +1222,7 @@ internal static partial class _g1872
     /// Properties namespace was imported (propertiesImported), the unqualified "Settings.Default"
     /// and "Resources." are too.
     /// </summary>
-    private static void _m36(ref string line, _g1882 state, bool propertiesImported)
+    private static void ConvertMyNamespaceReferences(ref string line, _g1882 state, bool propertiesImported)
     {
         if (line.IndexOf('.') == -1)
         {
@@ -1265,7 +1247,7 @@ internal static partial class _g1872
     /// A discard ("_ = x;", "var _ = x;"): VB has no discards, so the value is kept in a
     /// generated variable (the counterpart of LineConverter.ConvertDiscard).
     /// </summary>
-    private static void _m37(ref string line)
+    private static void ConvertDiscard(ref string line)
     {
         string indent = Copyright_LorriVik_g1155._g1162(line);
         string trimmed = line.Trim().TrimEnd(';', ' ');
@@ -1289,7 +1271,7 @@ internal static partial class _g1872
     /// "x |= y", "x ^= y" use And, Or and Xor, and "x ??= y" was written as an If by
     /// Copyright_LorriVik_g1685.
     /// </summary>
-    private static void _m38(ref string line)
+    private static void ConvertCompoundStatements(ref string line)
     {
         string[] operators = { "%=", "&=", "|=", "^=" };
         string[] vbOperators = { "Mod", Keywords.VBAnd, Keywords.VBOr, Keywords.VBXor };

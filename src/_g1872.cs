@@ -377,7 +377,7 @@ internal static partial class _g1872
 
                     if (trimLine.IndexOf('[') > -1 && Copyright_LorriVik_g1145._g1147(trimLine.TrimStart(), '['))
                     {
-                        _m11(ref trimLine, state, sb, lines, lineIndex, out hasAttributes, out attributes, out pendingAttributes, out bool attributeOnly, out attributeSuffix);
+                        SplitLeadingAttributes(ref trimLine, state, sb, lines, lineIndex, out hasAttributes, out attributes, out pendingAttributes, out bool attributeOnly, out attributeSuffix);
 
                         if (attributeOnly)
                         {
@@ -395,7 +395,7 @@ internal static partial class _g1872
                     }
 
                     _g912._g914(ref trimLine);
-                    _m17(ref trimLine, state, out bool alreadyConverted, out bool skipLine, _p1, sb, lines, lineIndex, ref insertionIndex, ref _fClass, ref trailingComment, ref closeBlocks, OptionConverter, _fcommentReader);
+                    ConvertBlockStatement(ref trimLine, state, out bool alreadyConverted, out bool skipLine, _p1, sb, lines, lineIndex, ref insertionIndex, ref _fClass, ref trailingComment, ref closeBlocks, OptionConverter, _fcommentReader);
 
                     // skipLine takes precedence over alreadyConverted.
                     if (skipLine)
@@ -520,7 +520,7 @@ internal static partial class _g1872
                             switch (lineType)
                             {
                                 case Copyright_LorriVik_g345.PartialMethodDefinition:
-                                    _m29(ref trimLine, lines, lineIndex, sb, ref pendingAttributes, out isExtensionMethod, out partialMethodSuffix, out finished);
+                                    ConvertPartialMethod(ref trimLine, lines, lineIndex, sb, ref pendingAttributes, out isExtensionMethod, out partialMethodSuffix, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -528,7 +528,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.AbstractMethodHeader:
-                                    _m28(ref trimLine, state, lines, lineIndex, sb, ref pendingAttributes, out isExtensionMethod, out finished);
+                                    ConvertAbstractMethod(ref trimLine, state, lines, lineIndex, sb, ref pendingAttributes, out isExtensionMethod, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -536,7 +536,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.ShortHandProperty:
-                                    _m14(ref trimLine, state, sb, lines, lineIndex, hasAttributes, attributes, ref pendingAttributes, out isExtensionMethod, out bool propertyWritten, out finished);
+                                    ConvertAutoProperty(ref trimLine, state, sb, lines, lineIndex, hasAttributes, attributes, ref pendingAttributes, out isExtensionMethod, out bool propertyWritten, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -549,7 +549,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.APIDeclaration:
-                                    _m13(ref trimLine, lines, lineIndex, sb, state, attributeSuffix, ref hasAttributes, ref attributes, ref pendingAttributes, out isExtensionMethod, out apiDeclarationSuffix, out finished);
+                                    ConvertApiDeclaration(ref trimLine, lines, lineIndex, sb, state, attributeSuffix, ref hasAttributes, ref attributes, ref pendingAttributes, out isExtensionMethod, out apiDeclarationSuffix, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -557,7 +557,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.DelegateDeclaration:
-                                    _m12(ref trimLine, state, lines, lineIndex, sb, ref pendingAttributes, out isExtensionMethod, out finished);
+                                    ConvertDelegate(ref trimLine, state, lines, lineIndex, sb, ref pendingAttributes, out isExtensionMethod, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -565,7 +565,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.MethodHeader:
-                                    Copyright_LorriVik_m10(ref trimLine, state, inCodeBlock, sb, lines, lineIndex, ref insertionIndex, _fClass, out isExtensionMethod,
+                                    ProcessMemberHeader(ref trimLine, state, inCodeBlock, sb, lines, lineIndex, ref insertionIndex, _fClass, out isExtensionMethod,
                                         ref hasAttributes, ref attributes, ref pendingAttributes, out bool methodSkipped, out finished, OptionConverter);
                                     if (methodSkipped)
                                     {
@@ -578,7 +578,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.ClassHeader:
-                                    Copyright_LorriVik_m15(ref trimLine, state, ref _fClass, lines, lineIndex, ref typeHeaderSuffix, pendingLines, ref hasAttributes, ref attributes, ref skipBlockCheck, out finished);
+                                    ConvertClassDeclaration(ref trimLine, state, ref _fClass, lines, lineIndex, ref typeHeaderSuffix, pendingLines, ref hasAttributes, ref attributes, ref skipBlockCheck, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -586,7 +586,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.StructureHeader:
-                                    _m21(ref trimLine, state, ref _fClass, lines, lineIndex, ref typeHeaderSuffix, out finished);
+                                    ConvertStructureDeclaration(ref trimLine, state, ref _fClass, lines, lineIndex, ref typeHeaderSuffix, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -594,7 +594,7 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.InterfaceHeader:
-                                    Copyright_LorriVik_m20(ref trimLine, state, lines, lineIndex, ref typeHeaderSuffix, out finished);
+                                    ConvertInterfaceDeclaration(ref trimLine, state, lines, lineIndex, ref typeHeaderSuffix, out finished);
                                     if (finished)
                                     {
                                         return true;
@@ -674,14 +674,14 @@ internal static partial class _g1872
                                     break;
 
                                 case Copyright_LorriVik_g345.UsingDirective:
-                                    _m19(ref trimLine, state, sb, aliasPairs, extendedAliasPairs, namespaces, ref foundEOFDirectives, out bool usingHandled);
+                                    ConvertUsingDirective(ref trimLine, state, sb, aliasPairs, extendedAliasPairs, namespaces, ref foundEOFDirectives, out bool usingHandled);
                                     // Using and namespace lines return the inverse of the handled
                                     // flag: a handled line is finished, an unhandled one is
                                     // appended as-is.
                                     return !usingHandled;
 
                                 case Copyright_LorriVik_g345.NamespaceStatement:
-                                    _m18(ref trimLine, state, lines, lineIndex, out bool namespaceHandled);
+                                    ConvertNamespace(ref trimLine, state, lines, lineIndex, out bool namespaceHandled);
                                     return !namespaceHandled;
                             }
                         }
@@ -690,7 +690,7 @@ internal static partial class _g1872
                         // the lineType checks decide which passes each kind of line gets.
                         if (lineType == Copyright_LorriVik_g345.Other || lineType == Copyright_LorriVik_g345.FieldDeclaration)
                         {
-                            _m36(ref trimLine, state, foundEOFDirectives);
+                            ConvertMyNamespaceReferences(ref trimLine, state, foundEOFDirectives);
                         }
 
                         if (lineType == Copyright_LorriVik_g345.Other)
@@ -704,7 +704,7 @@ internal static partial class _g1872
 
                         if (lineType == Copyright_LorriVik_g345.Other || lineType == Copyright_LorriVik_g345.FieldDeclaration)
                         {
-                            _m22(ref trimLine, isLocalDeclaration, state);
+                            ConvertLambdaArrows(ref trimLine, isLocalDeclaration, state);
                             _g537._g588(ref trimLine);
 
                             if (Copyright_LorriVik_g1010._g1019)
@@ -724,7 +724,7 @@ internal static partial class _g1872
                             {
                                 if (simpleDeclaration)
                                 {
-                                    _m37(ref trimLine);
+                                    ConvertDiscard(ref trimLine);
                                 }
                                 else
                                 {
@@ -777,7 +777,7 @@ internal static partial class _g1872
                             else if (_g432._g469(trimLine))
                             {
                                 _g432._g481(lines, lineIndex);
-                                _m16(ref trimLine, state, sb, lines, lineIndex);
+                                ConvertForStatement(ref trimLine, state, sb, lines, lineIndex);
                             }
                             else if (Copyright_LorriVik_g1145._g1149(trimLine.TrimStart(), Copyright_LorriVik_g1950._g2021 + Copyright_LorriVik_g1950._g1988 + " (")
                                      || Copyright_LorriVik_g1145._g1149(trimLine.TrimStart(), Copyright_LorriVik_g1950._g2021 + Copyright_LorriVik_g1950._g1988 + "("))
@@ -865,7 +865,7 @@ internal static partial class _g1872
                             }
                             else if (Copyright_LorriVik_g1155._g1167(trimLine.TrimStart(), Copyright_LorriVik_g1950._g1974, false, true))
                             {
-                                Copyright_LorriVik_m30(ref trimLine, state, lines, lineIndex, out bool statementHandled);
+                                ConvertCaseStatement(ref trimLine, state, lines, lineIndex, out bool statementHandled);
                                 if (statementHandled)
                                 {
                                     return false;
@@ -908,7 +908,7 @@ internal static partial class _g1872
                             }
                             else if (Copyright_LorriVik_g1155._g1167(trimLine.TrimStart(), Copyright_LorriVik_g1950._g2099, false, true))
                             {
-                                Copyright_LorriVik_m35(ref trimLine, state, lines, lineIndex, sb, out bool blockHandled);
+                                ConvertUsingStatement(ref trimLine, state, lines, lineIndex, sb, out bool blockHandled);
                                 // As with using lines, a handled block is finished and an
                                 // unhandled one is appended.
                                 return !blockHandled;
@@ -939,7 +939,7 @@ internal static partial class _g1872
                             }
 
                             Copyright_LorriVik_g1645.Copyright_LorriVik_g1685(ref trimLine);
-                            _m38(ref trimLine);
+                            ConvertCompoundStatements(ref trimLine);
 
                             // When the target left of the first '=' passes both checks, a '+' is
                             // inserted before it; for example "x = y" becomes "x += y".
@@ -957,7 +957,7 @@ internal static partial class _g1872
                             // and a written add handler ends the line.
                             if (_g346._g377(trimLine, _g344.AddHandlerStatement, state.Copyright_LorriVik_g1890, sb))
                             {
-                                _m34(ref trimLine, state, sb, out bool handlerWritten);
+                                ConvertAddHandler(ref trimLine, state, sb, out bool handlerWritten);
                                 if (handlerWritten)
                                 {
                                     return false;
@@ -965,7 +965,7 @@ internal static partial class _g1872
                             }
                             else if (_g346._g377(trimLine, _g344.RemoveHandlerStatement, false, sb))
                             {
-                                _m33(ref trimLine);
+                                ConvertRemoveHandler(ref trimLine);
                             }
 
                             _g346._g382(trimLine);
@@ -994,7 +994,7 @@ internal static partial class _g1872
                             _g1719.Copyright_LorriVik_g1720(ref trimLine);
                         }
 
-                        _m26(ref trimLine, state.Copyright_LorriVik_g1900);
+                        AdjustResourceNames(ref trimLine, state.Copyright_LorriVik_g1900);
 
                         if (Copyright_LorriVik_g1155._g1191(trimLine, "Assembly.GetManifestResourceNames", 0, false, true) > -1)
                         {
@@ -1031,7 +1031,7 @@ internal static partial class _g1872
 
                         if (lineType == Copyright_LorriVik_g345.Other || lineType == Copyright_LorriVik_g345.FieldDeclaration)
                         {
-                            _m27(ref trimLine);
+                            InsertAddressOfInDelegateCreations(ref trimLine);
                             Copyright_LorriVik_g1155._g1187(ref trimLine, "GetType(", "Me.GetType(", true, false, true);
                             _g912.Copyright_LorriVik_g915(ref trimLine, sb, lines, lineIndex, ref insertionIndex);
                             _g1738._g1763(ref trimLine);
@@ -1135,8 +1135,8 @@ internal static partial class _g1872
 
                         if (lineType == Copyright_LorriVik_g345.Other || lineType == Copyright_LorriVik_g345.FieldDeclaration)
                         {
-                            _m32(ref trimLine);
-                            _m31(ref trimLine);
+                            ConvertStringConcatenation(ref trimLine);
+                            ConvertCharComparisons(ref trimLine);
                         }
 
                         if (lineType == Copyright_LorriVik_g345.Other || lineType == Copyright_LorriVik_g345.FieldDeclaration
@@ -1184,8 +1184,8 @@ internal static partial class _g1872
 
                     if (_g1777._g1786)
                     {
-                        _m23(ref trimLine);
-                        Copyright_LorriVik_m25(ref trimLine);
+                        ConvertLengthProperty(ref trimLine);
+                        ConvertParameterlessMethodCalls(ref trimLine);
                     }
 
                     _g1738._g1772(ref trimLine);
