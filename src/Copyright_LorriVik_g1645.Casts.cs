@@ -7,7 +7,7 @@ using System.Windows.Forms;
 internal static partial class Copyright_LorriVik_g1645
 {
 
-    private static void _m9(ref string line, StringBuilder builder, List<string> lines, ref int lineIndex, string contextName)
+    private static void MoveAssignmentsOutOfExpressions(ref string line, StringBuilder builder, List<string> lines, ref int lineIndex, string contextName)
     {
 
         // When set, the line is reported as still holding assignments within expressions.
@@ -156,9 +156,8 @@ internal static partial class Copyright_LorriVik_g1645
                                 string statement = _g233._g234(line, openingParentheses, closingParentheses).Trim();
 
                                 bool isDeclaration = false;
-                                string ABC = statement;
                                 Copyright_LorriVik_g1305 assignmentType = Copyright_LorriVik_g1315._g1368(line);
-                                Copyright_LorriVik_g1315._g1369(ref line, assignmentType, builder, ABC, lines, lineIndex, ref isDeclaration, ABC);
+                                Copyright_LorriVik_g1315._g1369(ref line, assignmentType, builder, statement, lines, lineIndex, ref isDeclaration, statement);
                                 if (closingParentheses + 1 < line.Length)
                                     line = line.Substring(0, openingParentheses) + lhsExpression + line.Substring(closingParentheses + 1);
                                 else
@@ -170,7 +169,7 @@ internal static partial class Copyright_LorriVik_g1645
                                 // The rewritten line can still hold assignments inside other
                                 // parentheses, so it is scanned again. Each pass replaces one
                                 // parenthesized assignment with its left side.
-                                _m9(ref line, builder, lines, ref lineIndex, contextName);
+                                MoveAssignmentsOutOfExpressions(ref line, builder, lines, ref lineIndex, contextName);
 
 
                                 _g857._g873(Copyright_LorriVik_g855.ExtractedAssignmentWithinExpression);
@@ -190,10 +189,10 @@ internal static partial class Copyright_LorriVik_g1645
                     string assignedExpression = caseExpression.Substring(Copyright_LorriVik_g1950._g2079.Length).Trim();
                     if (!Copyright_LorriVik_g1315._g1362(assignedExpression))
                     {
-                        string ABC = assignedExpression + " = " + line.Substring(posOfAssignment + 1).TrimStart();
+                        string assignmentStatement = assignedExpression + " = " + line.Substring(posOfAssignment + 1).TrimStart();
                         bool isDeclaration = false;
                         Copyright_LorriVik_g1305 assignmentType = Copyright_LorriVik_g1315._g1368(line);
-                        Copyright_LorriVik_g1315._g1369(ref line, assignmentType, builder, ABC, lines, lineIndex, ref isDeclaration, ABC);
+                        Copyright_LorriVik_g1315._g1369(ref line, assignmentType, builder, assignmentStatement, lines, lineIndex, ref isDeclaration, assignmentStatement);
 
                         line = Copyright_LorriVik_g1155._g1162(line) + "Select Case " + assignedExpression;
 
@@ -304,7 +303,7 @@ internal static partial class Copyright_LorriVik_g1645
     /// </summary>
     public static void _g1664(ref string line, Copyright_LorriVik_g345 statementType, StringBuilder builder, _g1882 context, List<string> lines, ref int lineIndex)
     {
-        if (!Copyright_LorriVik_g1145._g1149(line, _m17))
+        if (!Copyright_LorriVik_g1145._g1149(line, DirectivePrefix))
         {
             switch (statementType)
             {
@@ -312,15 +311,15 @@ internal static partial class Copyright_LorriVik_g1645
                 case Copyright_LorriVik_g345.AbstractMethodHeader:
                     break; // These should have no assignments within expression or logical operators
                 default:
-                    _m9(ref line, builder, lines, ref lineIndex, context._g1891);
-                    // _m9 sets "ignore" when it has moved the content into lines. The operator
+                    MoveAssignmentsOutOfExpressions(ref line, builder, lines, ref lineIndex, context._g1891);
+                    // MoveAssignmentsOutOfExpressions sets "ignore" when it has moved the content into lines. The operator
                     // rewrites must then be skipped.
                     if (line == "ignore")
                         return;
                     break;
             }
 
-            // This must run after _m9, which tells '=' apart from "==" and "!=". Converting first
+            // This must run after MoveAssignmentsOutOfExpressions, which tells '=' apart from "==" and "!=". Converting first
             // would make comparisons look like assignments.
             Copyright_LorriVik_g1155._g1186(ref line, "!=", "<>", true, false, true);
             Copyright_LorriVik_g1155._g1186(ref line, "==", "=", true, false, true);
@@ -384,7 +383,7 @@ internal static partial class Copyright_LorriVik_g1645
                     Copyright_LorriVik_g1145._g1147(line.TrimStart(), '('))
                     isLambdaParameters = true;
 
-                string ABC = _g1666(remainingText, cast, forceCharacterConversion);
+                string conversionCall = _g1666(remainingText, cast, forceCharacterConversion);
 
                 if (Copyright_LorriVik_g1155.Copyright_LorriVik_g1195(line, Copyright_LorriVik_g1950.Copyright_LorriVik_g2050, parenthesesAfter, false, true) == parenthesesAfter - 3) // precedes cast with a space
                 {
@@ -396,10 +395,10 @@ internal static partial class Copyright_LorriVik_g1645
                 }
 
                 int startSection = parenthesesAfter;
-                Copyright_LorriVik_g1155.Copyright_LorriVik_g1185(ref line, startSection, 1 + castEnd - startSection, ABC);
+                Copyright_LorriVik_g1155.Copyright_LorriVik_g1185(ref line, startSection, 1 + castEnd - startSection, conversionCall);
                 // The search resumes at the '(' of the generated call, so with "CInt(x)" it moves
                 // 4 places on. An empty replacement gives IndexOf -1 and moves back one place.
-                parenthesesAfter += ABC.IndexOf('(');
+                parenthesesAfter += conversionCall.IndexOf('(');
 
                 if (isLambdaParameters)
                 {
@@ -543,7 +542,7 @@ internal static partial class Copyright_LorriVik_g1645
             }
 
         if (translationFunction.Length == 0)
-            translationFunction = _m16(targetType);
+            translationFunction = ConversionFunctionFor(targetType);
 
         if (translationFunction.Length > 0)
         {
@@ -600,7 +599,7 @@ internal static partial class Copyright_LorriVik_g1645
             return translationFunction + "(" + expression + ")";
         }
 
-        // Reached only when _m16 gave no function. _g1084 chooses between CType and the VB
+        // Reached only when ConversionFunctionFor gave no function. _g1084 chooses between CType and the VB
         // shorthand.
         if (targetObjectType == Copyright_LorriVik_g1375.UnsignedShort)
         {
@@ -651,7 +650,7 @@ internal static partial class Copyright_LorriVik_g1645
     /// Looks at the text two characters after position. It reports whether that text starts with a
     /// name that _g807._g811 rejects, or with anything else.
     /// </summary>
-    private static void Copyright_LorriVik_m10(string text, int position, out bool followedByName, out bool followedByOther)
+    private static void CheckTextAfterToken(string text, int position, out bool followedByName, out bool followedByOther)
     {
         followedByOther = false;
         followedByName = false;

@@ -25,13 +25,13 @@ internal static partial class Copyright_LorriVik_g1645
     /// <summary>
     /// ControlChars values: a '+' next to one of them is a string concatenation as well.
     /// </summary>
-    private static readonly string[] _m1 = new string[] { "ControlChars.CrLf", "ControlChars.NewLine", "ControlChars.Cr", "ControlChars.Lf", "ControlChars.Tab", "ControlChars.NullChar", "ControlChars.Back", "ControlChars.FormFeed", "ControlChars.VerticalTab", "ControlChars.Quote" };
+    private static readonly string[] ControlCharNames = new string[] { "ControlChars.CrLf", "ControlChars.NewLine", "ControlChars.Cr", "ControlChars.Lf", "ControlChars.Tab", "ControlChars.NullChar", "ControlChars.Back", "ControlChars.FormFeed", "ControlChars.VerticalTab", "ControlChars.Quote" };
 
     /// <summary>
     /// C# character literals that confuse the quote scans, with the placeholders they are hidden
     /// behind while other rewrites run.
     /// </summary>
-    private static readonly Dictionary<string, string> Copyright_LorriVik_m5 = new Dictionary<string, string>
+    private static readonly Dictionary<string, string> EscapedCharPlaceholders = new Dictionary<string, string>
     {
         { "'\\''", "DorbevoEscapedSingleQuoteChar" },
         { "'\\\"'", "DorbevoEscapedDoubleQuoteChar" },
@@ -41,12 +41,12 @@ internal static partial class Copyright_LorriVik_g1645
     /// <summary>
     /// Characters that, just before an operand, show that it already belongs to another comparison.
     /// </summary>
-    private static readonly char[] Copyright_LorriVik_m0 = new char[] { '=', '!', '<', '>' };
+    private static readonly char[] ComparisonOperatorChars = new char[] { '=', '!', '<', '>' };
 
     /// <summary>
     /// Lines starting with this text (preprocessor directives) keep their comparison operators.
     /// </summary>
-    private static readonly string _m17 = "#";
+    private static readonly string DirectivePrefix = "#";
 
     #endregion
 
@@ -215,13 +215,6 @@ internal static partial class Copyright_LorriVik_g1645
         endIndex = last;
     }
 
-    /// <summary>
-    /// Converts the escape sequences inside string literals.
-    /// </summary>
-    private static void ConvertEscapedChars(ref string line)
-    {
-        _m7(ref line);
-    }
 
     /// <summary>
     /// Returns the VB expression for an escaped character (given by its escape letter, as in \n, or
@@ -260,10 +253,6 @@ internal static partial class Copyright_LorriVik_g1645
         return "";
     }
 
-    private static string _m2(char character, bool isString)
-    {
-        return GetCharExpression(character, isString);
-    }
 
     /// <summary>
     /// Reads the hex digits of a \u, \x or \U escape.
@@ -783,7 +772,7 @@ internal static partial class Copyright_LorriVik_g1645
     /// The VB conversion function for a cast to the given type, or "" when the type has none here
     /// (the unsigned types are chosen by the caller).
     /// </summary>
-    private static string _m16(string targetType)
+    private static string ConversionFunctionFor(string targetType)
     {
         switch (targetType.Trim())
         {

@@ -76,7 +76,7 @@ internal static partial class Copyright_LorriVik_g1645
 				if (operandStart > 0)
 				{
 					precedingChar = Copyright_LorriVik_g1155._g1209(line, operandStart - 1);
-					if (Copyright_LorriVik_m0.Contains(precedingChar))
+					if (ComparisonOperatorChars.Contains(precedingChar))
 					{
 						return;
 					}
@@ -416,7 +416,7 @@ internal static partial class Copyright_LorriVik_g1645
 	/// Rewrites "0X" prefixes as "&amp;H". A match at position 0 is never rewritten, and a match
 	/// ending the line stops the whole scan.
 	/// </summary>
-	private static void _m13(ref string line)
+	private static void ConvertHexPrefixes(ref string line)
 	{
 		int index = -1;
 		while ((index = Copyright_LorriVik_g1155._g1191(line, "0X", index + 1, true, false)) > -1)
@@ -480,9 +480,9 @@ internal static partial class Copyright_LorriVik_g1645
 	}
 
 	/// <summary>
-	/// Works the same way as _m13, using "0b" and "&amp;B", but does not strip zeros.
+	/// Works the same way as ConvertHexPrefixes, using "0b" and "&amp;B", but does not strip zeros.
 	/// </summary>
-	private static void _m14(ref string line)
+	private static void ConvertBinaryPrefixes(ref string line)
 	{
 		int index = -1;
 		while ((index = Copyright_LorriVik_g1155._g1191(line, "0b", index + 1, true, false)) > -1)

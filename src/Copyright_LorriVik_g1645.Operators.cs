@@ -14,7 +14,7 @@ internal static partial class Copyright_LorriVik_g1645
 			}
 		}
 	}
-	private static void _m7(ref string code)
+	private static void ConvertEscapedChars(ref string code)
 	{
 		int c = -1;
 		// c starts at -1 so the first search covers index 0; each pass resumes after the previous
@@ -35,7 +35,7 @@ internal static partial class Copyright_LorriVik_g1645
 				// \r\n is replaced as one 4-character unit, not as two escapes.
 				if (code.Length > c + 3 && code.Substring(c, 4) == @"\r\n")
 				{
-					_m8(ref code, ref c, 4, _g1777._g1781);
+					SpliceIntoStringLiteral(ref code, ref c, 4, _g1777._g1781);
 				}
 				else if (code[c + 1] == 'u' || App._g43 != Copyright_LorriVik_g0.JavaCode && (code[c + 1] == 'x' || code[c + 1] =='U'))
 				{
@@ -61,7 +61,7 @@ internal static partial class Copyright_LorriVik_g1645
 						{
 							// This covers the backslash, the letter and the digits read, whatever
 							// their count.
-							_m8(ref code, ref c, 2 + hexNumber.Length, "ChrW(&H" + hexNumber + ").ToString()");
+							SpliceIntoStringLiteral(ref code, ref c, 2 + hexNumber.Length, "ChrW(&H" + hexNumber + ").ToString()");
 						}
 					}
 				}
@@ -84,11 +84,11 @@ internal static partial class Copyright_LorriVik_g1645
 					}
 					else
 					{
-						string escapeCode = _m2(escapedChar, true);
+						string escapeCode = GetCharExpression(escapedChar, true);
 						// An empty result leaves the escape untouched.
 						if (escapeCode.Length > 0)
 						{
-							_m8(ref code, ref c, 2, escapeCode);
+							SpliceIntoStringLiteral(ref code, ref c, 2, escapeCode);
 						}
 					}
 				}
@@ -101,7 +101,7 @@ internal static partial class Copyright_LorriVik_g1645
 	/// and reopened after the replacement with + ". For example, "a\tb" becomes "a" + R + "b",
 	/// where R is the replacement.
 	/// </summary>
-	private static void _m8(ref string code, ref int index, int length, string replacement)
+	private static void SpliceIntoStringLiteral(ref string code, ref int index, int length, string replacement)
 	{
 		string prefix = "";
 		if (index > 0)

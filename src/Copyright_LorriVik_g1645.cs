@@ -210,15 +210,15 @@ internal static partial class Copyright_LorriVik_g1645
 
     public static void ReplaceEscapedCharStrings(ref string line)
     {
-        foreach (string character in Copyright_LorriVik_m5.Keys)
+        foreach (string character in EscapedCharPlaceholders.Keys)
         {
-            CodeString.ReplaceWhole(ref line, character, Copyright_LorriVik_m5[character], true, false, true);
+            CodeString.ReplaceWhole(ref line, character, EscapedCharPlaceholders[character], true, false, true);
         }
     }
 
     public static void RestoreEscapedCharStrings(ref string line)
     {
-        foreach (var pair in Copyright_LorriVik_m5)
+        foreach (var pair in EscapedCharPlaceholders)
         {
             CodeString.ReplaceWhole(ref line, pair.Value, pair.Key, true, false, true);
         }
@@ -475,7 +475,7 @@ internal static partial class Copyright_LorriVik_g1645
             CodeString.ReplaceAll(ref line, "+" + c, " & " + c, true, false, true);
         }
 
-        foreach (string g in _m1)
+        foreach (string g in ControlCharNames)
         {
             CodeString.ReplaceAll(ref line, g + " + ", g + " & ", true, false, true);
             CodeString.ReplaceAll(ref line, g + "+ ", g + " & ", true, false, true);
