@@ -53,7 +53,7 @@ internal static partial class MiscConversion
 		if (Copyright_LorriVik_g1155._g1192(trimmed, Copyright_LorriVik_g1950.Copyright_LorriVik_g2025, 0, false, true) > -1 && Copyright_LorriVik_g1155._g1192(trimmed, Copyright_LorriVik_g1950._g1962, 0, false, true) == -1)
 		{
 			stripped = line;
-			Copyright_LorriVik_m0(ref stripped, false, false);
+			_g1738.ConvertModifiers(ref stripped, false, false);
 			trimmed = stripped.TrimEnd(';', ' ').Trim();
 			matched = false;
 			if (trimmed == Copyright_LorriVik_g1950._g2113 + " " + Copyright_LorriVik_g1950.Copyright_LorriVik_g2025)
@@ -90,7 +90,7 @@ internal static partial class MiscConversion
 		else if (Copyright_LorriVik_g1155._g1192(trimmed, Copyright_LorriVik_g1950._g2081, 0, false, true) > -1 && Copyright_LorriVik_g1155._g1192(trimmed, Copyright_LorriVik_g1950._g1962, 0, false, true) == -1)
 		{
 			stripped2 = line;
-			Copyright_LorriVik_m0(ref stripped2, false, false);
+			_g1738.ConvertModifiers(ref stripped2, false, false);
 			trimmed = stripped2.TrimEnd(';', ' ').Trim();
 			matched2 = false;
 			if (trimmed == Copyright_LorriVik_g1950._g2113 + " " + Copyright_LorriVik_g1950._g2081)

@@ -53,7 +53,7 @@ internal static partial class _g1738
     /// C# modifiers become VB modifiers. For a type header (isType) abstract and sealed become
     /// MustInherit and NotInheritable; for members MustOverride and NotOverridable.
     /// </summary>
-    internal static void Copyright_LorriVik_m0(ref string line, bool isType, bool hasModifiers)
+    internal static void ConvertModifiers(ref string line, bool isType, bool hasModifiers)
     {
         StringFunctions.ReplaceWord(ref line, "protected internal", "Protected Friend", false, false, true);
         StringFunctions.ReplaceWord(ref line, "private protected", "Private Protected", false, false, true);
@@ -155,7 +155,7 @@ internal static partial class _g1738
         string modifiers, type, declarators;
         if (!SplitDeclaration(text, out modifiers, out type, out declarators))
             return;
-        Copyright_LorriVik_m0(ref modifiers, false, modifiers.Length > 0);
+        ConvertModifiers(ref modifiers, false, modifiers.Length > 0);
         modifiers = modifiers.Trim();
         bool isConst = StringFunctions.StartsWithWord(modifiers, "Const", true, true) || modifiers.Contains("Const");
         if (modifiers.Length == 0)
@@ -323,7 +323,7 @@ internal static partial class _g1738
             baseType = text.Substring(colon + 1).Trim();
             text = text.Substring(0, colon).Trim();
         }
-        Copyright_LorriVik_m0(ref text, false, true);
+        ConvertModifiers(ref text, false, true);
         StringFunctions.ReplaceWord(ref text, "enum", "Enum", false, false, true);
         if (!(text.StartsWith("Public", StringComparison.Ordinal) || text.StartsWith("Private", StringComparison.Ordinal) || text.StartsWith("Protected", StringComparison.Ordinal) || text.StartsWith("Friend", StringComparison.Ordinal)))
             text = (isTopLevel ? "Friend " : "Private ") + text;
@@ -676,11 +676,5 @@ internal static partial class MiscConversion
     private static void _g1751(ref string typeName)
     {
         _g1738._g1751(ref typeName);
-    }
-
-    /// <summary>Forwards to the modifier conversion of the numbered class.</summary>
-    private static void Copyright_LorriVik_m0(ref string line, bool isType, bool hasModifiers)
-    {
-        _g1738.Copyright_LorriVik_m0(ref line, isType, hasModifiers);
     }
 }

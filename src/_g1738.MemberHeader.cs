@@ -105,7 +105,7 @@ internal static partial class _g1738
         bool isImplicit = modifiers.Contains("implicit ");
         bool isExplicit = modifiers.Contains("explicit ");
         string vbModifiers = modifiers.Replace("implicit ", "").Replace("explicit ", "");
-        Copyright_LorriVik_m0(ref vbModifiers, false, vbModifiers.Length > 0);
+        ConvertModifiers(ref vbModifiers, false, vbModifiers.Length > 0);
         vbModifiers = vbModifiers.Trim();
         bool hasAccess = vbModifiers.Contains("Public") || vbModifiers.Contains("Private") || vbModifiers.Contains("Protected") || vbModifiers.Contains("Friend");
         if (isInterfaceMember)

@@ -229,7 +229,7 @@ internal static partial class _g1738
             StringFunctions.ReplaceWord(ref text, "partial", "", false, false, true);
         }
         text = text + " ";
-        Copyright_LorriVik_m0(ref text, true, text.Trim().Length > 0);
+        ConvertModifiers(ref text, true, text.Trim().Length > 0);
         StringFunctions.CollapseDoubleSpaces(ref text);
         text = text.Trim();
         bool hasAccess = StringFunctions.IndexOfWord(text, "Public", 0, false, true) > -1 || StringFunctions.IndexOfWord(text, "Private", 0, false, true) > -1 || StringFunctions.IndexOfWord(text, "Protected", 0, false, true) > -1 || StringFunctions.IndexOfWord(text, "Friend", 0, false, true) > -1;

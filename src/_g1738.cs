@@ -19,7 +19,7 @@ internal static partial class _g1738
 				hasModifiers = true;
 			}
 
-			Copyright_LorriVik_m0(ref line, false, hasModifiers);
+			ConvertModifiers(ref line, false, hasModifiers);
 		}
 		Copyright_LorriVik_g1155._g1187(ref line, Copyright_LorriVik_g1950._g2111, Copyright_LorriVik_g1950._g2082, false, false, true);
 		Copyright_LorriVik_g1155._g1187(ref line, Copyright_LorriVik_g1950._g1962 + " ", "", false, false, true);
