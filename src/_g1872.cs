@@ -4,7 +4,7 @@ using System.Text;
 
 internal static partial class _g1872
 {
-    public static string _g1879(string Copyright_LorriVik_p0, bool _p1, bool _p2, _g1882 _p3, bool _p4, string Copyright_LorriVik_g1875)
+    public static string _g1879(string code, bool nested, bool inner, _g1882 passState, bool hasMarkers, string fileName)
     {
         // Captured here so the elapsed ticks can be reported once the loop ends.
         int startTime = Environment.TickCount;
@@ -25,25 +25,25 @@ internal static partial class _g1872
         Dictionary<string, string> extendedAliasPairs = new Dictionary<string, string>();
         Dictionary<string, string> aliasPairs = new Dictionary<string, string>();
 
-        // A passed-in state is honoured only when _p1 is true. With _p1 false, or _p3 null, every
-        // call starts from a new state.
-        _g1882 state = _p1 && _p3 != null ? _p3 : new _g1882();
+        // A passed-in state is honoured only when nested is true. With nested false, or passState
+        // null, every call starts from a new state.
+        _g1882 state = nested && passState != null ? passState : new _g1882();
         Stack<_g1882> directiveStates = new Stack<_g1882>();
         bool preserveGetItem = false;
         List<string> pendingLines = new List<string>();
         List<string> lines = new List<string>();
         // This list is modified during the loop: helpers insert lines after the current one. Every
         // index into it must therefore be read fresh, never cached across steps.
-        lines.AddRange(Copyright_LorriVik_g1155._g1164(Copyright_LorriVik_p0));
+        lines.AddRange(Copyright_LorriVik_g1155._g1164(code));
         // Set before the loop because the directive and statement branches below read and
         // overwrite it per line.
-        state._g1888 = _p4;
+        state._g1888 = hasMarkers;
 
         Copyright_LorriVik_g1070 _fcommentReader = new Copyright_LorriVik_g1070();
 
-        // All resetting of shared helper state happens only when _p1 is false, so a call with _p1
+        // All resetting of shared helper state happens only when nested is false, so a call with nested
         // true keeps what an earlier call left behind.
-        if (_p1 == false)
+        if (nested == false)
         {
             _fClass = null;
             Copyright_LorriVik_g1010.Copyright_LorriVik_g1025();
@@ -77,7 +77,7 @@ internal static partial class _g1872
                 return "";
             }
 
-            if (_p1 == false)
+            if (nested == false)
             {
                 _g857._g866();
             }
@@ -113,9 +113,9 @@ internal static partial class _g1872
                     continue;
                 }
 
-                Copyright_LorriVik_g510._g517(trimLine, "MainPass", Copyright_LorriVik_g1875, _p1);
+                Copyright_LorriVik_g510._g517(trimLine, "MainPass", fileName, nested);
 
-                if (_p1 == false || _p2)
+                if (nested == false || inner)
                 {
                     Copyright_LorriVik_g1155._g1163 = Copyright_LorriVik_g1155._g1162(trimLine);
                 }
@@ -202,7 +202,7 @@ internal static partial class _g1872
                     state.Copyright_LorriVik_g1910();
                 }
 
-                if (_p1 == false)
+                if (nested == false)
                 {
                     _g857._g867(sb);
                 }
@@ -387,7 +387,7 @@ internal static partial class _g1872
                         }
                     }
 
-                    if (_p1 == false)
+                    if (nested == false)
                     {
                         // Records the line text at this point for later use. The underscore
                         // placeholder handling near the end rewrites this stored copy.
@@ -395,7 +395,7 @@ internal static partial class _g1872
                     }
 
                     _g912._g914(ref trimLine);
-                    ConvertBlockStatement(ref trimLine, state, out bool alreadyConverted, out bool skipLine, _p1, sb, lines, lineIndex, ref insertionIndex, ref _fClass, ref trailingComment, ref closeBlocks, OptionConverter, _fcommentReader);
+                    ConvertBlockStatement(ref trimLine, state, out bool alreadyConverted, out bool skipLine, nested, sb, lines, lineIndex, ref insertionIndex, ref _fClass, ref trailingComment, ref closeBlocks, OptionConverter, _fcommentReader);
 
                     // skipLine takes precedence over alreadyConverted.
                     if (skipLine)
@@ -1146,7 +1146,7 @@ internal static partial class _g1872
                             _g482._g504(ref trimLine);
                         }
 
-                        if (_p1 == false && lineType == Copyright_LorriVik_g345.Other)
+                        if (nested == false && lineType == Copyright_LorriVik_g345.Other)
                         {
                             _g2191.Copyright_LorriVik_g2210();
                         }
@@ -1198,17 +1198,17 @@ internal static partial class _g1872
             {
                 // An exception only affects the current line: it is reported into the output and
                 // the loop goes on with the next line.
-                _g857._g909(sb, _p1, exception);
+                _g857._g909(sb, nested, exception);
             }
         }
 
-        if (_p1 == false)
+        if (nested == false)
         {
             _fClass = null;
         }
 
         // Elapsed milliseconds come from the difference of two TickCount readings.
-        Copyright_LorriVik_g510._g516(Copyright_LorriVik_g1875, Environment.TickCount - startTime, "MP");
+        Copyright_LorriVik_g510._g516(fileName, Environment.TickCount - startTime, "MP");
 
         return sb.ToString();
     }
