@@ -337,8 +337,9 @@ internal partial class MemberResultType
             }
             int open = line.IndexOf('(', end);
             int close = _g233._g238(line, open, _g231.Round);
+            string arguments = close > open ? line.Substring(open + 1, close - open - 1) : "";
             // Only a one-argument Equals: its argument text has no top-level comma.
-            if (close > open && line.Substring(open + 1, close - open - 1).Trim().Length > 0 && Copyright_LorriVik_g1155.Copyright_LorriVik_g1190(line.Substring(open + 1, close - open - 1), ',').Length == 1)
+            if (arguments.Trim().Length > 0 && Copyright_LorriVik_g1155.Copyright_LorriVik_g1190(arguments, ',').Length == 1)
             {
                 Copyright_LorriVik_g1155.Copyright_LorriVik_g1185(ref line, start, expression.Length, cast + expression + ", Object)");
                 start += cast.Length;

@@ -478,8 +478,7 @@ internal static partial class _g333
                     if (CharacterExtensionMethods.IsValidIdentifier(operand))
                     {
                         // The brackets of a call stay around its argument: "Foo(x += 1)" gives "Foo(++x)".
-                        char beforeOpen = StringFunctions.PreviousNonWhiteChar(line, open - 1);
-                        if (char.IsLetterOrDigit(beforeOpen) || beforeOpen == '_')
+                        if (CharacterExtensionMethods.IsIdentifierCharacter(StringFunctions.PreviousNonWhiteChar(line, open - 1)))
                             StringFunctions.ReplaceAt(ref line, open + 1, close - open - 1, op + op + operand);
                         else
                             StringFunctions.ReplaceAt(ref line, open, 1 + close - open, op + op + operand);
