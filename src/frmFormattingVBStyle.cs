@@ -581,6 +581,11 @@ internal class frmFormattingVBStyle : System.Windows.Forms.Form
 
 	private void cmdOK_Click(object sender, System.EventArgs e)
 	{
+		// A rejected token keeps the dialog open and saves nothing.
+		if (!ValidateRenamingToken())
+		{
+			return;
+		}
 		SaveIndentationSettings();
 		VBFormattingOptions.ArraySpecAfterTypeName = optArraySpecAfterTypeName.Checked;
 		VBFormattingOptions.UseImplicitArrayCreation = chkImplicitArrayCreation.Checked;
@@ -594,13 +599,6 @@ internal class frmFormattingVBStyle : System.Windows.Forms.Form
 		{
 			VBLanguageOptions.UseNullableShortSyntax = true;
 			VBLanguageOptions.NullableTokenAfterTypeName = optNullableTokenAfterTypeName.Checked;
-		}
-		// Validation runs only after the indentation, array and nullable settings are already
-		// stored. A rejected token leaves those saved, keeps the dialog open and leaves the rest
-		// unsaved.
-		if (!ValidateRenamingToken())
-		{
-			return;
 		}
 		SaveRenamingSettings();
 		VBFormattingOptions.UseAsNew = chkUseAsNew.Checked;

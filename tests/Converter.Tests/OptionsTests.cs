@@ -106,6 +106,16 @@ public class OptionsTests
                 indent.Value = 2;
                 ClickOK(options);
                 Assert.Equal(2, Ui.Find<NumericUpDown>(options.CategoryForm, "numTabSize").Value);
+                // OK with a renaming token that is no identifier saves nothing, and Cancel then
+                // leaves the indent as stored.
+                using (new Dialogs())
+                {
+                    Ui.Find<NumericUpDown>(options.CategoryForm, "numTabSize").Value = 3;
+                    Ui.Find<TextBox>(options.CategoryForm, "txtRenamingToken").Text = "";
+                    Ui.Find<Button>(options.CategoryForm, "cmdOK").PerformClick();
+                    Ui.Find<Button>(options.CategoryForm, "cmdCancel").PerformClick();
+                }
+                Assert.Equal(2, ConverterSettings.TabSize);
             }
             });
             CommandLineTests.RunProgram(input, output);
