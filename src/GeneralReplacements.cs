@@ -299,13 +299,14 @@ internal static partial class GeneralReplacements
             if (colonIndex == inputString.Length - 1) // colon at end skip and break from loop
                 break;
 
-            // Round-bracketed content is skipped while looking backward. A '?' found from there up
-            // to the colon marks a conditional operator, and that colon is left alone.
-            int previousNonWhitespaceIndex = inputString.GetPreviousNonWhitespaceIndex(colonIndex, TextIterationSkipDirection.Round);
-            if (previousNonWhitespaceIndex == -1)
+            // A colon outside any round brackets is no named argument, and the scan stops. A '?'
+            // from the open bracket up to the colon marks a conditional operator, and that colon
+            // is left alone.
+            int openRoundBracketIndex = DelimiterHelper.FindEnclosingOpen(inputString, colonIndex, BracketType.Round);
+            if (openRoundBracketIndex == -1)
                 return;
 
-            int questionMarkIndex = inputString.FindIndex('?', previousNonWhitespaceIndex);
+            int questionMarkIndex = inputString.FindIndex('?', openRoundBracketIndex);
             if (questionMarkIndex <= -1 || questionMarkIndex >= colonIndex)
                 inputString = inputString.Insert((colonIndex + 1), "=");
         }
